@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MyPageTeamMember : MonoBehaviour {
+	public Image chara;
+	public Text charaName;
+	public Image leaderIcon;
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace response
+{
+	[Serializable]
+	public class response_DebugChangePlayerData : response.ResponseBase 
+	{
+	}
+}

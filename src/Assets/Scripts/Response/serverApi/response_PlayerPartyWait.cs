@@ -1,0 +1,11 @@
+using trn;
+using UnityEngine;
+
+namespace response
+{
+	[SerializeField]
+	public class response_PlayerPartyWait : response.ResponseBase 
+	{
+		public PartyStack trn_party;
+	}
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+using System;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// string拡張クラス
+/// </summary>
+public static class ExtensionString
+{
+	/// <summary>
+	/// &lt;br&gt;と&lt;BR&gt;をLFに変換
+	/// </summary>
+	/// <returns>置き換え後の文字列</returns>
+	public static string GetBRtoLF(this string me)
+	{
+		string replace = Regex.Replace (me, "(<br>|<BR>)", "\n");
+		return replace;
+	}
+
+	/// <summary>
+	/// CRLFとCRだけをLFに変換する
+	/// </summary>
+	/// <returns>置き換え後の文字列</returns>
+	public static string GetLineEndingToLF(this string me)
+	{
+		string replace = Regex.Replace (me, "\r\n", "\n");
+		replace = Regex.Replace (replace, "\r", "\n");
+		return replace;
+	}
+
+	/// <summary>
+	/// ファイルのパスを含んだ文字列からファイル名を取得
+	/// </summary>
+	/// <param name="sepalator">区切り文字</param>
+	public static string GetFileNameByPath(this string me, char sepalator = '/', bool isExtension = false)
+	{
+		var length = me.Length;
+		var lastSepalatedIndex = me.LastIndexOf (sepalator);
+
+		// 最後の文字が区切り文字だったら文字列そのまま返す
+		if (lastSepalatedIndex == length-1)
+			return me;
+
+		// 区切り文字よりあとがファイル名 (とりあえず拡張子付き)
+		var extName = me.Substring (lastSepalatedIndex + 1);
+
+		// 拡張子付きの場合はそのまま返す
+		if (isExtension)
+			return extName;
+		
+		// 拡張子を削る
+		var result = extName.Split ('.') [0];
+
+		// そのまま返す
+		return result;
+	}
+
+	/// <summary>
+	/// ファイルのパスを含んだ文字列からパスを取得
+	/// </summary>
+	/// <param name="sepalator">区切り文字</param>
+	public static string GetDirectoryByPath (this string me, char sepalator = '/')
+	{
+		var lastSepalatedIndex = me.LastIndexOf (sepalator);
+
+		// 区切り文字がなかったら文字列そのまま返す
+		if (lastSepalatedIndex < 0)
+			return me;
+
+		// パスを返す
+		return me.Substring (0, lastSepalatedIndex);
+	}
+}

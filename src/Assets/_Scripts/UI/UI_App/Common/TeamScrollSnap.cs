@@ -1,0 +1,106 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
+
+	[SerializeField]
+	private GameObject content;
+
+	private ScrollRect scrollRect;
+
+	[SerializeField]
+	private GameObject team;
+
+	[SerializeField]
+	private ToggleGroup toggleGroup;
+
+	private int count = 1;
+
+	#region 横スクロール
+	private int horizontalPages; // ページ数
+	#endregion
+
+	[SerializeField]
+	private float smooth = 10.0f;
+	
+	private Vector2 targetPosition;
+	
+	private bool isDrag;
+
+	private int prePages;
+
+	private const float SCROLL_MIN = 0.0f;
+	private const float SCROLL_MAX = 1.0f;
+
+	void Start () {
+		scrollRect = GetComponent<ScrollRect>();
+		count = scrollRect.content.transform.childCount;
+		horizontalPages = count - 1;
+	}
+
+	void Update() {
+		if (isDrag == false && scrollRect.normalizedPosition != targetPosition) {
+			if ( (Vector2.Distance(scrollRect.normalizedPosition, targetPosition) > 0.002f)) {
+				scrollRect.normalizedPosition = Vector2.Lerp(scrollRect.normalizedPosition, targetPosition, this.smooth * Time.deltaTime);
+			} else {
+				scrollRect.normalizedPosition = targetPosition;
+				ChangeTogglePosition();
+			}
+		}
+	}
+
+	public void OnBeginDrag(PointerEventData eventData) {
+		this.isDrag = true;
+	}
+
+	public void OnEndDrag(PointerEventData eventData) {
+		this.isDrag = false;
+		this.targetPosition = this.SearchSnapPosition();
+		ChangeTogglePosition();
+	}
+	
+	private Vector2 SearchSnapPosition() {
+		var to = new Vector2(0, 0);
+
+		if (scrollRect.horizontal) { // 横スクロール
+			if (horizontalPages > 1) {
+				to.x = (Mathf.Round(scrollRect.horizontalNormalizedPosition * horizontalPages) / horizontalPages);
+			}
+		} else {
+			to.x = scrollRect.normalizedPosition.x;
+		}
+		return to;
+	}
+
+	private float CheckPositionX(float x) {
+		if (x > 1f) {
+			x = 1f;
+		} else if (x < 0.0f) {
+			x = 0f;
+		}
+		return x;
+	}
+
+	public void SetPageX(int index) {
+		var pageNormalize_x = (float)index / (float)horizontalPages;
+		this.targetPosition.x = CheckPositionX(pageNormalize_x);
+	}
+
+	private int GetTogglePosition() {
+		return Mathf.RoundToInt(scrollRect.horizontalNormalizedPosition * horizontalPages);
+	}
+
+	private void ChangeTogglePosition() {
+        if (toggleGroup != null) {
+            var page = GetTogglePosition();
+            if(prePages != page) {
+                var toggle = toggleGroup.transform.GetChild(page).GetComponent<Toggle>();
+                if (toggle != null) {
+                    toggle.isOn = true;
+                    prePages = page;
+                }
+            }
+        }
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using response;
+using util;
+using def;
+
+public class ContinuationBonusScene : MonoBehaviour
+{
+    //-----------------------------------------
+    //	Inspectors
+    //-----------------------------------------
+    [SerializeField]
+    [Header("Inspectors")]
+    private ContinuationPanel todayPanel;
+
+    [SerializeField]
+    private ContinuationPanel nextPanel;
+
+    //-----------------------------------------
+    //	Private field
+    //-----------------------------------------
+    private ContinueLoginBonus continueLoginBonus;
+
+    // Use this for initialization
+    void Start()
+    {
+        PlayerPrefsHelper.IsContinuationBonus = false;
+        response_PlayerLogin response = JsonUtility.FromJson<response_PlayerLogin>(PlayerPrefsHelper.ContinuationBonusJSON);
+        continueLoginBonus = response.login_result.continue_login_bonus;
+        CheckToday();
+    }
+
+    private void CheckToday()
+    {
+        ContinueCommon c = continueLoginBonus.today;
+        if (!string.IsNullOrEmpty(c.image_name))
+        {
+          ContinueReward r = c.reward[0];
+          string name = RewardDatabase.GetMasterName((RewardType)r.reward_type, r.sub_id);
+          string message = string.Format("累計ログイン<size=50>{0}日目</size>報酬", c.continue_days);
+          string value = string.Format("{0}×{1} 獲得！", name, r.value);
+          todayPanel.SetInformation(message, value, c.image_name, CheckNext);
+        }
+        else
+        {
+          CheckNext();
+        }
+    }
+
+    private void CheckNext()
+    {
+        todayPanel.gameObject.SetActive(false);
+
+        ContinueCommon c = continueLoginBonus.next;
+        ContinueReward r = c.reward[0];
+        string name = RewardDatabase.GetMasterName((RewardType)r.reward_type, r.sub_id);
+        string message = string.Format("{0}×{1}\r\n　　<size=36>がもらえるまで</size>", name, r.value);
+        string message2 = string.Format("あと<size=100>{0}</size>日", c.continue_days - continueLoginBonus.today.continue_days);
+        nextPanel.SetInformation(message, message2, c.image_name, JumpMyPage);
+    }
+
+    private void JumpMyPage()
+    {
+        if (local.local_capture_characters.GetDatabaseCount() == 0)
+        {
+            GameManager.instance.ChangeScene("MyPage", false);
+        }
+        else
+        {
+            GameManager.instance.ChangeSubScene("Capture");
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using common;
+
+public class IconCharaDeadFlg : MonoBehaviour
+{
+	public Image image;
+	public Sprite[] sources;
+
+	public void SetInformation(def.DeadFlg deadFlg){
+		SetInformation ((int)deadFlg);
+	}
+
+	public void SetInformation(int deadFlg)
+	{
+		
+		if (deadFlg == 0) {
+			image.enabled = false;
+			return;
+		}
+		image.enabled = true;
+		image.sprite = sources [deadFlg];
+	}
+}

@@ -1,0 +1,17 @@
+using common;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BlacksmithGoodsFrame :  MonoBehaviour
+{
+	public Image itemIcon;
+	public Text itemNameText;
+	public Image rarityIcon;
+
+	public virtual void Setinfomation (Equipment equipment)
+	{
+		if (equipment != null) {
+			this.itemNameText.text = equipment.Name;
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+namespace Enchant
+{
+    public class EnchantItemSelectPanel : MonoBehaviour
+    {
+        [SerializeField]
+        private GameObject SelectFrame;
+
+        [SerializeField]
+        private ScrollRect ScrollView;
+
+        [SerializeField, Header("Prefab")]
+        private EnchantCellButton CellButtonPrefab;
+
+        private List<GameObject> SelectTab = new List<GameObject>();
+
+        // Use this for initialization
+        void Start()
+        {
+            for(int i = 0; i < SelectFrame.transform.childCount; ++i)
+            {
+                GameObject obj = SelectFrame.transform.GetChild(i).gameObject;
+                SelectTab.Add(obj);
+            }
+            CreateItemList();
+        }
+
+        public void CreateItemList()
+        {
+            for (int i=0; i < 10; ++i)
+            {
+                EnchantCellButton cell = Instantiate(CellButtonPrefab) as EnchantCellButton;
+                cell.transform.SetParent(ScrollView.content.transform,false);
+            }
+        }
+
+        public void ChangeTab(int num)
+        {
+            if (SelectTab.Count <= num)
+            {
+                return;
+            }
+            SelectTab[num].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
+        }
+
+        public void Open()
+        {
+            this.gameObject.SetActive(true);
+        }
+
+        public void Close()
+        {
+            this.gameObject.SetActive(false);
+        }
+    }
+}
