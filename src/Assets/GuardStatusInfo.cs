@@ -47,6 +47,7 @@ public class GuardStatusInfo : MonoBehaviour
 
     private long trn_guard_id;
     private bool isLock = false;
+    private def.GoodsType goodsType;
 
 	private void Start ()
     {
@@ -68,6 +69,7 @@ public class GuardStatusInfo : MonoBehaviour
                 g = (Guard)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Guard);
                 isLock = g.IsLock;
                 trn_guard_id = g.id;
+                goodsType = def.GoodsType.Guard;
                 updateLockIcon();
                 SetInformation(g);
                 break;
@@ -79,6 +81,7 @@ public class GuardStatusInfo : MonoBehaviour
                 a = (Accessory)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Accessory);
                 isLock = a.IsLock;
                 trn_guard_id = a.id;
+                goodsType = def.GoodsType.Accessory;
                 updateLockIcon();
                 SetInformation(a);
                 break;
@@ -179,7 +182,7 @@ public class GuardStatusInfo : MonoBehaviour
         AudioManager.instance.PlaySelect();
         isLock = !isLock;
         updateLockIcon();
-        GoodsDatabase.UpdateLockFlag(trn_guard_id, isLock, def.GoodsType.Guard);
+        GoodsDatabase.UpdateLockFlag(trn_guard_id, isLock, goodsType);
     }
 
     private void updateLockIcon()

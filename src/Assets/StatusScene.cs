@@ -1133,6 +1133,7 @@ public class StatusScene : MonoBehaviour
 		//リストを初期化
 		for ( enumChange ec = enumChange.ChangeWeapon_1 ; ec < enumChange.ChangeMax ; ec++ )
 		{
+			equipList[(int)( ec )] = null ;
 			equipImageItem[(int)( ec )].gameObject.SetActive( false ) ;
 			statusEquipButton[(int)( ec )].setInfomation ( "装備なし", 0, ItemStatus.ItemStatusType.None ) ;
 		}

@@ -28,7 +28,7 @@ public class BattleFieldNormalDungeonLastButton : MonoBehaviour, IPointerClickHa
         void Start()
         {
 
-            if (!common.DungeonDatabase.GetLastDungeonInfo(GameManager.instance.selectPartyID, out last_dungeon_id, out last_dungeon_name, out result_rank))
+            if (!DungeonDatabase.GetLastDungeonInfo(GameManager.instance.selectPartyID, out last_dungeon_id, out last_dungeon_name, out result_rank))
             {
                 return;
             }

@@ -28,7 +28,7 @@ namespace BattleField
             local_dungeon_logs ldl = new local_dungeon_logs(data);
             ldl.InsertDatabase();
             yield return null;
-            System.Data.DataTable dt;
+            DataTable dt;
             if (SqliteManager.ExecuteQuery("select max(id) from local_dungeon_logs", out dt))
             {
                 int maxID = int.Parse (dt.Rows[0]["max(id)"].ToString());

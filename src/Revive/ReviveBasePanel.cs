@@ -37,6 +37,7 @@ namespace Revive
         private void Start()
         {
             subTitle.SetInformation("◆施術　<size=24>施術する志士を選択してください</size>");
+            sortOpenButton.Init(PlayerPrefsHelper.SortCharaReviveBase, OnCloseSortDialog);
             Open();
         }
 
@@ -190,7 +191,7 @@ namespace Revive
 
             List<CharacterCellButton> sortingList = new List<CharacterCellButton>();
 
-            List<long> sorting = CharacterDatabase.GetCharacters(buttonName);
+            List<long> sorting = new List<long>(CharacterDatabase.GetCharacters(buttonName));
             for (int i = 0; i < sorting.Count; i++)
             {
                 CharacterCellButton searched = SearchCharacterCellButton(sorting[i]);

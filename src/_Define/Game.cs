@@ -134,7 +134,6 @@ namespace def
                         SORT_HP,
                         SORT_STR,
                         SORT_VIT,
-                        SORT_VIT,
                         SORT_DEX,
                         SORT_PIE,
                         SORT_AGI,

@@ -3,7 +3,8 @@ using System;
 
 public class URL {
 
-	private const string baseUrl = "https://web.game-api.example/api/";
+	// 設定: GAME_SERVER_URL (既定は本番のアドレス)
+	private static string baseUrl { get { return Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://web.game-api.example/api/"; } }
 
 
 

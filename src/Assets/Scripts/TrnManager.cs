@@ -63,4 +63,10 @@ public class TrnManager : MonoBehaviour
 		}
 		return true;
 	}
+
+	// add は insert, update は upsert, delete は delete
+	public static bool Apply<Type>(Type[] add, Type[] update, Type[] delete) where Type : TrnBase
+	{
+		return Insert<Type> (add) && Upsert<Type> (update) && Delete<Type> (delete);
+	}
 }

@@ -141,7 +141,7 @@ public class BuyScene : MonoBehaviour
     //　アイテム生成
     private void CreateWeaponList()
     {
-        List<mst.Weapon> list = ShopDatabase.GetWeaponList();
+        List<Weapon> list = ShopDatabase.GetWeaponList();
 
         switch (PlayerPrefsHelper.SortBuyWeapon)
         {
@@ -168,7 +168,7 @@ public class BuyScene : MonoBehaviour
         }
 
         var now = GameManager.instance.GetCurrentDateTime();
-        foreach (mst.Weapon w in list)
+        foreach (Weapon w in list)
         {
             //　表示できるアイテムのみ表示
             if (now.CompareTo(w.Start_datetime) >= 0 && now.CompareTo(w.End_datetime) <= 0)
@@ -181,7 +181,7 @@ public class BuyScene : MonoBehaviour
     }
     private void CreateGuardList()
     {
-        List<mst.Guard> list = ShopDatabase.GetGuardList();
+        List<Guard> list = ShopDatabase.GetGuardList();
 
         switch (PlayerPrefsHelper.SortBuyGuard)
         {
@@ -208,7 +208,7 @@ public class BuyScene : MonoBehaviour
         }
 
         var now = GameManager.instance.GetCurrentDateTime();
-        foreach (mst.Guard w in list)
+        foreach (Guard w in list)
         {
             //　表示できるアイテムのみ表示
             if (now.CompareTo(w.Start_datetime) >= 0 && now.CompareTo(w.End_datetime) <= 0)
@@ -223,7 +223,7 @@ public class BuyScene : MonoBehaviour
     }
     private void CreateAccessoryList()
     {
-        List<mst.Accessory> list = ShopDatabase.GetAccessoryList();
+        List<Accessory> list = ShopDatabase.GetAccessoryList();
 
         switch (PlayerPrefsHelper.SortBuyAccessory)
         {
@@ -250,7 +250,7 @@ public class BuyScene : MonoBehaviour
         }
 
         var now = GameManager.instance.GetCurrentDateTime();
-        foreach (mst.Accessory a in list)
+        foreach (Accessory a in list)
         {
             //　表示できるアイテムのみ表示
             if (now.CompareTo(a.Start_datetime) >= 0 && now.CompareTo(a.End_datetime) <= 0)
@@ -264,10 +264,10 @@ public class BuyScene : MonoBehaviour
     }
     private void CreateItemList()
     {
-        List<mst.Item> list = ShopDatabase.GetItemList();
+        List<Item> list = ShopDatabase.GetItemList();
 
         var now = GameManager.instance.GetCurrentDateTime();
-        foreach (mst.Item i in list)
+        foreach (Item i in list)
         {
             //　表示できるアイテムのみ表示
             if (now.CompareTo(i.Start_datetime) >= 0 && now.CompareTo(i.End_datetime) <= 0)
@@ -293,7 +293,7 @@ public class BuyScene : MonoBehaviour
         {
             //　所持しているなら、空きは必要ない
             int num = GoodsDatabase.getItemCount((int)btn.goods.id);
-            if (num + btn.goods.buy_num > 9999)
+            if (num + 1 > 9999)
             {
                 DialogManager.instance.modalDialog.Message(
                     "所持数が9999個を超えて" + Environment.NewLine + "購入することは出来ません",

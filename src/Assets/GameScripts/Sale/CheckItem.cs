@@ -9,19 +9,19 @@ public class CheckItem : MonoBehaviour
     private Text infoText;
 
 
-    private mst.Goods goods;
+    private Goods goods;
 
     public void SetItemInfo(string name, string info)
     {
         nameText.text = name;
         infoText.text = info;
     }
-    public void SetItemInfo(mst.Goods goods)
+    public void SetItemInfo(Goods goods)
     {
         this.goods = goods;
         SetItemInfo(goods.name, "銭 " + ((int)goods.sale_price).ToCommaFormat());
     }
-    public mst.Goods GetGoods()
+    public Goods GetGoods()
     {
         return goods;
     }

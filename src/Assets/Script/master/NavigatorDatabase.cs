@@ -253,7 +253,7 @@ join trn_character_stack on tb1.character_stack_id=trn_character_stack.id;",
 		}
 
 		for (int row = 0; row < dataTable.Rows.Count; ++row) {
-			if (int.Parse(dataTable.Rows[row]["trn_character_stack.mst_character_id"].ToString()) == mst_character_id) {
+			if (int.Parse(dataTable.Rows[row]["mst_character_id"].ToString()) == mst_character_id) {
 				return true;
 			}
 		}

@@ -93,6 +93,8 @@ public class DevotionScene : MonoBehaviour
 
             button.OnClickCharacterCell += OnClick_DevotionInfoButton;
         }
+
+        ExecSort(PlayerPrefsHelper.SortCharaDevotion);
     }
 
     public void OnClick_DevotionInfoButton(long characterId)
@@ -162,6 +164,7 @@ public class DevotionScene : MonoBehaviour
         // スポーン順を変更
         for (int i = 0; i < characterCellButtons.Count; i++)
         {
+            characterCellButtons[i].SetSort(buttonName);
             characterCellButtons[i].transform.SetSiblingIndex(i + 1);
         }
     }

@@ -33,6 +33,7 @@ public class CheckFarewellPanel : MonoBehaviour
                 rsp.trn_character_stack.add[i].InsertDatabase();
                 CreateCheckFarewell(rsp.trn_character_stack.add[i].name);
             }
+            TrnManager.Insert<trn.trn_PlayerUnit>(rsp.trn_player_unit.add);
         }
 
         //-------- 武器 --------.

@@ -66,6 +66,7 @@ public class LogScene : MonoBehaviour
             return;
         }
 
+        util.MonoSingleton<GameManager>.instance.selectDungeonID = DungeonDatabase.Get_local_dungeon_logs(util.MonoSingleton<GameManager>.instance.selectPartyID, 0).mst_dungeon_id;
         DungeonDatabase.DeleteLatestLog(util.MonoSingleton<GameManager>.instance.selectPartyID);
 
         var writer = Instantiate(battleFieldSQLWriter);

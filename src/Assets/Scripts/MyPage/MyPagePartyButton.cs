@@ -303,7 +303,7 @@ namespace MyPage
                 var rdd = ReturnDdate;
                 TimeText.text = TimeSpan.FromSeconds(rdd).ToString();
 
-                if (rdd == 0)
+                if (rdd == 0 && returnEndDate >= returnDdate)
                 {
                     PartyDatabase.UpdateStatus(partyID, 3);
                     partyStatus = common.Party.Status.Return;

@@ -273,6 +273,7 @@ namespace MyPage
 		}
 
 		int shortcutCost;
+		int payCost;
 
 		public void OnClick_ComebackButton()
 		{
@@ -292,6 +293,7 @@ namespace MyPage
 				return;
 			}
 
+			payCost = res.cost;
 			if(res.discount == 0)
 				shortcutCost = res.cost;
 			else
@@ -316,7 +318,7 @@ namespace MyPage
 
 		void ComebackYesCallback()
 		{
-			if(shortcutCost > PlayerDatabase.GetPlayerData().RG)
+			if(payCost > PlayerDatabase.GetPlayerData().RG)
 			{
 				MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage("金貨が不足しています", string.Empty);
 				return;
@@ -418,7 +420,7 @@ namespace MyPage
 				comebackTime.text = "帰還まで　" + TimeSpan.FromSeconds(rdd).ToString();
 
 				// 出陣が完了したら状態変更
-				if(rdd == 0)
+				if(rdd == 0 && returnEndDate >= returnDdate)
 				{
 					PartyDatabase.UpdateStatus(trn_party_id, (int)Party.Status.Return);
 					partyStatus = Party.Status.Return;

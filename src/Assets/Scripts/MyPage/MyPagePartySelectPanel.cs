@@ -122,7 +122,7 @@ namespace MyPage{
 			for(int i=0; i<myPagePartyButtons.Count; ++i)
 			{
 				var mpb = myPagePartyButtons[i];
-				mpb.SetInformation(sorties[9-i]);
+				mpb.SetInformation(sorties[mpb.partyIndex]);
 
 				if(mpb.partyID == MonoSingleton<GameManager>.instance.selectPartyID)
 				{
@@ -148,7 +148,7 @@ namespace MyPage{
 			if(PlayerPrefsHelper.BeginnerHintProgress == 2)
 			{
 				BeginnerHint.subProgress = 1;
-				myPagePartyButtons[9].SetAllow(true);
+				myPagePartyButtons.Find(b => b.partyIndex == 0).SetAllow(true);
 			}
 		}
 

@@ -12,6 +12,11 @@ using util;
 
 public class DungeonDatabase
 {
+    // mst_dungeon.dungeon_type (0=通常、1～3=特殊)
+    public enum DUNGEON_TYPE
+    {
+        TIMELIMIT = 2,
+    }
 
     private static Dictionary<int, mst_DungeonLogText> replaceDict;
 

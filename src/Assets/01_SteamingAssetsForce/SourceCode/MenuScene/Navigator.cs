@@ -403,7 +403,7 @@ namespace common
                     return GameManager.instance.IsInPeriod(mnw.Start_datetime, mnw.End_datetime);
 
                 case (int)def.NavigatorContent.FirstLogin:
-                    return (PlayerPrefsHelper.LastLoginDatetime == PlayerPrefsHelper.CreateAccountDatetime);
+                    return (DateTime.Parse(PlayerPrefsHelper.LastLoginDatetime).ToString("yyyy-MM-dd") == PlayerPrefsHelper.CreateAccountDatetime);
 
                 case (int)def.NavigatorContent.Birthday:
                     return NavigatorDatabase.IsBirthday();

@@ -21,7 +21,7 @@ namespace Enchant
         public Dialog.ModalDialog modalDialog;
 
         private Equipment equipment;
-        private mst.Jewel jewel;
+        private Jewel jewel;
 
         // Use this for initialization
         void Start()
@@ -87,7 +87,7 @@ namespace Enchant
             Close();
         }
 
-        public void Open(Equipment equipment,mst.Jewel jewel)
+        public void Open(Equipment equipment,Jewel jewel)
         {
             this.equipment = equipment;
             this.jewel = jewel;

@@ -106,7 +106,7 @@ public class PlayerInfo : MonoBehaviour {
 				return;
 			}
 			textName.text = NameInputField.text;
-			MonoSingleton<DialogManager>.instance.modalDialog.Message("局長の名前を変更しました", onClose: closeCallbackChangeName);
+			MonoSingleton<DialogManager>.instance.modalDialog.Message("局長の名前を変更しました", closeCallback: closeCallbackChangeName);
 		}
 	}
 
@@ -143,7 +143,7 @@ public class PlayerInfo : MonoBehaviour {
 				return;
 			}
 			textClan.text = ClanNameInputField.text;
-			MonoSingleton<DialogManager>.instance.modalDialog.Message("組織名を変更しました", onClose: closeCallbackChangeClan);
+			MonoSingleton<DialogManager>.instance.modalDialog.Message("組織名を変更しました", closeCallback: closeCallbackChangeClan);
 		}
 	}	
 

@@ -169,6 +169,7 @@ public class CharaListScene : MonoBehaviour
     {
         RemoveListeners();
         DestoryButtons();
+        characterList = CharacterDatabase.GetCharacters();
         CreateCharaList();
     }
 

@@ -267,7 +267,7 @@ WHERE `trn_character_stack_id` = " + id + @";
 			if(!SqliteManager.ExecuteQuery(sql, out dt2)) return;
 			if(dt2.Rows.Count == 0) return;
 			for(int ii = 0;ii < dt2.Rows.Count;ii++) {
-				Guard g = new common.Guard (dt2.Rows [ii]);
+				Guard g = new Guard (dt2.Rows [ii]);
 				physical_defence += g.physical_defense;
 				magic_defense += g.magic_defense;
 				evasion_rate += g.evasion_rate;
@@ -461,7 +461,7 @@ order by id desc limit 1;", mst_class_skill_id);
 	/// </summary>
 	/// <returns>The characters.</returns>
 	/// <param name="sortName">Sort name.</param>
-	public static long[] GetCharacters(string sortName){
+	public static List<long> GetCharacters(string sortName){
 
 		string itemName = "id";
 		string desc = "desc";
@@ -494,7 +494,7 @@ order by id desc limit 1;", mst_class_skill_id);
 			// 選択済のIDの後ろに残りのリストを加える
 			listSelectIDs.AddRange(listAllCharacters);
 
-			return listSelectIDs.ToArray();
+			return listSelectIDs;
 
 		case "レア":
 			itemName = "rare";
@@ -553,7 +553,7 @@ order by skill_count desc, mst_character_id asc;";
 			for(int ii = 0;ii < dtSkillCount.Rows.Count;ii++){
 				skCounts[ii] = int.Parse(dtSkillCount.Rows[ii]["id"].ToString());
 			}
-			return skCounts;
+			return new List<long>(skCounts);
 
 		}
 
@@ -564,7 +564,7 @@ order by skill_count desc, mst_character_id asc;";
 		for(int ii = 0;ii < dt.Rows.Count;ii++){
 			ret[ii] = int.Parse(dt.Rows[ii]["id"].ToString());
 		}
-		return ret;
+		return new List<long>(ret);
 
 	}
 

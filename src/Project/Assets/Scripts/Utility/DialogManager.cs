@@ -280,3 +280,24 @@ namespace Dialog
         }
     }
 }
+
+/// <summary>
+/// モーダルダイアログと通信中ダイアログを持つ
+/// </summary>
+public class DialogManager : util.MonoSingleton<DialogManager>
+{
+    public Dialog.ModalDialog modalDialog;
+    public Dialog.WaitDialog waitDialog;
+
+    void Awake()
+    {
+        if (this != instance)
+        {
+            Destroy(this);
+            return;
+        }
+        DontDestroyOnLoad(gameObject);
+        modalDialog.gameObject.SetActive(false);
+        waitDialog.gameObject.SetActive(false);
+    }
+}

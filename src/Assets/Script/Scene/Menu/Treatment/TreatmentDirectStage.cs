@@ -31,7 +31,7 @@ namespace Treatment
 
         void Start()
         {
-            keepTime = Time.time;
+            keepTime = UnityEngine.Time.time;
             clickCallback.SetCallback(OnClickSkip);
         }
 
@@ -40,7 +40,7 @@ namespace Treatment
         /// </summary>
         void OnClickSkip()
         {
-            if (Time.time - keepTime < SKIP_VALID_TIME)
+            if (UnityEngine.Time.time - keepTime < SKIP_VALID_TIME)
             {
                 return;
             }

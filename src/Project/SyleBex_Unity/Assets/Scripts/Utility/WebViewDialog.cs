@@ -87,7 +87,7 @@ namespace Dialog
 
         private void OpenMail(string address)
         {
-            string subject = GameSystem.ApplicationName + "のお問い合わせ";
+            string subject = def.GameSystem.ApplicationName + "のお問い合わせ";
             string body = "";
             for (int i = 0; i < 4; i++)
             {

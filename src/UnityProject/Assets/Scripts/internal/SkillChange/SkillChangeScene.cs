@@ -22,7 +22,8 @@ public class SkillChangeScene : MonoBehaviour
 		SelectAdd,		// 継承キャラ選択
 		SelectDelete,	// 忘却対象選択
 		SelectMix,		// 編纂対象選択
-		SelectMax
+		SelectMax,
+		None = SelectBase	// 親キャラのスキル一覧
 	}
 
 

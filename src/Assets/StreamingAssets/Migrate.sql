@@ -1,0 +1,1 @@
+CREATE TABLE migrate(id INTEGER PRIMARY KEY, query TEXT);

@@ -1,0 +1,77 @@
+using System;
+using UnityEngine;
+
+namespace trn {
+	/// <summary>
+	/// ロイヤル商店購入数テーブル
+	/// </summary>
+	[Serializable]
+	public class trn_RoyalShop : TrnBase {
+
+		/// <summary>
+		/// スタックID
+		/// </summary>
+		[SerializeField]
+		private string id;
+		/// <summary>
+		/// ロイヤル商店マスタID
+		/// </summary>
+		public int mst_royal_shop_id;
+		/// <summary>
+		/// 購入数
+		/// </summary>
+		public int buy_num;
+		#region Function
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public trn_RoyalShop() {}
+
+		/// <summary>
+		/// ID
+		/// </summary>
+		public long ID { get { return long.Parse(id); } }
+
+		/// <summary>
+		/// insert sql
+		/// </summary>
+		public override bool InsertDatabase() {
+			string sql = string.Format(@"insert into trn_royal_shop(
+id, mst_royal_shop_id, buy_num)
+values(
+{0}, {1}, {2});", ID, mst_royal_shop_id, buy_num);
+
+			return SqliteManager.ExecuteNonQuery(sql);
+		}
+
+		/// <summary>
+		/// update sql
+		/// </summary>
+		public override bool UpdateDatabase() {
+			string sql = string.Format(@"update trn_royal_shop set
+mst_royal_shop_id = {1}, buy_num = {2}
+where id = {0};", ID, mst_royal_shop_id, buy_num);
+			return SqliteManager.ExecuteNonQuery(sql);
+		}
+
+		/// <summary>
+		/// replace sql
+		/// </summary>
+		public override bool UpsertDatabase() {
+			string sql = string.Format(@"replace into trn_royal_shop(
+id, mst_royal_shop_id, buy_num)
+values(
+{0}, {1}, {2});", ID, mst_royal_shop_id, buy_num);
+
+			return SqliteManager.ExecuteNonQuery(sql);
+		}
+		/// <summary>
+		/// delete
+		/// </summary>
+		public override bool DeleteDatabase() {
+			string sql = string.Format(@"delete from trn_royal_shop where id = {0};", id);
+			return SqliteManager.ExecuteNonQuery(sql);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,134 @@
+// Stand-in of the Unity engine (UnityEngine): the player's console. It stands for the screen and
+// the touch input: `show` prints the active Texts, `click`/`call`/`type` do what a tap, an event
+// wired in a scene file or typing would do, `wait` runs frames.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class PlayerConsole
+	{
+		// コマンドの後に進める模擬時間 (秒)
+		public const float SettleSeconds = 2f;
+		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static void Start(string firstScene)
+		{
+			PlayerLoop.LoadScene(firstScene, SceneManagement.LoadSceneMode.Single);
+			PlayerLoop.Run(SettleSeconds);
+		}
+
+		public static void Run(TextReader input, TextWriter output)
+		{
+			string line;
+			output.Write("> ");
+			while ((line = input.ReadLine()) != null)
+			{
+				if (line.Trim() == "quit") break;
+				output.Write(Execute(line));
+				output.Write("> ");
+			}
+		}
+
+		public static string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2);
+			string rest = words.Length > 1 ? words[1].Trim() : "";
+			string result;
+			try
+			{
+				switch (words[0])
+				{
+					case "": return "";
+					case "show": return Show();
+					case "click": result = Click(rest); break;
+					case "call": result = Call(rest); break;
+					case "type": result = Type(rest); break;
+					case "wait":
+						PlayerLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+						return "";
+					default: return "unknown command: " + words[0] + " (show, click, call, type, wait, quit)\n";
+				}
+			}
+			catch (Exception e)
+			{
+				result = "error: " + (e is TargetInvocationException t ? t.InnerException : e) + "\n";
+			}
+			PlayerLoop.Run(SettleSeconds);
+			return result;
+		}
+
+		public static string Show()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.AppendLine("scenes: " + string.Join(", ", PlayerLoop.LoadedScenes));
+			foreach (GameObject go in PlayerLoop.ActiveObjects())
+			{
+				UI.Text text = go.GetComponents<UI.Text>().FirstOrDefault(t => t.enabled);
+				if (text != null && !string.IsNullOrEmpty(text.text)) sb.AppendLine(PlayerLoop.Path(go) + ": " + text.text.Replace("\n", "\\n"));
+			}
+			return sb.ToString();
+		}
+
+		private static string Click(string name)
+		{
+			UI.Button button = PlayerLoop.ActiveComponents().OfType<UI.Button>().FirstOrDefault(b => PlayerLoop.Path(b.gameObject).EndsWith(name) && b.interactable);
+			if (button == null) return "no active button " + name + "\n";
+			button.onClick.Invoke();
+			return "";
+		}
+
+		private static Component Find(string typeName)
+		{
+			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(x => x.GetType().Name == typeName || x.GetType().FullName == typeName);
+			if (c == null) throw new ArgumentException("no active " + typeName);
+			return c;
+		}
+
+		private static string Call(string text)
+		{
+			string[] parts = text.Split(' ');
+			int dot = parts[0].LastIndexOf('.');
+			Component target = Find(parts[0].Substring(0, dot));
+			string name = parts[0].Substring(dot + 1);
+			string[] args = parts.Skip(1).ToArray();
+			MethodInfo method = null;
+			for (System.Type t = target.GetType(); t != null && method == null; t = t.BaseType)
+				method = t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+			if (method == null) return "no method " + parts[0] + " with " + args.Length + " arguments\n";
+			object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+			object result = method.Invoke(target, values);
+			if (result is System.Collections.IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+			return method.ReturnType == typeof(void) || result is System.Collections.IEnumerator ? "" : result + "\n";
+		}
+
+		private static object Convert(string value, System.Type type)
+		{
+			if (type.IsEnum) return Enum.Parse(type, value);
+			if (type == typeof(string)) return value;
+			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
+			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+		}
+
+		private static string Type(string text)
+		{
+			string[] parts = text.Split(new[] { ' ' }, 2);
+			int dot = parts[0].LastIndexOf('.');
+			Component target = Find(parts[0].Substring(0, dot));
+			string name = parts[0].Substring(dot + 1);
+			FieldInfo field = null;
+			for (System.Type t = target.GetType(); t != null && field == null; t = t.BaseType)
+				field = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
+			UI.InputField input = field?.GetValue(target) as UI.InputField;
+			if (input == null) return "no input field " + parts[0] + "\n";
+			string value = parts.Length > 1 ? parts[1] : "";
+			input.text = value;
+			input.onEndEdit.Invoke(value);
+			return "";
+		}
+	}
+}

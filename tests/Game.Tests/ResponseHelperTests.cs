@@ -1,0 +1,55 @@
+using response;
+using UnityEngine;
+using util;
+using Xunit;
+
+// The rules of HttpManager/ResponseHelper that every job rests on.
+public class ResponseHelperTests : GameTest
+{
+	private static Dialog.ModalDialog Dialog { get { return MonoSingleton<DialogManager>.instance.modalDialog; } }
+
+	private static string Post(string url)
+	{
+		string answer = "unset";
+		MonoSingleton<HttpManager>.instance.Post(url, new send.SendBase(), json => answer = json);
+		PlayerLoop.Run(1f);
+		return answer;
+	}
+
+	[Fact]
+	public void ServerErrorMessageIsShown()
+	{
+		Start("Title");
+		string json = Post(ServerUrl + "no/such");
+		ResponseBase response;
+		Assert.False(ResponseHelper.CheckResponse(json, out response, Dialog));
+		Assert.True(response.IsError);
+		PlayerLoop.Run(1f);
+		Assert.Contains("MessageText: unknown api no/such", Screen());
+	}
+
+	[Fact]
+	public void NetworkErrorGivesNullAndTheConnectError()
+	{
+		Start("Title");
+		Assert.Null(Post("http://127.0.0.1:1/api/player/login"));
+		ResponseBase response;
+		Assert.False(ResponseHelper.CheckResponse(null, out response, Dialog, true));
+		PlayerLoop.Run(1f);
+		Assert.Contains("タップでタイトル画面に戻ります", Screen());
+	}
+
+	[Fact]
+	public void ReloginAndUnreadableJson()
+	{
+		Start("Title");
+		ResponseBase response;
+		Assert.False(ResponseHelper.CheckResponse("{\"relogin_flg\":\"1\"}", out response, Dialog));
+		PlayerLoop.Run(1f);
+		Assert.Contains("日付が変わりました", Screen());
+
+		Assert.False(ResponseHelper.CheckResponse("<html>", out response, Dialog));
+		PlayerLoop.Run(1f);
+		Assert.Contains("データ読み込みエラー", Screen());
+	}
+}
