@@ -1,4 +1,6 @@
 // Stand-in of the game's server: one player's state as the stand-in keeps it.
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -7,7 +9,35 @@ namespace GameServer
 	{
 		public string login_id;
 		public string token;
-		// trn_ テーブル名 → その行 (後の issue で埋める)
-		public JsonObject tables = new JsonObject();
+		// 引き継ぎID
+		public string password;
+		public string last_login_date;
+		public int continue_days;
+		public long next_id = 1;
+		public JsonObject trn_player;
+		public List<int> trn_character_book = new List<int>();
+		// trn_ テーブル名 → 行 (列名はクライアントの trn_ クラスと同じ)
+		public Dictionary<string, List<JsonObject>> tables = new Dictionary<string, List<JsonObject>>();
+
+		public List<JsonObject> Rows(string table)
+		{
+			List<JsonObject> rows;
+			if (!tables.TryGetValue(table, out rows))
+			{
+				rows = new List<JsonObject>();
+				tables[table] = rows;
+			}
+			return rows;
+		}
+
+		public JsonObject Find(string table, long id, string key = "id")
+		{
+			return Rows(table).FirstOrDefault(row => (long)row[key] == id);
+		}
+
+		public long NewId()
+		{
+			return next_id++;
+		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -51,10 +52,16 @@ namespace GameServer
 		public Server(string dataFolder)
 		{
 			this.dataFolder = dataFolder;
-			api = new Dictionary<string, Func<Dictionary<string, string>, object>>
+			// [Api("path")] の付いたメソッドが API
+			api = new Dictionary<string, Func<Dictionary<string, string>, object>>();
+			foreach (MethodInfo method in typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
 			{
-				{ "accessurl/get", AccessUrlGet },
-			};
+				ApiAttribute attribute = method.GetCustomAttribute<ApiAttribute>();
+				if (attribute != null)
+				{
+					api.Add(attribute.Path, method.CreateDelegate<Func<Dictionary<string, string>, object>>(this));
+				}
+			}
 		}
 
 		public void Start()
@@ -215,7 +222,7 @@ namespace GameServer
 			return Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 		}
 
-		// --- accessurl/get ---
+		[Api("accessurl/get")]
 		private object AccessUrlGet(Dictionary<string, string> form)
 		{
 			string sessionId = RandomHex();
@@ -237,5 +244,12 @@ namespace GameServer
 				},
 			};
 		}
+	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class ApiAttribute : Attribute
+	{
+		public readonly string Path;
+		public ApiAttribute(string path) { Path = path; }
 	}
 }

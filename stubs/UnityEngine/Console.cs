@@ -82,11 +82,19 @@ namespace UnityEngine
 			return "";
 		}
 
+		// 有効なものを先に, 無ければ閉じているもの. シーンファイルにだけあってコードが参照しない物
+		// (インスペクタで繋いだボタンから開くパネルなど) は, 初めて呼ばれた時に今のシーンに置く
 		private static Component Find(string typeName)
 		{
-			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(x => x.GetType().Name == typeName || x.GetType().FullName == typeName);
-			if (c == null) throw new ArgumentException("no active " + typeName);
-			return c;
+			Func<Component, bool> match = x => x.GetType().Name == typeName || x.GetType().FullName == typeName;
+			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(match) ?? PlayerLoop.AllComponents().FirstOrDefault(match);
+			if (c != null) return c;
+			System.Type type = PlayerLoop.GameAssembly().GetType(typeName) ?? PlayerLoop.GameAssembly().GetTypes().FirstOrDefault(t => t.Name == typeName);
+			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type) || PlayerLoop.LoadedScenes.Count == 0) throw new ArgumentException("no " + typeName);
+			GameObject root = GameObject.Find(PlayerLoop.LoadedScenes[PlayerLoop.LoadedScenes.Count - 1]);
+			GameObject go = new GameObject(type.Name);
+			go.transform.SetParent(root.transform, false);
+			return go.AddComponent(type);
 		}
 
 		private static string Call(string text)

@@ -354,7 +354,7 @@ namespace UnityEngine
 		}
 
 		// シーンのクラスはゲームのアセンブリ (Assembly-CSharp) にある
-		private static Assembly GameAssembly()
+		internal static Assembly GameAssembly()
 		{
 			return AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "Assembly-CSharp") ?? Assembly.Load("Assembly-CSharp");
 		}
@@ -550,6 +550,8 @@ namespace UnityEngine
 		}
 
 		public static IEnumerable<GameObject> ActiveObjects() { return All(false); }
+
+		internal static IEnumerable<Component> AllComponents() { return All(true).SelectMany(g => g.components).Where(c => !c.destroyed); }
 
 		// テスト間で世界を空にする
 		public static void Reset()

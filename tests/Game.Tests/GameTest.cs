@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -47,5 +50,59 @@ public abstract class GameTest
 	protected static void Start(string scene)
 	{
 		PlayerConsole.Start(scene);
+	}
+
+	protected static string Scene()
+	{
+		return string.Join(",", PlayerLoop.LoadedScenes);
+	}
+
+	protected static int Count(string query)
+	{
+		DataTable table;
+		SqliteManager.ExecuteQuery(query, out table);
+		return table.Rows.Count;
+	}
+
+	protected static string Value(string query)
+	{
+		DataTable table;
+		SqliteManager.ExecuteQuery(query, out table);
+		return table.Rows.Count == 0 ? null : table.Rows[0][table.Columns[0]].ToString();
+	}
+
+	// 新しい端末で利用規約からアカウントを作り, マスタを落として Start まで進む
+	protected static void NewAccount()
+	{
+		Start("Title");
+		Run("call TitleScene.OnClick_StartButton");
+		Run("call TitleScene.OnClick_TermsYes");
+		Run("call TutorialSlideScene.OnClick_Skip");
+		Run("call TutorialScene.OnClick_RegisterButton");
+		Run("call TutorialScene.OnClick_RegisterYesButton");
+		Run("call TutorialScene.OnClick_End");
+		Login();
+	}
+
+	protected static void Login()
+	{
+		Run("call TitleScene.OnClick_StartButton");
+		Run("wait 30");
+	}
+
+	// テストの準備に使う: サーバーの API を直接呼ぶ
+	protected static JsonNode Api(string path, params string[] fields)
+	{
+		using (HttpClient client = new HttpClient())
+		{
+			List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+			form.Add(new KeyValuePair<string, string>("data[login_id]", Device.LoginId));
+			for (int i = 0; i < fields.Length; i += 2)
+			{
+				form.Add(new KeyValuePair<string, string>("data[" + fields[i] + "]", fields[i + 1]));
+			}
+			string json = client.PostAsync(ServerUrl + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+			return JsonNode.Parse(json);
+		}
 	}
 }
