@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public class Player
+	public partial class Player
 	{
 		public string login_id;
 		public string token;
