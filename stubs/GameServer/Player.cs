@@ -18,6 +18,16 @@ namespace GameServer
 		public List<int> trn_character_book = new List<int>();
 		// trn_ テーブル名 → 行 (列名はクライアントの trn_ クラスと同じ)
 		public Dictionary<string, List<JsonObject>> tables = new Dictionary<string, List<JsonObject>>();
+		// 依頼: mst_quest_id → clear_flg (0 進行中, 1 達成, 2 未受注)
+		public Dictionary<string, int> quests = new Dictionary<string, int>();
+		// 贈物・お知らせ (null は箱をまだ作っていない)
+		public List<JsonObject> presents;
+		// 攻勲点: mst_dungeon_id → 点
+		public Dictionary<string, int> kouken = new Dictionary<string, int>();
+		// 帰還で連れ帰った捕縛キャラ (trn_hobaku_id, mst_character_id, words, name, state)
+		public List<JsonObject> captures = new List<JsonObject>();
+		// 部隊の帰還回数
+		public int returns;
 
 		public List<JsonObject> Rows(string table)
 		{

@@ -1,0 +1,21 @@
+// Stand-in of the game's server: My Page.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		[Api("mypage/get")]
+		private object MyPageGet(Dictionary<string, string> form)
+		{
+			Player player = FindPlayer(form);
+			return new
+			{
+				can_clear_quest_count = player.quests.Values.Count(flag => flag == 1),
+				not_read = player.presents == null ? 0 : player.presents.Count(present => (int)present["view_flg"] == 0),
+				current_datetime = Now,
+			};
+		}
+	}
+}
