@@ -77,8 +77,15 @@ namespace UnityEngine
 		private static string Click(string name)
 		{
 			UI.Button button = PlayerLoop.ActiveComponents().OfType<UI.Button>().FirstOrDefault(b => PlayerLoop.Path(b.gameObject).EndsWith(name) && b.interactable);
-			if (button == null) return "no active button " + name + "\n";
-			button.onClick.Invoke();
+			if (button != null)
+			{
+				button.onClick.Invoke();
+				return "";
+			}
+			// ボタンでなければトグル: タップを受ける部品 (Toggle, EventTrigger) に順に送る
+			GameObject go = PlayerLoop.ActiveObjects().FirstOrDefault(g => PlayerLoop.Path(g).EndsWith(name) && g.GetComponents<UI.Toggle>().Length > 0);
+			if (go == null) return "no active button " + name + "\n";
+			foreach (EventSystems.IPointerClickHandler handler in go.GetComponents<EventSystems.IPointerClickHandler>()) handler.OnPointerClick(null);
 			return "";
 		}
 
@@ -131,9 +138,15 @@ namespace UnityEngine
 			FieldInfo field = null;
 			for (System.Type t = target.GetType(); t != null && field == null; t = t.BaseType)
 				field = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
+			string value = parts.Length > 1 ? parts[1] : "";
+			// スライダーは値を動かす (ドラッグ)
+			if (field?.GetValue(target) is UI.Slider slider)
+			{
+				slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+				return "";
+			}
 			UI.InputField input = field?.GetValue(target) as UI.InputField;
 			if (input == null) return "no input field " + parts[0] + "\n";
-			string value = parts.Length > 1 ? parts[1] : "";
 			input.text = value;
 			input.onEndEdit.Invoke(value);
 			return "";

@@ -399,6 +399,11 @@ namespace UnityEngine
 					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target), i);
 					f.SetValue(target, array);
 				}
+				else if (value == null && type == typeof(string[]))
+				{
+					// インスペクタで書いた文字列の配列: 長さも中身もシーンファイルにしか無いので空の文字列で埋める
+					f.SetValue(target, Enumerable.Repeat("", PlaceholderArrayLength).ToArray());
+				}
 				else if (value == null && IsFillable(type))
 				{
 					f.SetValue(target, Placeholder(type, owner, prefix + f.Name, target));
@@ -433,8 +438,8 @@ namespace UnityEngine
 				if (type == typeof(Component) || type == typeof(Transform) || type == typeof(RectTransform)) return NewChild(owner, name).transform;
 				if (type.Assembly != typeof(PlayerLoop).Assembly)
 				{
-					// ゲームのコンポーネントはシーンにあればそれを使う
-					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder));
+					// ゲームのコンポーネントはシーンにあればそれを使う. 同じ持ち主の置き物 (配列の要素, 同じ型の別の欄) は別々
+					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder) && !(x.gameObject.placeholder && x.transform.parent == owner.transform));
 					if (existing != null) return existing;
 				}
 				GameObject child = NewChild(owner, name);
