@@ -164,9 +164,11 @@ namespace GameServer
 			}
 			player.token = RandomHex();
 			bool behind = form["mst_version"] != Master.Version;
+			object bonus = ContinueLoginBonus(player);
 
 			return new
 			{
+				trn_player = bonus == null ? null : player.trn_player,
 				login_result = new
 				{
 					mst_key = behind ? Master.Tables : new string[0],
@@ -177,6 +179,7 @@ namespace GameServer
 					trn_party = Clone(player.Rows("trn_party")),
 					trn_dungeon_release = Stack(null, player.Rows("trn_dungeon_release")),
 					timelimit_dungeon_minutes = "60",
+					continue_login_bonus = bonus,
 				},
 			};
 		}

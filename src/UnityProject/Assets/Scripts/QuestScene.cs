@@ -158,6 +158,7 @@ public class QuestScene : MonoBehaviour
 			this.navigator.transform.SetSiblingIndex(3);
 			Invoke("AutoNaviOut",2f);
 		}
+		this.navigator.navigatorPlace = NavigatorPlace.Quest;
 		this.navigator.SetInformation();
 	}
 

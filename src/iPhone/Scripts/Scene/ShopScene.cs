@@ -31,6 +31,7 @@ public class ShopScene : MonoBehaviour
 
     private void SetNavigator()
     {
+        navigator.navigatorPlace = def.NavigatorPlace.Shop;
         navigator.SetInformation();
     }
 }

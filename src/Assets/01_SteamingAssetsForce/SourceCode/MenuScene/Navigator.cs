@@ -200,7 +200,7 @@ namespace common
         void RefreshFukidashi()
         {
             mst.mst_NavigatorWords[] datas = NavigatorDatabase.GetNavigatorWords(this.mst_navigator_id, this.navigatorPlace);
-            local.local_navigator_talk[] ltu = NavigatorDatabase.GetNavigatorTalk(this.mst_navigator_id);
+            local.local_navigator_talk[] ltu = NavigatorDatabase.GetNavigatorTalk(this.mst_character_id);
             int max_priority = 100;
             def.NavigatorContent[] contents = def.NavigatorData.termsDict[this.navigatorPlace];
 

@@ -30,6 +30,7 @@ public class GachaShopScene : MonoBehaviour
 
     private void SetNavigator()
     {
+        navigator.navigatorPlace = def.NavigatorPlace.GachaShop;
         navigator.SetInformation();
     }
 }

@@ -65,6 +65,7 @@ public class TempleScene : MonoBehaviour {
 
 	private void SetNavigator()
 	{
+		navigator.navigatorPlace = def.NavigatorPlace.Temple;
 		navigator.SetInformation();
 	}
 }
