@@ -117,6 +117,17 @@ namespace UnityEngine
 		private static object Convert(string value, System.Type type)
 		{
 			if (type.IsEnum) return Enum.Parse(type, value);
+			// ポインタのイベント: "x,y" はその位置に指を動かす (Input.mousePosition, delta)
+			if (typeof(EventSystems.BaseEventData).IsAssignableFrom(type))
+			{
+				string[] xy = value.Split(',');
+				Vector3 at = xy.Length == 2 ? new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0) : Input.mousePosition;
+				EventSystems.PointerEventData data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { delta = at - Input.mousePosition };
+				Input.mousePosition = at;
+				return data;
+			}
+			// セルなどのコンポーネント: 名前 (パスの末尾) か, 中に表示している文字で選ぶ
+			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && (PlayerLoop.Path(c.gameObject).EndsWith(value) || c.GetComponentsInChildren<UI.Text>().Any(t => t.text == value))) ?? throw new ArgumentException("no " + type.Name + " " + value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

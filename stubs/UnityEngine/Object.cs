@@ -13,7 +13,13 @@ namespace UnityEngine
 		private static int nextId;
 		private readonly int instanceId = ++nextId;
 		internal bool destroyed;
-		public string name { get; set; } = "";
+		private string objectName = "";
+		// コンポーネントの名前は GameObject の名前
+		public string name
+		{
+			get { return this is Component c && c.gameObject != null ? c.gameObject.name : objectName; }
+			set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value; }
+		}
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }

@@ -403,6 +403,11 @@ namespace UnityEngine
 				{
 					f.SetValue(target, Placeholder(type, owner, prefix + f.Name, target));
 				}
+				else if (value == null && type.IsArray)
+				{
+					// Unity ではシリアライズされた配列は null にならない (中身はシーンファイルが持っていた)
+					f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+				}
 				else if (value == null && typeof(Events.UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					f.SetValue(target, Activator.CreateInstance(type));
