@@ -34,7 +34,7 @@ namespace GachaResult
             characterIcon.sprite = characterRarityIconSprite[c.rare - 1];
             int[] valueArray = { c.vit_growth, c.str_growth, c.pie_growth, c.dex_growth, c.int_growth, c.agi_growth, c.luk_growth };
 
-            for (int j = 0; j < statusStarArea.Length; j++)
+            for (int j = 0; j < valueArray.Length; j++)
             {
                 statusStarArea[j].transform.DestroyChildren();
                 for (int i = 0; i < 5; i++)
