@@ -63,14 +63,14 @@ public class ShopTests : GameTest
 		Run("click YesButton");
 		Assert.Contains("反魂香</size>\\nを購入しました", Screen());
 		Assert.Contains("Buy/itemCountText: 所持数　1/100", Screen());
-		Assert.Contains("GameCoinText:      8,000", Screen());
+		Assert.Contains("GameCoinText:      9,000", Screen());
 		Run("click DialogButton");
 		Run("call BuyScene.ChangeItemList 3");
 		Assert.Contains("在庫：2", Screen());
 		Buy("反魂香");
 		Assert.Equal("2", Value("select count from trn_item_stack where mst_item_id = 40004"));
 		Assert.Equal("2", Value("select buy_num from trn_boltac_shop where mst_boltac_shop_id = 19"));
-		Assert.Equal("6000", Value("select game_coin from trn_player"));
+		Assert.Equal("7000", Value("select game_coin from trn_player"));
 
 		// 並び順は次に来た時も同じ
 		Run("call BuyScene.OnClick_ReturnButton Shop");
@@ -135,7 +135,7 @@ public class ShopTests : GameTest
 		Run("click YesButton");
 		Assert.Contains("売却しました\\n\\n<color=#975029>合計 : 銭貨 50 枚", Screen());
 		Assert.Equal(new[] { "打刀" }, Cells<Sell.SellCellButton>(c => c.goods.name));
-		Assert.Equal("8950", Value("select game_coin from trn_player"));
+		Assert.Equal("9950", Value("select game_coin from trn_player"));
 		Run("click DialogButton");
 
 		Run("call SellScene.ChangeItemList true 3");
@@ -144,7 +144,7 @@ public class ShopTests : GameTest
 		Run("call SellScene.OnClick_SellButton");
 		Run("click YesButton");
 		Assert.Equal(0, Count("select * from trn_item_stack"));
-		Assert.Contains("GameCoinText:      8,974", Screen());
+		Assert.Contains("GameCoinText:      9,974", Screen());
 		Run("click DialogButton");
 
 		// 一度に選べるのは20個まで
@@ -197,12 +197,21 @@ public class ShopTests : GameTest
 		Assert.Equal(Enumerable.Range(1, rare).ToArray(), GameManager.instance.gachaFusuma);
 		Assert.Contains("status/nameText: " + Value("select name from trn_character_stack order by id desc"), Screen());
 
-		Run("call GachaResultFusuma.OnBeginDrag 400,500");
-		Run("call GachaResultFusuma.OnDrag 550,500");
-		Assert.True(Find("Fusuma0/currentAnimation").GetComponent<Animator>().GetBool("End"));
+		// 扉を一枚ずつ開け, 最後の扉で終わる
+		for (int i = 0; i < rare; i++)
+		{
+			Run("call GachaResultFusuma.OnBeginDrag 400,500");
+			Run("call GachaResultFusuma.OnDrag 550,500");
+			if (i < rare - 1)
+			{
+				Assert.True(Find("Fusuma" + i + "/currentAnimation").GetComponent<Animator>().GetBool("Next"));
+				Run("call GachaResultFusuma.AnimationEnd");
+			}
+		}
+		Assert.True(Find("Fusuma" + (rare - 1) + "/currentAnimation").GetComponent<Animator>().GetBool("End"));
 		Run("call GachaResultFusuma.PlayParticle");
 		Run("call GachaResultFusuma.AnimationEnd");
-		Assert.False(Find("Fusuma0").gameObject.activeSelf);
+		Assert.False(Find("Fusuma" + (rare - 1)).gameObject.activeSelf);
 		Assert.Equal("", Run("call GachaResultCircle.AnimationEnd"));
 		Assert.Equal("", Run("call GachaResultCutIn.AnimationEnd"));
 		Run("call GachaResultStatus.AnimationEnd");
@@ -239,7 +248,7 @@ public class ShopTests : GameTest
 
 		Run("call PresentScene.OnClick_YesButton");
 		Assert.Contains("贈物を受け取りました\\n\\n握り飯 × 10\\n銭貨 × 1000", Screen());
-		Assert.Contains("GameCoinText:     11,000", Screen());
+		Assert.Contains("GameCoinText:     12,000", Screen());
 		Assert.Equal("10", Value("select count from trn_item_stack where mst_item_id = 40001"));
 		Run("click DialogButton");
 		// 受け取った贈物は最後. 絞り込むと受け取った贈物と読んだお知らせが消える
