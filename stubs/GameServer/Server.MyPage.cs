@@ -10,6 +10,7 @@ namespace GameServer
 		private object MyPageGet(Dictionary<string, string> form)
 		{
 			Player player = FindPlayer(form);
+			QuestUpdate(player);
 			return new
 			{
 				can_clear_quest_count = player.quests.Values.Count(flag => flag == 1),

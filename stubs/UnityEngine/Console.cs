@@ -117,6 +117,8 @@ namespace UnityEngine
 		private static object Convert(string value, System.Type type)
 		{
 			if (type.IsEnum) return Enum.Parse(type, value);
+			// インスペクタで繋いだイベントが渡す部品 (セルが自分を渡す): パスの末尾か, 中に表示している文字で選ぶ
+			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && (PlayerLoop.Path(c.gameObject).EndsWith(value) || c.GetComponentsInChildren<UI.Text>().Any(t => t.text == value))) ?? throw new ArgumentException("no " + type.Name + " " + value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

@@ -403,6 +403,16 @@ namespace UnityEngine
 				{
 					f.SetValue(target, Placeholder(type, owner, prefix + f.Name, target));
 				}
+				else if (value == null && type == typeof(string[]))
+				{
+					// シーンファイルの文字列の配列: 中身は分からないので置き物と同じくフィールド名と番号
+					f.SetValue(target, Enumerable.Range(0, PlaceholderArrayLength).Select(i => prefix + f.Name + i).ToArray());
+				}
+				else if (type.IsEnum && !Enum.IsDefined(type, value) && Enum.IsDefined(type, owner.transform.root.gameObject.name))
+				{
+					// シーンファイルが入れていた列挙型の値: シーンと同じ名前の値 (シーン "Quest" のナビは NavigatorPlace.Quest)
+					f.SetValue(target, Enum.Parse(type, owner.transform.root.gameObject.name));
+				}
 				else if (value == null && typeof(Events.UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract)
 				{
 					f.SetValue(target, Activator.CreateInstance(type));
