@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,76 @@ public class CaptureQuestTests : GameTest
 		object server = typeof(GameTest).GetField("server", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Dictionary<string, GameServer.Player> players = (Dictionary<string, GameServer.Player>)typeof(GameServer.Server).GetField("players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
 		return players[Device.LoginId];
+	}
+
+	// 帰還で捕縛した志士: サーバーの記録と, 端末が DUNGEON_FINISH の capture_stack から書く行
+	private static void Capture(int id, int mstCharacterId, string words)
+	{
+		ServerPlayer().captures.Add(new JsonObject { ["trn_hobaku_id"] = id.ToString(), ["mst_character_id"] = mstCharacterId, ["words"] = words, ["name"] = "", ["state"] = "1" });
+		new local.local_capture_characters(id.ToString(), mstCharacterId, words).InsertDatabase();
+	}
+
+	[Fact]
+	public void CapturedCharactersJoinOrLeaveThenMyPage()
+	{
+		NewAccount();
+		Capture(901, 10401, "わしを捕らえるとは、なかなかやるのう。");
+		Capture(902, 10601, "……斬るなら斬れ。");
+		Run("call StartScene.OnClick_StratButton");
+		Assert.Equal("Capture", Scene());
+		Assert.Contains("Capture/nameText: 坂本 龍馬", Screen());
+		Assert.Contains("Capture/messageText: わしを捕らえるとは、なかなかやるのう。", Screen());
+		// 防御成長 2 の龍馬は星 3 つ
+		Assert.Equal(3, CountStars("star(Clone)"));
+		Assert.Equal(2, CountStars("star_dark(Clone)"));
+
+		Run("call CaptureAnimationPanel.AnimationEnd");
+		Run("call CaptureScene.OnClick_Capture 1");
+		Run("call CaptureAnimationPanel.AnimationFadeoutEnd");
+		Assert.Contains("坂本 龍馬\\nが仲間になった", Screen());
+		Assert.Equal(1, Count("select * from trn_character_stack where mst_character_id = 10401"));
+		Assert.Equal(5, Count("select * from trn_player_unit"));
+		Assert.Equal(1, Count("select * from trn_character_book where id = 10401"));
+		Assert.Equal(1, Count("select * from local_capture_characters"));
+
+		Run("click DialogButton");
+		Assert.Contains("Capture/nameText: 沖田 総司", Screen());
+		Assert.Contains("Capture/messageText: ……斬るなら斬れ。", Screen());
+		Assert.True(GameObject.Find("buttonLayout").activeSelf);
+		Run("call CaptureScene.OnClick_Capture 2");
+		Run("call CaptureAnimationPanel.AnimationFadeoutEnd");
+		Assert.Contains("銭1000</color>を受け取った\\n握り飯を受け取った\\n\\n沖田 総司\\nは去っていった", Screen());
+		Assert.Contains("GameCoinText:     11,000", Screen());
+		Assert.Equal("1", Value("select count from trn_item_stack where mst_item_id = 40001"));
+		Assert.Equal(0, Count("select * from trn_character_stack where mst_character_id = 10601"));
+		Assert.Empty(ServerPlayer().captures);
+
+		Run("click DialogButton");
+		Assert.Equal("MyPage", Scene());
+	}
+
+	private static int CountStars(string name)
+	{
+		return GameObject.Find("statusStarArea0").transform.Cast<Transform>().Count(child => child.gameObject.name == name);
+	}
+
+	[Fact]
+	public void CancelDropsACaptureWithoutTheServer()
+	{
+		NewAccount();
+		Capture(903, 10501, "俺を縛って何をする気だ。");
+		Run("call StartScene.OnClick_StratButton");
+		Run("call CaptureScene.OnClick_Cancel");
+		Assert.Contains("捕縛取り消し確認", Screen());
+		Run("click NoButton");
+		Assert.Equal(1, Count("select * from local_capture_characters"));
+
+		Run("call CaptureScene.OnClick_Cancel");
+		Run("click YesButton");
+		Assert.Equal(0, Count("select * from local_capture_characters"));
+		Assert.Equal("MyPage", Scene());
+		Assert.Single(ServerPlayer().captures);
+		Assert.Equal(4, Count("select * from trn_character_stack"));
 	}
 
 	// 一覧のセル (プレハブの置き物は quest を持たない)

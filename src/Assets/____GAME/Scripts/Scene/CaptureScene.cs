@@ -72,7 +72,7 @@ public class CaptureScene : MonoBehaviour
         growthes[5] = c.agi_growth;
         growthes[6] = c.luk_growth;
 
-        for (int i = 0; i < statusStarArea.Length; i++)
+        for (int i = 0; i < growthes.Length; i++)
         {
             ExtensionTransform.DestroyChildren(statusStarArea[i].transform);
             for (int j = 0; j < 5; j++)
