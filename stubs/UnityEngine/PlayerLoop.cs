@@ -399,14 +399,19 @@ namespace UnityEngine
 					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target), i);
 					f.SetValue(target, array);
 				}
-				else if (value == null && type == typeof(string[]))
-				{
-					// インスペクタで書いた文字列の配列: 長さも中身もシーンファイルにしか無いので空の文字列で埋める
-					f.SetValue(target, Enumerable.Repeat("", PlaceholderArrayLength).ToArray());
-				}
 				else if (value == null && IsFillable(type))
 				{
 					f.SetValue(target, Placeholder(type, owner, prefix + f.Name, target));
+				}
+				else if (value == null && type == typeof(string[]))
+				{
+					// シーンファイルの文字列の配列: 中身は分からないので置き物と同じくフィールド名と番号
+					f.SetValue(target, Enumerable.Range(0, PlaceholderArrayLength).Select(i => prefix + f.Name + i).ToArray());
+				}
+				else if (type.IsEnum && !Enum.IsDefined(type, value) && Enum.IsDefined(type, owner.transform.root.gameObject.name))
+				{
+					// シーンファイルが入れていた列挙型の値: シーンと同じ名前の値 (シーン "Quest" のナビは NavigatorPlace.Quest)
+					f.SetValue(target, Enum.Parse(type, owner.transform.root.gameObject.name));
 				}
 				else if (value == null && type.IsArray)
 				{

@@ -31,7 +31,6 @@ public class ShopScene : MonoBehaviour
 
     private void SetNavigator()
     {
-        navigator.navigatorPlace = def.NavigatorPlace.Shop;
         navigator.SetInformation();
     }
 }

@@ -30,7 +30,6 @@ public class GachaShopScene : MonoBehaviour
 
     private void SetNavigator()
     {
-        navigator.navigatorPlace = def.NavigatorPlace.GachaShop;
         navigator.SetInformation();
     }
 }

@@ -65,7 +65,6 @@ public class TempleScene : MonoBehaviour {
 
 	private void SetNavigator()
 	{
-		navigator.navigatorPlace = def.NavigatorPlace.Temple;
 		navigator.SetInformation();
 	}
 }
