@@ -116,6 +116,9 @@ namespace UnityEngine
 
 		private static object Convert(string value, System.Type type)
 		{
+			if (value == "null") return null;
+			// 部品の引数 (セルのボタンが自分を渡す) は, その型の有効な部品の n 番目
+			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().Where(type.IsInstanceOfType).ElementAt(int.Parse(value));
 			if (type.IsEnum) return Enum.Parse(type, value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class PlayerLoop
 	{
 		internal const string DontDestroyScene = "DontDestroyOnLoad";
-		private const int PlaceholderArrayLength = 10;
+		private const int PlaceholderArrayLength = 12;
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		private static readonly List<GameObject> roots = new List<GameObject>();
@@ -396,12 +396,17 @@ namespace UnityEngine
 				{
 					if (value != null && ((Array)value).Length > 0) continue;
 					Array array = Array.CreateInstance(type.GetElementType(), PlaceholderArrayLength);
-					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target), i);
+					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target, false), i);
 					f.SetValue(target, array);
 				}
 				else if (value == null && IsFillable(type))
 				{
 					f.SetValue(target, Placeholder(type, owner, prefix + f.Name, target));
+				}
+				else if (value == null && type.IsArray)
+				{
+					// Unity は直列化した配列を null にしない
+					f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
 				}
 				else if (value == null && typeof(Events.UnityEventBase).IsAssignableFrom(type) && !type.IsAbstract)
 				{
@@ -421,7 +426,8 @@ namespace UnityEngine
 			return typeof(Object).IsAssignableFrom(type) && !type.IsAbstract || type == typeof(Component) || type == typeof(Object);
 		}
 
-		private static object Placeholder(Type type, GameObject owner, string name, object holder)
+		// 配列の要素はそれぞれ別の物 (シーンにある物を使い回さない)
+		private static object Placeholder(Type type, GameObject owner, string name, object holder, bool reuse = true)
 		{
 			if (type == typeof(GameObject))
 			{
@@ -431,13 +437,15 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type == typeof(Component) || type == typeof(Transform) || type == typeof(RectTransform)) return NewChild(owner, name).transform;
-				if (type.Assembly != typeof(PlayerLoop).Assembly)
+				if (reuse && type.Assembly != typeof(PlayerLoop).Assembly)
 				{
 					// ゲームのコンポーネントはシーンにあればそれを使う
 					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder));
 					if (existing != null) return existing;
 				}
-				GameObject child = NewChild(owner, name);
+				// パネルが参照するパネルはシーンでは隣に並ぶ (中に置くと, 閉じた時に一緒に隠れる)
+				bool peer = holder.GetType().Name.EndsWith("Panel") && type.Name.EndsWith("Panel") && owner.transform.parent != null;
+				GameObject child = NewChild(peer ? owner.transform.parent.gameObject : owner, name);
 				return child.AddComponent(type);
 			}
 			Object blank = (Object)Activator.CreateInstance(type, true);
