@@ -162,6 +162,7 @@ public class StatusScene : MonoBehaviour
 		if( selectStatusCharacter == 0 )
 		{
 			selectStatusCharacter = PartyDatabase.GetFirstPartyLeader().id;
+			gameManager.selectStatusCharacter = selectStatusCharacter;
 		}
 
 		mtpu = CharacterDatabase.GetPlayerUnitData( selectStatusCharacter );
