@@ -123,6 +123,7 @@ namespace UnityEngine
 
 		private static object Convert(string value, System.Type type)
 		{
+			if (value == "null") return null;
 			if (type.IsEnum) return Enum.Parse(type, value);
 			// ポインタのイベント: "x,y" はその位置に指を動かす (Input.mousePosition, delta)
 			if (typeof(EventSystems.BaseEventData).IsAssignableFrom(type))
@@ -133,7 +134,9 @@ namespace UnityEngine
 				Input.mousePosition = at;
 				return data;
 			}
-			// セルなどのコンポーネント: 名前 (パスの末尾) か, 中に表示している文字で選ぶ
+			// セルなどのコンポーネント: 番号ならその型の有効な部品の n 番目, 他は名前 (パスの末尾) か中に表示している文字で選ぶ
+			int index;
+			if (typeof(Component).IsAssignableFrom(type) && int.TryParse(value, out index)) return PlayerLoop.ActiveComponents().Where(type.IsInstanceOfType).ElementAt(index);
 			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && (PlayerLoop.Path(c.gameObject).EndsWith(value) || c.GetComponentsInChildren<UI.Text>().Any(t => t.text == value))) ?? throw new ArgumentException("no " + type.Name + " " + value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";

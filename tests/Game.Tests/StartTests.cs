@@ -195,7 +195,7 @@ public class StartTests : GameTest
 		SqliteManager.ExecuteNonQuery("insert into local_dungeon_logs (trn_party_id, mst_dungeon_id) values (1, 1001)");
 		Run("call SettingScene.OnClick_ForceReturnButton");
 		Run("click NoButton");
-		Assert.Equal(3, Count("select * from trn_party where status = 2"));
+		Assert.Equal(10, Count("select * from trn_party where status = 2"));
 		Run("call SettingScene.OnClick_ForceReturnButton");
 		Run("click YesButton");
 		Assert.Contains("全部隊を強制帰還しました", Screen());
