@@ -199,7 +199,7 @@ public class StartTests : GameTest
 		Run("call SettingScene.OnClick_ForceReturnButton");
 		Run("click YesButton");
 		Assert.Contains("全部隊を強制帰還しました", Screen());
-		Assert.Equal(3, Count("select * from trn_party where status = 1"));
+		Assert.Equal(10, Count("select * from trn_party where status = 1"));
 		Assert.Equal(0, Count("select * from local_dungeon_logs"));
 		Run("click DialogButton");
 
