@@ -84,10 +84,13 @@ namespace UnityEngine
 
 		// 有効なものを先に, 無ければ閉じているもの. シーンファイルにだけあってコードが参照しない物
 		// (インスペクタで繋いだボタンから開くパネルなど) は, 初めて呼ばれた時に今のシーンに置く
+		// Type[N] は有効なものの N 番目 (0 から. 一覧のセルなど)
 		private static Component Find(string typeName)
 		{
+			int open = typeName.IndexOf('['), index = open < 0 ? 0 : int.Parse(typeName.Substring(open + 1).TrimEnd(']'));
+			if (open >= 0) typeName = typeName.Substring(0, open);
 			Func<Component, bool> match = x => x.GetType().Name == typeName || x.GetType().FullName == typeName;
-			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(match) ?? PlayerLoop.AllComponents().FirstOrDefault(match);
+			Component c = PlayerLoop.ActiveComponents().Where(match).Skip(index).FirstOrDefault() ?? PlayerLoop.AllComponents().FirstOrDefault(match);
 			if (c != null) return c;
 			System.Type type = PlayerLoop.GameAssembly().GetType(typeName) ?? PlayerLoop.GameAssembly().GetTypes().FirstOrDefault(t => t.Name == typeName);
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type) || PlayerLoop.LoadedScenes.Count == 0) throw new ArgumentException("no " + typeName);
@@ -117,6 +120,7 @@ namespace UnityEngine
 		private static object Convert(string value, System.Type type)
 		{
 			if (type.IsEnum) return Enum.Parse(type, value);
+			if (typeof(Component).IsAssignableFrom(type)) return Find(value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

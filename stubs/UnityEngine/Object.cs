@@ -77,6 +77,8 @@ namespace UnityEngine
 		internal string sceneName;
 		// シーンファイルの代わりに作られた物 (プレハブの中身は GetComponent で補う)
 		internal bool placeholder;
+		// 複製 (Instantiate) で作られた物
+		internal bool copy;
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
@@ -111,6 +113,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+			// 置き物 (複製でない) はシーンファイルが指していたシーン内の物の代わり: ゲームのコンポーネントがシーンにあればそれ
+			if (found == null && placeholder && !copy && type.Assembly != typeof(GameObject).Assembly) found = PlayerLoop.Existing(type);
 			if (found == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) found = AddComponent(type);
 			return found;
 		}

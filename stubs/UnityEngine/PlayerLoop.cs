@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class PlayerLoop
 	{
 		internal const string DontDestroyScene = "DontDestroyOnLoad";
-		private const int PlaceholderArrayLength = 10;
+		private const int PlaceholderArrayLength = 12;
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		private static readonly List<GameObject> roots = new List<GameObject>();
@@ -75,6 +75,7 @@ namespace UnityEngine
 			c.name = go.name;
 			go.components.Add(c);
 			if (c is MonoBehaviour mb) behaviours.Add(mb);
+			SceneValues(c);
 			building++;
 			try
 			{
@@ -84,11 +85,11 @@ namespace UnityEngine
 			{
 				building--;
 			}
-			if (building == 0) Awaken(go);
+			if (building == 0) Awaken(go.transform.root.gameObject);
 			return c;
 		}
 
-		// 生成された GameObject 以下の Awake / OnEnable
+		// 生成された GameObject のシーン (シーンの一番上に置いた置き物も) の Awake / OnEnable
 		private static void Awaken(GameObject root)
 		{
 			foreach (GameObject go in Walk(root, false).ToArray())
@@ -396,8 +397,12 @@ namespace UnityEngine
 				{
 					if (value != null && ((Array)value).Length > 0) continue;
 					Array array = Array.CreateInstance(type.GetElementType(), PlaceholderArrayLength);
-					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target), i);
+					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target, true), i);
 					f.SetValue(target, array);
+				}
+				else if (value == null && type == typeof(string[]))
+				{
+					f.SetValue(target, Enumerable.Repeat("", PlaceholderArrayLength).ToArray());
 				}
 				else if (value == null && IsFillable(type))
 				{
@@ -416,12 +421,27 @@ namespace UnityEngine
 			}
 		}
 
+		// シーンファイルの値の代わり: ゲームのコンポーネントの列挙型のフィールドは, シーンと同じ名前の値があればそれ
+		private static void SceneValues(Component c)
+		{
+			if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(PlayerLoop).Assembly) return;
+			string scene = c.transform.root.gameObject.name;
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+				if (f.FieldType.IsEnum && Enum.IsDefined(f.FieldType, scene)) f.SetValue(c, Enum.Parse(f.FieldType, scene));
+		}
+
+		internal static Component Existing(Type type)
+		{
+			return All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed);
+		}
+
 		private static bool IsFillable(Type type)
 		{
 			return typeof(Object).IsAssignableFrom(type) && !type.IsAbstract || type == typeof(Component) || type == typeof(Object);
 		}
 
-		private static object Placeholder(Type type, GameObject owner, string name, object holder)
+		// part: 配列の要素 (持ち主の部品) は一つずつ持ち主の下に作る
+		private static object Placeholder(Type type, GameObject owner, string name, object holder, bool part = false)
 		{
 			if (type == typeof(GameObject))
 			{
@@ -431,13 +451,14 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type == typeof(Component) || type == typeof(Transform) || type == typeof(RectTransform)) return NewChild(owner, name).transform;
-				if (type.Assembly != typeof(PlayerLoop).Assembly)
+				if (type.Assembly != typeof(PlayerLoop).Assembly && !part)
 				{
 					// ゲームのコンポーネントはシーンにあればそれを使う
-					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder));
+					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder) && !SerializedFields(holder.GetType()).Any(g => ReferenceEquals(g.GetValue(holder), x)));
 					if (existing != null) return existing;
 				}
-				GameObject child = NewChild(owner, name);
+				// ゲームのコンポーネント (別のパネルなど) はシーンの一番上に置く: 持ち主を閉じても隠れない
+				GameObject child = NewChild(type.Assembly != typeof(PlayerLoop).Assembly && !part ? owner.transform.root.gameObject : owner, name);
 				return child.AddComponent(type);
 			}
 			Object blank = (Object)Activator.CreateInstance(type, true);
@@ -487,7 +508,7 @@ namespace UnityEngine
 			{
 				building--;
 			}
-			if (building == 0) Awaken(clone);
+			if (building == 0) Awaken(clone.transform.root.gameObject);
 			return clone;
 		}
 
@@ -496,6 +517,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(original.name);
 			go.active = original.active;
 			go.placeholder = original.placeholder;
+			go.copy = true;
 			go.tag = original.tag;
 			map[original] = go;
 			map[original.transform] = go.transform;
