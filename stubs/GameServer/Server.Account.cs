@@ -136,6 +136,14 @@ namespace GameServer
 			{
 				player.Rows("trn_dungeon_release").Add(new JsonObject { ["id"] = player.NewId(), ["mst_dungeon_id"] = dungeon["id"].DeepClone(), ["start_datetime"] = Now, ["end_datetime"] = "2100-01-01 00:00:00" });
 			}
+			// 初期の補給品: 珠, 砥石, 秘伝書を各種 3 個
+			foreach (string kind in new[] { "jewel", "training_stone", "seed" })
+			{
+				foreach (JsonObject mst in Master.Table("mst_" + kind).Cast<JsonObject>())
+				{
+					player.Rows("trn_" + kind + "_stack").Add(new JsonObject { ["id"] = player.NewId(), ["mst_" + kind + "_id"] = mst["id"].DeepClone(), ["count"] = 3 });
+				}
+			}
 			players[player.login_id] = player;
 
 			return new

@@ -212,6 +212,12 @@ namespace GameServer
 			return null;
 		}
 
+		// テストの準備用: login_id のプレイヤー
+		public Player PlayerOf(string loginId)
+		{
+			return players[loginId];
+		}
+
 		private static object Error(string message, int code)
 		{
 			return new { message = new { message = message, code = code } };

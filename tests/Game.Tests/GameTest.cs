@@ -12,7 +12,7 @@ using Xunit;
 // a fresh persistentDataPath for each test, scenes loaded through the engine stand-in.
 public abstract class GameTest
 {
-	private static GameServer.Server server;
+	protected static GameServer.Server server;
 	protected static string ServerUrl;
 
 	protected GameTest()

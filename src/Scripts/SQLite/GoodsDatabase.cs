@@ -139,8 +139,7 @@ on trn_{0}_stack.mst_{0}_id = mst_{0}.id where count != 0;", type.ToString().ToL
 
         string sql = string.Format(
 @"
-select trn_{0}_stack.id, trn_{0}_stack.mst_{0}_id, trn_{0}_stack.training_value, trn_{0}_stack.training_count, 
-mst_{0}.*
+select mst_{0}.*, trn_{0}_stack.*
 from trn_{0}_stack join mst_{0}
 on trn_{0}_stack.mst_{0}_id = mst_{0}.id
 where trn_{0}_stack.id = {1};", type.ToString().ToLower(), id
