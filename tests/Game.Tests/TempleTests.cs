@@ -204,4 +204,163 @@ public class TempleTests : GameTest
 		Run("call CheckFarewellPanel.OnClick_ReturnButton");
 		Assert.Contains("所持数　2/30", Screen());
 	}
+
+	// 負傷と状態異常 (鉄斎), 重篤 (田中 権三)
+	private static void Injure()
+	{
+		Set("trn_character_stack", Id("鉄斎"), "dead_flg", 2);
+		Set("trn_character_stack", Id("鉄斎"), "abnormal_condition", "0100000000000000");
+		Set("trn_character_stack", Id("田中 権三"), "dead_flg", 3);
+	}
+
+	[Fact]
+	public void TempleCountsWhoNeedsTreatmentOrRevival()
+	{
+		SyncedAccount();
+		Injure();
+		Run("call MenuManager.ChangeSubScene Temple");
+		Assert.Contains("treatmentCount: 1", Screen());
+		Assert.Contains("reviveCount: 1", Screen());
+		Assert.Contains("templeCount: 2", Screen());
+		Assert.Contains("navigator/charaName: 了然", Screen());
+		Run("call TempleScene.ChangeSubScene Revive");
+		Assert.Equal("Revive", Scene());
+	}
+
+	[Fact]
+	public void TreatmentHealsForItsPriceFreeForBeginners()
+	{
+		SyncedAccount();
+		Injure();
+		long tessai = Id("鉄斎");
+		Player.kouken["1001"] = 10;
+		Run("call MenuManager.ChangeSubScene Temple");
+		Run("call TempleScene.ChangeSubScene Treatment");
+		Run("call TreatmentScene.OnClickCharaListCell " + tessai);
+		Assert.Contains("moneyText: 70", Screen());
+		Coins(60);
+		Run("call TreatmentScene.OnClick_TreatmentButton");
+		Run("click YesButton");
+		Assert.Contains("銭貨が不足しています", Screen());
+		Run("click DialogButton");
+
+		Coins(1000);
+		Run("call TreatmentScene.OnClick_TreatmentButton");
+		Assert.Contains("使用 銭貨 : 70 枚", Screen());
+		Run("click YesButton");
+		Run("call TreatmentDirectStage.AnimationEnd");
+		Assert.Contains("成功</color> UC　　Lv.1　　鉄斎", Screen());
+		Run("click DialogButton");
+		Assert.Equal("0|0000000000000000", Value("select dead_flg || '|' || abnormal_condition from trn_character_stack where id = " + tessai));
+		Assert.Equal("930", Value("select game_coin from trn_player"));
+		Assert.Contains("templeCount: 1", Screen());
+		Assert.Contains("moneyText: 0", Screen());
+
+		// 初心者は無料
+		Player.kouken.Clear();
+		GameManager.instance.isBeginner = true;
+		Set("trn_character_stack", tessai, "dead_flg", 1);
+		Run("call TreatmentScene.Refresh");
+		Assert.Contains("moneyText: 治療無料！", Screen());
+		Run("call TreatmentScene.OnClickCharaListCell " + tessai);
+		Run("call TreatmentScene.OnClick_TreatmentButton");
+		Run("click YesButton");
+		Assert.Equal("0", Value("select dead_flg from trn_character_stack where id = " + tessai));
+		Assert.Equal("930", Value("select game_coin from trn_player"));
+	}
+
+	[Fact]
+	public void ReviveUsesDonorsAndSucceedsAtTheMastersChance()
+	{
+		SyncedAccount();
+		long gonzo = Id("田中 権三"), ryonen = Id("了然"), tessai = Id("鉄斎"), weapon = long.Parse(Value("select id from trn_weapon_stack"));
+		Set("trn_character_stack", gonzo, "dead_flg", 3);
+		Set("trn_weapon_stack", weapon, "trn_character_stack_id", tessai);
+		LeaveParty("了然", "鉄斎");
+		Run("call MenuManager.ChangeSubScene Temple");
+		Run("call TempleScene.ChangeSubScene Revive");
+		Run("call ReviveDonorPanel.Close");
+		Run("call ReviveBasePanel.Open");
+		Run("call ReviveBasePanel.OnClick_ReviveCellButton " + gonzo);
+		Assert.Equal(2, UnityEngine.Object.FindObjectOfType<Revive.ReviveDonorPanel>().GetComponentsInChildren<CharacterCellButton>().Length);
+		Run("call ReviveDonorPanel.OnClickCharaListCell " + ryonen);
+		Run("call ReviveDonorPanel.OnClickCharaListCell " + tessai);
+		Run("call ReviveDonorPanel.OnClick_EnterButton");
+		// ドナー二人: レベル 5+5, レア度 R 10 と UC 5, 人数 5
+		Assert.Contains("使用 銭貨 : 300 枚</color>\\n成功確率 : 30 ％", Screen());
+
+		GameServer.Server.Dice = new Fixed(0.29);
+		Run("click YesButton");
+		Run("call ReviveDirectStage.AnimationEnd");
+		Assert.Contains("施術は成功しました", Screen());
+		Run("click DialogButton");
+		Assert.Equal("0", Value("select dead_flg from trn_character_stack where id = " + gonzo));
+		Assert.Equal(2, Count("select * from trn_character_stack"));
+		Assert.Equal("0", Value("select trn_character_stack_id from trn_weapon_stack"));
+		Assert.Equal("9700", Value("select game_coin from trn_player"));
+		Assert.Contains("templeCount: 0", Screen());
+	}
+
+	[Fact]
+	public void SkillChangeLearnsCompositesAndForgetsWithMaterialCharacters()
+	{
+		SyncedAccount();
+		long ryonen = Id("了然");
+		LeaveParty("結城 鈴", "鉄斎", "田中 権三");
+		Run("call MenuManager.ChangeSubScene Temple");
+		Run("call TempleScene.ChangeSubScene SkillChange");
+		Run("call SkillChangeConfirmPanel.Close");
+		Run("call SkillChangeMaterialCharacterSelectPanel.Close");
+		Run("call SkillChangeSkillSelectPanel.Close");
+		GameServer.Server.Dice = new Fixed(0);
+		Func<string, long, string> change = (button, material) =>
+		{
+			Run("call SkillChangeCharacterSelectPanel.OnClick_CharacterSelectButton " + ryonen);
+			Run("call " + button);
+			Run("call SkillChangeMaterialCharacterSelectPanel.OnClick_MaterialCharacterSelectButton " + material);
+			Run("call SkillChangeSkillCellButton.OnClick_Button");
+			return Screen();
+		};
+		Func<string> skills = () => Value("select skill_1 || ',' || skill_2 || ',' || skill_3 from trn_player_unit where trn_character_stack_id = " + ryonen);
+
+		// 入魂: 空いた枠に資材の技能 (早合, 位 1: 80% × UC 0.8)
+		string confirm = change("SkillChangeSkillCellButton[1].OnClick_ButtonAdd", Id("田中 権三"));
+		Assert.Contains("textProbability: 64%", confirm);
+		Assert.Contains("textCost: 500", confirm);
+		Coins(400);
+		Run("call SkillChangeConfirmPanel.OnClick_EnterButton");
+		Assert.Contains("銭貨が不足しています", Screen());
+		Run("click DialogButton");
+		Coins(10000);
+		Run("call SkillChangeConfirmPanel.OnClick_EnterButton");
+		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Assert.Contains("入魂は成功しました", Screen());
+		Run("click DialogButton");
+		Assert.Equal("121,111,0", skills());
+		Assert.Equal(3, Count("select * from trn_character_stack"));
+
+		// 昇魂: 応急手当 + 鼓舞 → 蘭方医術 (位 1+1→2: 70% × R 0.9)
+		confirm = change("SkillChangeSkillCellButton[0].OnClick_ButtonAdd", Id("結城 鈴"));
+		Assert.Contains("textProbability: 63%", confirm);
+		Assert.Contains("textSkillName: 蘭方医術", confirm);
+		Run("call SkillChangeConfirmPanel.OnClick_EnterButton");
+		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Assert.Contains("昇魂は成功しました", Screen());
+		Run("click DialogButton");
+		Assert.Equal("122,111,0", skills());
+
+		// 亡魂: 資材のレア度の費用と成功率
+		Run("call SkillChangeCharacterSelectPanel.OnClick_CharacterSelectButton " + ryonen);
+		Run("call SkillChangeSkillCellButton[1].OnClick_ButtonDelete");
+		Run("call SkillChangeMaterialCharacterSelectPanel.OnClick_MaterialCharacterSelectButton " + Id("鉄斎"));
+		Assert.Contains("textProbability: 100%", Screen());
+		Run("call SkillChangeDeleteConfirmPanel.OnClick_EnterButton");
+		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Assert.Contains("亡魂は成功しました", Screen());
+		Run("click DialogButton");
+		Assert.Equal("122,0,0", skills());
+		Assert.Equal(1, Count("select * from trn_character_stack"));
+		Assert.Equal(1, Count("select * from trn_player_unit"));
+		Assert.Equal("7200", Value("select game_coin from trn_player"));
+	}
 }
