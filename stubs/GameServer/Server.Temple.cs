@@ -10,8 +10,8 @@ namespace GameServer
 	public partial class Server
 	{
 		private static readonly string[] EquipmentKinds = { "weapon", "guard", "accessory" };
-		// 秘伝書 (mst_seed の id 順) が上げる能力値 (説明文の通り)
 		private static readonly string[] SkillSlots = Enumerable.Range(1, 10).Select(i => "skill_" + i).ToArray();
+		// 秘伝書 (mst_seed の id 順) が上げる能力値 (説明文の通り)
 		private static readonly string[] SeedParams = { "str", "vit", "dex", "pie", "agi", "int", "luk" };
 
 		// 成否の抽選 (テストは結果の決まった乱数に差し替える)
@@ -147,12 +147,12 @@ namespace GameServer
 			{
 				return Error("これ以上鍛錬できません", 400);
 			}
-			// 追加の砥石一つにつき費用が一割引き
 			JsonObject training = Master.Find("mst_training", value + 1, "training");
 			if (stone == null || Int(stone["count"]) < 1 + useAddStone)
 			{
 				return Error("砥石が足りません", 400);
 			}
+			// 追加の砥石一つにつき費用が一割引き. 成功率は鍛錬値ごとの mst_training
 			if (!Pay(player, Int(training["game_coin_1"]) * (10 - useAddStone) / 10))
 			{
 				return Error("銭貨が不足しています", 400);
@@ -273,7 +273,8 @@ namespace GameServer
 			JsonObject target = player.Find("trn_character_stack", long.Parse(form["trn_character_stack_id"]));
 			List<long> donorIds = Ids(form, "donor_trn_character_stack_ids");
 			List<JsonObject> donors = donorIds.Select(id => player.Find("trn_character_stack", id)).ToList();
-			if (target == null || Int(target["dead_flg"]) != 3 || donors.Count == 0 || donors.Count > 5 || donors.Contains(null) || donors.Contains(target))
+			if (target == null || Int(target["dead_flg"]) != 3 || donors.Count == 0 || donors.Count > 5 || donors.Contains(null)
+				|| donors.Any(donor => Int(donor["dead_flg"]) != 0 || donor["abnormal_condition"].ToString() != NoAbnormal))
 			{
 				return Error("施術できません", 400);
 			}
