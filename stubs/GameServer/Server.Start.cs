@@ -11,12 +11,6 @@ namespace GameServer
 		// 通貨の報酬 (def.RewardType: rg=1, adventure_point=2, game_coin=3) → trn_player の列
 		private static readonly string[] CoinColumns = { null, "free_rg", "adventure_point", "game_coin" };
 
-		// テストが「別の日」を作るためにプレイヤーの状態を触る
-		public Player PlayerOf(string loginId)
-		{
-			return players[loginId];
-		}
-
 		// 今の攻勲シーズン (master.json の kouken_season: 始まっている最後の行)
 		private static JsonObject KoukenSeason()
 		{
@@ -50,7 +44,13 @@ namespace GameServer
 			return day;
 		}
 
-		// 攻勲点: 戦場ごとの点とその合計. 初心者はシーズン最初の報酬にまだ届いていないプレイヤー
+		// 初心者: 攻勲点の合計がシーズン最初の報酬にまだ届いていないプレイヤー (寺院の治療が無料)
+		private static bool Beginner(Player player)
+		{
+			return player.kouken.Values.Sum() < (int)KoukenSeason()["reward"][0]["kouken_point"];
+		}
+
+		// 攻勲点: 戦場ごとの点とその合計
 		[Api("kouken/get")]
 		private object KoukenGet(Dictionary<string, string> form)
 		{
@@ -61,7 +61,7 @@ namespace GameServer
 			{
 				trn_dungeon_kouken = player.kouken.Select(pair => new { mst_dungeon_id = int.Parse(pair.Key), kouken_point = pair.Value }),
 				kouken_point = total,
-				beginner_flg = total < (int)season["reward"][0]["kouken_point"] ? 1 : 0,
+				beginner_flg = Beginner(player) ? 1 : 0,
 				kouken_season = season,
 			};
 		}

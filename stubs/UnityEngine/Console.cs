@@ -91,10 +91,13 @@ namespace UnityEngine
 
 		// 有効なものを先に, 無ければ閉じているもの. シーンファイルにだけあってコードが参照しない物
 		// (インスペクタで繋いだボタンから開くパネルなど) は, 初めて呼ばれた時に今のシーンに置く
+		// Type[N] は有効なものの N 番目 (0 から. 一覧のセルなど)
 		private static Component Find(string typeName)
 		{
+			int open = typeName.IndexOf('['), index = open < 0 ? 0 : int.Parse(typeName.Substring(open + 1).TrimEnd(']'));
+			if (open >= 0) typeName = typeName.Substring(0, open);
 			Func<Component, bool> match = x => x.GetType().Name == typeName || x.GetType().FullName == typeName;
-			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(match) ?? PlayerLoop.AllComponents().FirstOrDefault(match);
+			Component c = PlayerLoop.ActiveComponents().Where(match).Skip(index).FirstOrDefault() ?? PlayerLoop.AllComponents().FirstOrDefault(match);
 			if (c != null) return c;
 			System.Type type = PlayerLoop.GameAssembly().GetType(typeName) ?? PlayerLoop.GameAssembly().GetTypes().FirstOrDefault(t => t.Name == typeName);
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type) || PlayerLoop.LoadedScenes.Count == 0) throw new ArgumentException("no " + typeName);
@@ -134,10 +137,10 @@ namespace UnityEngine
 				Input.mousePosition = at;
 				return data;
 			}
-			// セルなどのコンポーネント: 番号ならその型の有効な部品の n 番目, 他は名前 (パスの末尾) か中に表示している文字で選ぶ
+			// セルなどのコンポーネント: 番号ならその型の有効な部品の n 番目, 他は名前 (パスの末尾) か中に表示している文字, 無ければ型の名前で選ぶ
 			int index;
 			if (typeof(Component).IsAssignableFrom(type) && int.TryParse(value, out index)) return PlayerLoop.ActiveComponents().Where(type.IsInstanceOfType).ElementAt(index);
-			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && (PlayerLoop.Path(c.gameObject).EndsWith(value) || c.GetComponentsInChildren<UI.Text>().Any(t => t.text == value))) ?? throw new ArgumentException("no " + type.Name + " " + value);
+			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().FirstOrDefault(c => type.IsInstanceOfType(c) && (PlayerLoop.Path(c.gameObject).EndsWith(value) || c.GetComponentsInChildren<UI.Text>().Any(t => t.text == value))) ?? Find(value);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
