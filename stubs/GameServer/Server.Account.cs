@@ -122,27 +122,15 @@ namespace GameServer
 			{
 				player.Rows("trn_party").Add(new JsonObject { ["id"] = player.NewId(), ["name"] = name, ["status"] = 1 });
 			}
-			// 初期の仲間は UC と R のキャラクター, 装備は各種一つずつ (未装備)
+			// 初期の仲間は UC と R のキャラクター (武具と補給品は贈物箱の「入隊の支度」で渡す)
 			foreach (JsonObject mst in Master.Table("mst_character").Cast<JsonObject>().Where(row => (int)row["rare"] <= 2))
 			{
 				AddCharacter(player, (long)mst["id"]);
-			}
-			foreach (string kind in new[] { "weapon", "guard", "accessory" })
-			{
-				AddEquipment(player, kind, (long)Master.Table("mst_" + kind)[0]["id"]);
 			}
 			// 各シリーズの最初の戦場を開放する
 			foreach (JsonObject dungeon in Master.Table("mst_dungeon").Cast<JsonObject>().GroupBy(row => (long)row["series_id"]).Select(group => group.First()))
 			{
 				player.Rows("trn_dungeon_release").Add(new JsonObject { ["id"] = player.NewId(), ["mst_dungeon_id"] = dungeon["id"].DeepClone(), ["start_datetime"] = Now, ["end_datetime"] = "2100-01-01 00:00:00" });
-			}
-			// 初期の補給品: 珠, 砥石, 秘伝書を各種 3 個
-			foreach (string kind in new[] { "jewel", "training_stone", "seed" })
-			{
-				foreach (JsonObject mst in Master.Table("mst_" + kind).Cast<JsonObject>())
-				{
-					player.Rows("trn_" + kind + "_stack").Add(new JsonObject { ["id"] = player.NewId(), ["mst_" + kind + "_id"] = mst["id"].DeepClone(), ["count"] = 3 });
-				}
 			}
 			players[player.login_id] = player;
 

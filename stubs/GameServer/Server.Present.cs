@@ -7,7 +7,7 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		// 新しいアカウントの箱: お知らせ一つと贈物三つ. items の kind は trn_player の列名か item / ticket
+		// 新しいアカウントの箱: お知らせ一つと贈物四つ. items の kind は trn_player の列名か, スタックの種類 (item, ticket, weapon, jewel …)
 		private List<JsonObject> Presents(Player player)
 		{
 			if (player.presents == null)
@@ -18,9 +18,26 @@ namespace GameServer
 					Present(2, "開始記念の金貨", "開始記念の贈物です。", Gift("free_rg", 0, 50, "金貨")),
 					Present(3, "旅立ちの握り飯", "道中の腹ごしらえにどうぞ。", Gift("item", 40001, 10, "握り飯"), Gift("game_coin", 0, 1000, "銭貨")),
 					Present(4, "召喚札の贈物", "召喚所で召喚札をお使いください。", Gift("ticket", 2, 1, "召喚札")),
+					StarterKit(),
 				};
 			}
 			return player.presents;
+		}
+
+		// 入隊の支度: 武器・防具・装飾品を一つずつと, 珠・砥石・秘伝書を各種 3 個
+		private static JsonObject StarterKit()
+		{
+			List<JsonObject> gifts = new List<JsonObject>();
+			foreach (string kind in new[] { "weapon", "guard", "accessory" })
+			{
+				JsonNode mst = Master.Table("mst_" + kind)[0];
+				gifts.Add(Gift(kind, Int(mst["id"]), 1, (string)mst["name"]));
+			}
+			foreach (string kind in new[] { "jewel", "training_stone", "seed" })
+			{
+				gifts.AddRange(Master.Table("mst_" + kind).Select(mst => Gift(kind, Int(mst["id"]), 3, (string)mst["name"])));
+			}
+			return Present(5, "入隊の支度", "入隊の支度です。武具と補給品をお受け取りください。", gifts.ToArray());
 		}
 
 		private static JsonObject Present(int id, string title, string context, params JsonObject[] items)
@@ -82,17 +99,25 @@ namespace GameServer
 			List<JsonObject> presents = Ids(form, "message_ids").Select(id => Presents(player).FirstOrDefault(present => Int(present["message_id"]) == id)).ToList();
 			bool ok = presents.Count > 0 && presents.All(present => present != null && Int(present["reward"]) == 1 && Int(present["view_flg"]) != 2);
 
-			Dictionary<string, List<JsonObject>> add = new Dictionary<string, List<JsonObject>> { ["item"] = new List<JsonObject>(), ["ticket"] = new List<JsonObject>() };
-			Dictionary<string, List<JsonObject>> update = new Dictionary<string, List<JsonObject>> { ["item"] = new List<JsonObject>(), ["ticket"] = new List<JsonObject>() };
+			string[] kinds = { "item", "ticket", "jewel", "training_stone", "seed", "weapon", "guard", "accessory" };
+			Dictionary<string, List<JsonObject>> add = kinds.ToDictionary(kind => kind, kind => new List<JsonObject>());
+			Dictionary<string, List<JsonObject>> update = kinds.ToDictionary(kind => kind, kind => new List<JsonObject>());
 			List<string> lines = new List<string>();
 			foreach (JsonObject present in ok ? presents : new List<JsonObject>())
 			{
 				foreach (JsonNode gift in present["items"].AsArray())
 				{
 					string kind = (string)gift["kind"];
-					if (add.ContainsKey(kind))
+					if (kind == "weapon" || kind == "guard" || kind == "accessory")
 					{
-						AddCount(player, kind, Int(gift["id"]), kind == "item" ? "count" : "free_count", Int(gift["count"]), add[kind], update[kind]);
+						for (int i = 0; i < Int(gift["count"]); i++)
+						{
+							add[kind].Add(AddEquipment(player, kind, Int(gift["id"])));
+						}
+					}
+					else if (add.ContainsKey(kind))
+					{
+						AddCount(player, kind, Int(gift["id"]), kind == "ticket" ? "free_count" : "count", Int(gift["count"]), add[kind], update[kind]);
 					}
 					else
 					{
@@ -109,10 +134,12 @@ namespace GameServer
 				["item_string"] = string.Join("\n", lines),
 				["trn_character_book"] = new JsonObject { ["id"] = new JsonArray() },
 				["trn_player"] = player.trn_player.DeepClone(),
-				["trn_item_stack"] = Stack(add["item"], update["item"]),
-				["trn_ticket_stack"] = Stack(add["ticket"], update["ticket"]),
 			};
-			foreach (string stack in new[] { "trn_accessory_stack", "trn_character_stack", "trn_dungeon_release", "trn_guard_stack", "trn_jewel_stack", "trn_player_unit", "trn_seed_stack", "trn_summon_series", "trn_training_stone_stack", "trn_weapon_stack" })
+			foreach (string kind in kinds)
+			{
+				result["trn_" + kind + "_stack"] = Stack(add[kind], update[kind]);
+			}
+			foreach (string stack in new[] { "trn_character_stack", "trn_dungeon_release", "trn_player_unit", "trn_summon_series" })
 			{
 				result[stack] = Stack();
 			}

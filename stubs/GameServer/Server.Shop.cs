@@ -23,16 +23,20 @@ namespace GameServer
 			return int.Parse(node.ToString());
 		}
 
-		// item / ticket のスタックの数を増やす (無ければ行を作る). 作った行は add に, あった行は update に入れる
+		// 数を持つスタック (item, ticket, jewel …) の数を増やす (無ければ行を作る). 作った行は add に, あった行は update に入れる
 		private static void AddCount(Player player, string kind, long mstId, string column, int count, List<JsonObject> add, List<JsonObject> update)
 		{
 			string table = "trn_" + kind + "_stack";
 			JsonObject row = player.Rows(table).FirstOrDefault(r => Int(r["mst_" + kind + "_id"]) == mstId);
 			if (row == null)
 			{
-				row = kind == "item"
-					? new JsonObject { ["id"] = player.NewId(), ["mst_item_id"] = mstId, ["count"] = 0, ["isLock"] = 0 }
-					: new JsonObject { ["id"] = player.NewId(), ["mst_ticket_id"] = mstId, ["charge_count"] = 0, ["free_count"] = 0 };
+				row = kind == "ticket"
+					? new JsonObject { ["id"] = player.NewId(), ["mst_ticket_id"] = mstId, ["charge_count"] = 0, ["free_count"] = 0 }
+					: new JsonObject { ["id"] = player.NewId(), ["mst_" + kind + "_id"] = mstId, ["count"] = 0 };
+				if (kind == "item")
+				{
+					row["isLock"] = 0;
+				}
 				player.Rows(table).Add(row);
 				add.Add(row);
 			}

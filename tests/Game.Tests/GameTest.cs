@@ -84,6 +84,15 @@ public abstract class GameTest
 		Login();
 	}
 
+	// 贈物箱の「入隊の支度」(武具と補給品) を受け取る
+	protected static void ReceiveStarterKit()
+	{
+		Run("call MenuManager.ChangeSubScene Present");
+		Run("call PresentScene.Onclick_PresentBox 入隊の支度");
+		Run("call PresentScene.OnClick_YesButton");
+		Run("click DialogButton");
+	}
+
 	protected static void Login()
 	{
 		Run("call TitleScene.OnClick_StartButton");

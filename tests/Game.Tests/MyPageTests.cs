@@ -25,16 +25,11 @@ public class MyPageTests : GameTest
 		Assert.True(SqliteManager.ExecuteNonQuery(query));
 	}
 
-	// 同期で装備を端末に落としてから My Page の第一部隊を開く
+	// 贈物の武具を受け取ってから My Page の第一部隊を開く
 	private static void OpenFirstPartyWithEquipment()
 	{
 		NewAccount();
-		Start("Title");
-		Run("call TitleScene.OnClick_PlayerSystemButton");
-		Run("call TitlePlayerSystemPanel.OnClick_SyncButton");
-		Run("click YesButton");
-		Run("wait 10");
-		Run("click DialogButton");
+		ReceiveStarterKit();
 		Start("MyPage");
 		Run("click PartyButton1/button");
 	}
@@ -133,9 +128,10 @@ public class MyPageTests : GameTest
 		Run("call StatusScene.OnClick_ChangeEquipment 1");
 		Run("call StatusScene.OnClick_OpenGuard 1");
 		Run("call StatusScene.OnClick_ChangeEquipment 1");
-		Assert.Equal("15", Value("select equipment_weapon_1 from trn_player_unit where trn_character_stack_id = 11"));
-		Assert.Equal("11", Value("select trn_character_stack_id from trn_guard_stack where id = 16"));
-		Assert.Equal("15", ServerPlayer().Find("trn_player_unit", 11, "trn_character_stack_id")["equipment_weapon_1"].ToString());
+		string weapon = Value("select id from trn_weapon_stack");
+		Assert.Equal(weapon, Value("select equipment_weapon_1 from trn_player_unit where trn_character_stack_id = 11"));
+		Assert.Equal("11", Value("select trn_character_stack_id from trn_guard_stack"));
+		Assert.Equal(weapon, ServerPlayer().Find("trn_player_unit", 11, "trn_character_stack_id")["equipment_weapon_1"].ToString());
 		Assert.Contains("Status/statusEquipButton0/equipText: 木刀", Screen());
 		Assert.Contains("Status/statusEquipButton1/equipText: 鉢金", Screen());
 		Assert.Contains("威力　　　<color=#F7E60D>3～6", Screen());
@@ -144,14 +140,14 @@ public class MyPageTests : GameTest
 		Run("call StatusScene.OnClick_OpenListWeapon");
 		Run("call StatusScene.OnClick_ChangeEquipment 0");
 		Assert.Equal("0", Value("select equipment_weapon_1 from trn_player_unit where trn_character_stack_id = 11"));
-		Assert.Equal("0", Value("select trn_character_stack_id from trn_weapon_stack where id = 15"));
+		Assert.Equal("0", Value("select trn_character_stack_id from trn_weapon_stack"));
 		Assert.Contains("Status/statusEquipButton0/equipText: 装備なし", Screen());
 
 		Run("call StatusScene.OnClick_RemoveEquipmentAll");
 		Assert.Contains("全ての装備を外しました", Screen());
 		Run("click DialogButton");
 		Assert.Equal("0", Value("select equipment_helmet from trn_player_unit where trn_character_stack_id = 11"));
-		Assert.Equal("0", Value("select trn_character_stack_id from trn_guard_stack where id = 16"));
+		Assert.Equal("0", Value("select trn_character_stack_id from trn_guard_stack"));
 		Assert.Contains("Status/statusEquipButton1/equipText: 装備なし", Screen());
 
 		Run("call StatusScene.OnClick_ReturnButton");

@@ -239,12 +239,12 @@ public class ShopTests : GameTest
 	{
 		NewAccount();
 		Run("call MenuManager.ChangeSubScene Present");
-		Assert.Equal(new[] { "サムライスキーマへようこそ", "開始記念の金貨", "旅立ちの握り飯", "召喚札の贈物" }, Cells<Present.PresentCellButton>(c => c.box.title));
+		Assert.Equal(new[] { "サムライスキーマへようこそ", "開始記念の金貨", "旅立ちの握り飯", "召喚札の贈物", "入隊の支度" }, Cells<Present.PresentCellButton>(c => c.box.title));
 		Run("call PresentScene.Onclick_PresentBox サムライスキーマへようこそ");
 		Assert.Contains("detailPanel/messageText: 志士の皆様", Screen());
 		Run("call PresentScene.Onclick_PresentBox 旅立ちの握り飯");
 		Assert.Contains("detailPanel/rewardText: ・握り飯　×　10\\n・銭貨　×　1000", Screen());
-		Assert.Equal(new[] { "1", "0", "1", "0" }, Cells<Present.PresentCellButton>(c => c.box.view_flg.ToString()));
+		Assert.Equal(new[] { "1", "0", "1", "0", "0" }, Cells<Present.PresentCellButton>(c => c.box.view_flg.ToString()));
 
 		Run("call PresentScene.OnClick_YesButton");
 		Assert.Contains("贈物を受け取りました\\n\\n握り飯 × 10\\n銭貨 × 1000", Screen());
@@ -254,7 +254,7 @@ public class ShopTests : GameTest
 		// 受け取った贈物は最後. 絞り込むと受け取った贈物と読んだお知らせが消える
 		Assert.Equal("旅立ちの握り飯", Cells<Present.PresentCellButton>(c => c.box.title).Last());
 		Run("call PresentScene.FilteringList Unreceived");
-		Assert.Equal(new[] { "開始記念の金貨", "召喚札の贈物" }, Cells<Present.PresentCellButton>(c => c.box.title));
+		Assert.Equal(new[] { "開始記念の金貨", "召喚札の贈物", "入隊の支度" }, Cells<Present.PresentCellButton>(c => c.box.title));
 		Run("call PresentScene.FilteringList All");
 
 		Run("call PresentScene.OnClick_BulkButton");

@@ -17,17 +17,10 @@ public class TempleTests : GameTest
 	}
 
 	// 新しいアカウントを作り, サーバーの持ち物 (装備, 珠, 砥石, 秘伝書) を同期してログインする
-	private static void SyncedAccount()
+	private static void KitAccount()
 	{
 		NewAccount();
-		Start("Title");
-		Run("call TitleScene.OnClick_PlayerSystemButton");
-		Run("call TitlePlayerSystemPanel.OnClick_SyncButton");
-		Run("click YesButton");
-		Run("wait 10");
-		Run("click DialogButton");
-		Login();
-		Run("click DialogButton");
+		ReceiveStarterKit();
 	}
 
 	private static GameServer.Player Player { get { return server.PlayerOf(Device.LoginId); } }
@@ -62,7 +55,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void EnchantAddsTheJewelsEnchantAndFailsWithoutAFreeSlot()
 	{
-		SyncedAccount();
+		KitAccount();
 		Run("call MenuManager.ChangeSubScene Enchant");
 		Run("call EnchantJewelSelectPanel.Close");
 		Run("call StrengtheningSelectPanel.ChangeTabKind 0");
@@ -94,7 +87,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void BlacksmithTrainsWithAStoneAndRefusesPastTheMaxOrWithoutCoins()
 	{
-		SyncedAccount();
+		KitAccount();
 		Run("call MenuManager.ChangeSubScene Blacksmith");
 		Run("call BlacksmithSelectPanel.Close");
 		Func<string> train = () =>
@@ -138,7 +131,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void DevotionUsesASeedAndRaisesItsValueOnSuccess()
 	{
-		SyncedAccount();
+		KitAccount();
 		long ryonen = Id("了然");
 		Run("call MenuManager.ChangeSubScene Temple");
 		Run("call TempleScene.ChangeSubScene Devotion");
@@ -173,13 +166,13 @@ public class TempleTests : GameTest
 		Run("call SelectDevotionSeedPanel.OnClick_SeedButton SeedButton");
 		Run("click YesButton");
 		Assert.Contains("撃剣の秘伝書が足りません", Screen());
-		Assert.Equal(1, (int)Player.Rows("trn_seed_stack").First(row => (int)row["mst_seed_id"] == 1)["count"]);
+		Assert.Equal(1, (int)Player.Rows("trn_seed_stack").First(row => row["mst_seed_id"].ToString() == "1")["count"]);
 	}
 
 	[Fact]
 	public void FarewellSendsCharactersAwayForCoinsAndFreesTheirEquipment()
 	{
-		SyncedAccount();
+		KitAccount();
 		long tessai = Id("鉄斎"), gonzo = Id("田中 権三"), weapon = long.Parse(Value("select id from trn_weapon_stack"));
 		Set("trn_weapon_stack", weapon, "trn_character_stack_id", tessai);
 		Run("call MenuManager.ChangeSubScene Temple");
@@ -216,7 +209,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void TempleCountsWhoNeedsTreatmentOrRevival()
 	{
-		SyncedAccount();
+		KitAccount();
 		Injure();
 		Run("call MenuManager.ChangeSubScene Temple");
 		Assert.Contains("treatmentCount: 1", Screen());
@@ -230,7 +223,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void TreatmentHealsForItsPriceFreeForBeginners()
 	{
-		SyncedAccount();
+		KitAccount();
 		Injure();
 		long tessai = Id("鉄斎");
 		Player.kouken["1001"] = 300;
@@ -273,7 +266,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void ReviveUsesDonorsAndSucceedsAtTheMastersChance()
 	{
-		SyncedAccount();
+		KitAccount();
 		long gonzo = Id("田中 権三"), ryonen = Id("了然"), tessai = Id("鉄斎"), weapon = long.Parse(Value("select id from trn_weapon_stack"));
 		Set("trn_character_stack", gonzo, "dead_flg", 3);
 		Set("trn_weapon_stack", weapon, "trn_character_stack_id", tessai);
@@ -305,7 +298,7 @@ public class TempleTests : GameTest
 	[Fact]
 	public void SkillChangeLearnsCompositesAndForgetsWithMaterialCharacters()
 	{
-		SyncedAccount();
+		KitAccount();
 		long ryonen = Id("了然");
 		LeaveParty("結城 鈴", "鉄斎", "田中 権三");
 		Run("call MenuManager.ChangeSubScene Temple");
