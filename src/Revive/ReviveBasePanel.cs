@@ -191,7 +191,7 @@ namespace Revive
 
             List<CharacterCellButton> sortingList = new List<CharacterCellButton>();
 
-            List<long> sorting = new List<long>(CharacterDatabase.GetCharacters(buttonName));
+            List<long> sorting = CharacterDatabase.GetCharacters(buttonName);
             for (int i = 0; i < sorting.Count; i++)
             {
                 CharacterCellButton searched = SearchCharacterCellButton(sorting[i]);

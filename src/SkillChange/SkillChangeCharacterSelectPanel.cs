@@ -186,7 +186,7 @@ namespace SkillChange
 
             List<CharacterCellButton> sortingList = new List<CharacterCellButton>();
 
-            List<long> sorting = new List<long>(CharacterDatabase.GetCharacters(buttonName));
+            List<long> sorting = CharacterDatabase.GetCharacters(buttonName);
             for (int i = 0; i < sorting.Count; i++)
             {
                 CharacterCellButton searched = SearchCharacterCellButton(sorting[i]);
