@@ -64,13 +64,11 @@ public class SqliteDatabase
 		if (flag || !File.Exists(path))
 		{
 			string source = Path.Combine(Application.streamingAssetsPath, defaultDbName);
-			if (!File.Exists(source))
+			string sql = Path.ChangeExtension(source, ".sql");
+			// .sql が .db より新しければ作り直す
+			if (File.Exists(sql) && (!File.Exists(source) || File.GetLastWriteTimeUtc(sql) > File.GetLastWriteTimeUtc(source)))
 			{
-				string sql = Path.ChangeExtension(source, ".sql");
-				if (File.Exists(sql))
-				{
-					Build(source, sql);
-				}
+				Build(source, sql);
 			}
 			File.Copy(source, path, true);
 		}

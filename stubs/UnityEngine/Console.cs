@@ -77,8 +77,17 @@ namespace UnityEngine
 		private static string Click(string name)
 		{
 			UI.Button button = PlayerLoop.ActiveComponents().OfType<UI.Button>().FirstOrDefault(b => PlayerLoop.Path(b.gameObject).EndsWith(name) && b.interactable);
-			if (button == null) return "no active button " + name + "\n";
-			button.onClick.Invoke();
+			if (button != null)
+			{
+				button.onClick.Invoke();
+				return "";
+			}
+			// ボタンでなくタップを受ける物 (IPointerDownHandler / IPointerClickHandler)
+			Component tapped = PlayerLoop.ActiveComponents().FirstOrDefault(c => (c is EventSystems.IPointerDownHandler || c is EventSystems.IPointerClickHandler) && PlayerLoop.Path(c.gameObject).EndsWith(name));
+			if (tapped == null) return "no active button " + name + "\n";
+			EventSystems.PointerEventData data = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
+			foreach (EventSystems.IPointerDownHandler h in tapped.GetComponents<EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+			foreach (EventSystems.IPointerClickHandler h in tapped.GetComponents<EventSystems.IPointerClickHandler>()) h.OnPointerClick(data);
 			return "";
 		}
 
@@ -117,6 +126,9 @@ namespace UnityEngine
 		private static object Convert(string value, System.Type type)
 		{
 			if (type.IsEnum) return Enum.Parse(type, value);
+			// インスペクタで繋いだイベントの引数になっている部品: 名前 (パス) で指す. タップの情報は何を書いても新しい物
+			if (typeof(Component).IsAssignableFrom(type)) return PlayerLoop.ActiveComponents().First(c => type.IsInstanceOfType(c) && PlayerLoop.Path(c.gameObject).EndsWith(value));
+			if (typeof(EventSystems.BaseEventData).IsAssignableFrom(type)) return new EventSystems.PointerEventData(EventSystems.EventSystem.current);
 			if (type == typeof(string)) return value;
 			if (type == typeof(bool)) return value == "1" || value.ToLower() == "true";
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

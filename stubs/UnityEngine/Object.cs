@@ -13,7 +13,7 @@ namespace UnityEngine
 		private static int nextId;
 		private readonly int instanceId = ++nextId;
 		internal bool destroyed;
-		public string name { get; set; } = "";
+		public virtual string name { get; set; } = "";
 		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
@@ -159,6 +159,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
+		// 部品の名前は GameObject の名前
+		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }

@@ -396,7 +396,7 @@ namespace UnityEngine
 				{
 					if (value != null && ((Array)value).Length > 0) continue;
 					Array array = Array.CreateInstance(type.GetElementType(), PlaceholderArrayLength);
-					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target), i);
+					for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(type.GetElementType(), owner, prefix + f.Name + i, target, true), i);
 					f.SetValue(target, array);
 				}
 				else if (value == null && IsFillable(type))
@@ -421,7 +421,7 @@ namespace UnityEngine
 			return typeof(Object).IsAssignableFrom(type) && !type.IsAbstract || type == typeof(Component) || type == typeof(Object);
 		}
 
-		private static object Placeholder(Type type, GameObject owner, string name, object holder)
+		private static object Placeholder(Type type, GameObject owner, string name, object holder, bool element = false)
 		{
 			if (type == typeof(GameObject))
 			{
@@ -433,9 +433,11 @@ namespace UnityEngine
 				if (type == typeof(Component) || type == typeof(Transform) || type == typeof(RectTransform)) return NewChild(owner, name).transform;
 				if (type.Assembly != typeof(PlayerLoop).Assembly)
 				{
-					// ゲームのコンポーネントはシーンにあればそれを使う
-					Object existing = All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder));
+					// ゲームのコンポーネントはシーンにあればそれを使い, 無ければシーンの一番上に置く (パネルを閉じても
+					// それが指す別のパネルは消えない). 配列の要素は持ち主の子の部品で, それぞれ別の物
+					Object existing = element ? null : All(true).SelectMany(g => g.components).FirstOrDefault(x => type.IsInstanceOfType(x) && !x.destroyed && !ReferenceEquals(x, holder));
 					if (existing != null) return existing;
+					while (!element && owner.transform.parent != null) owner = owner.transform.parent.gameObject;
 				}
 				GameObject child = NewChild(owner, name);
 				return child.AddComponent(type);
