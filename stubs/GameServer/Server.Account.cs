@@ -13,7 +13,7 @@ namespace GameServer
 		private const string NoAbnormal = "0000000000000000";
 		// 引き継ぎIDの文字 (クライアントは半角英数字だけ受け付ける)
 		private const string PasswordLetters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
-		private static readonly string[] PartyNames = { "第一部隊", "第二部隊", "第三部隊" };
+		private static readonly string[] PartyNames = { "第一部隊", "第二部隊", "第三部隊", "第四部隊", "第五部隊", "第六部隊", "第七部隊", "第八部隊", "第九部隊", "第十部隊" };
 
 		private static string Now
 		{

@@ -22,7 +22,7 @@ public class AccountTests : GameTest
 
 		Assert.False(string.IsNullOrEmpty(Device.LoginId));
 		Assert.Equal("坂田", Value("select name from trn_player"));
-		Assert.Equal(3, Count("select * from trn_party"));
+		Assert.Equal(10, Count("select * from trn_party"));
 		Assert.Equal(4, Count("select * from trn_character_stack"));
 		Assert.Equal(4, Count("select * from trn_player_unit"));
 		Assert.Equal(4, Count("select * from trn_character_book"));

@@ -864,7 +864,7 @@ order by id desc limit 1;", trn_party_id);
 
 
         DataTable dt;
-        string query = string.Format("select id from local_dungeon_logs where trn_party_id={0} order by id asc limit 1;",
+        string query = string.Format("select id from local_dungeon_logs where trn_party_id={0} order by id desc limit 1;",
                                          GameManager.instance.selectPartyID);
 
         if (!SqliteManager.ExecuteQuery(query, out dt))

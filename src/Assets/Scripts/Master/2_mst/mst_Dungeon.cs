@@ -12,6 +12,13 @@ namespace mst
 		public		int		shortcut_rg;							// 即時帰還の金額
 		public		int		clear_kouken_point;						// クリアに必要な攻勲点
 		public		int		sp_ticket_num;							// 必要なチケット数
+		public		string	description;							// 説明
+		public		int		level;									// 難易度(1～10)
+		public		int		floor_num;								// 階層数
+		public		int		log_num;								// 1階層のログ数
+		public		int		log_seconds;							// ログ1件の秒数
+		public		float	pos_x;									// 地図上の旗の位置
+		public		float	pos_y;
 
 		public mst_Dungeon(DataRow dr)
 		{
@@ -36,24 +43,52 @@ namespace mst
 			if (dr.ContainsKey("sp_ticket_num")) {
 				sp_ticket_num = int.Parse(dr["sp_ticket_num"].ToString());
 			}
+			if (dr.ContainsKey("description")) {
+				description = dr["description"].ToString();
+			}
+			if (dr.ContainsKey("level")) {
+				level = int.Parse(dr["level"].ToString());
+			}
+			if (dr.ContainsKey("floor_num")) {
+				floor_num = int.Parse(dr["floor_num"].ToString());
+			}
+			if (dr.ContainsKey("log_num")) {
+				log_num = int.Parse(dr["log_num"].ToString());
+			}
+			if (dr.ContainsKey("log_seconds")) {
+				log_seconds = int.Parse(dr["log_seconds"].ToString());
+			}
+			if (dr.ContainsKey("pos_x")) {
+				pos_x = float.Parse(dr["pos_x"].ToString());
+			}
+			if (dr.ContainsKey("pos_y")) {
+				pos_y = float.Parse(dr["pos_y"].ToString());
+			}
 		}
 
 		public override bool InsertDatabase()
 		{
-			string sql = "insert into mst_dungeon (\nid, name, series_id, dungeon_type, shortcut_rg, clear_kouken_point, sp_ticket_num)\nvalues(\n" +
+			string sql = "insert into mst_dungeon (\nid, name, series_id, dungeon_type, shortcut_rg, clear_kouken_point, sp_ticket_num, description, level, floor_num, log_num, log_seconds, pos_x, pos_y)\nvalues(\n" +
 						id + ", '" +
 						SqlText.Escape(name) + "', " +
 						series_id + ", " +
 						dungeon_type + ", " +
 						shortcut_rg + ", " +
 						clear_kouken_point + ", " +
-						sp_ticket_num + ")";
+						sp_ticket_num + ", '" +
+						SqlText.Escape(description) + "', " +
+						level + ", " +
+						floor_num + ", " +
+						log_num + ", " +
+						log_seconds + ", " +
+						pos_x + ", " +
+						pos_y + ")";
 			return SqliteManager.ExecuteNonQuery(sql);
 		}
 
 		public override string InsertValuesInit()
 		{
-			return "insert into mst_dungeon (id, name, series_id, dungeon_type, shortcut_rg, clear_kouken_point, sp_ticket_num) values";
+			return "insert into mst_dungeon (id, name, series_id, dungeon_type, shortcut_rg, clear_kouken_point, sp_ticket_num, description, level, floor_num, log_num, log_seconds, pos_x, pos_y) values";
 		}
 
 		public override string InsertValues()
@@ -65,7 +100,14 @@ namespace mst
 						dungeon_type + ", " +
 						shortcut_rg + ", " +
 						clear_kouken_point + ", " +
-						sp_ticket_num + ")";
+						sp_ticket_num + ", '" +
+						SqlText.Escape(description) + "', " +
+						level + ", " +
+						floor_num + ", " +
+						log_num + ", " +
+						log_seconds + ", " +
+						pos_x + ", " +
+						pos_y + ")";
 		}
 	}
 }

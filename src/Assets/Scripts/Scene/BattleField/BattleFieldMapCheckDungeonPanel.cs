@@ -132,6 +132,12 @@ namespace BattleField
                     continue;
                 }
 
+                // シーンファイルがグループを入れていないボタンは並び順 (local_party_items.item_n のグループ n)
+                if (itemButtons[i].groupId == 0)
+                {
+                    itemButtons[i].groupId = i + 1;
+                }
+
                 //使用可能携行品を設定
                 foreach (mst.mst_Portable row in mstPortable)
                 {

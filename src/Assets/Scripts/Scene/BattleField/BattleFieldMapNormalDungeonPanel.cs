@@ -68,6 +68,11 @@ namespace BattleField
             for (int i = 0; i < dungeonSeriesButtons.Length; i++)
             {
                 var x = dungeonSeriesButtons[i];
+                // シーンファイルが地域IDを入れていないボタンは地図の領域と同じ順
+                if (x.series_id == 0 && i < def.GameSystem.DUNGEON_SERIESES.Length)
+                {
+                    x.series_id = def.GameSystem.DUNGEON_SERIESES[i];
+                }
                 if (x.series_id == 2001)
                 {
                     // 特別な地域は表示しない
