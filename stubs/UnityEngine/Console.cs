@@ -95,6 +95,13 @@ namespace UnityEngine
 		// (インスペクタで繋いだボタンから開くパネルなど) は, 初めて呼ばれた時に今のシーンに置く
 		private static Component Find(string typeName)
 		{
+			// Type[N]: 有効な物の N 番目 (0 から. 同じ名前の部品が並ぶ一覧の行)
+			int bracket = typeName.IndexOf('[');
+			if (bracket > 0)
+			{
+				string name = typeName.Substring(0, bracket);
+				return PlayerLoop.ActiveComponents().Where(x => x.GetType().Name == name).ElementAt(int.Parse(typeName.Substring(bracket + 1).TrimEnd(']')));
+			}
 			Func<Component, bool> match = x => x.GetType().Name == typeName || x.GetType().FullName == typeName;
 			Component c = PlayerLoop.ActiveComponents().FirstOrDefault(match) ?? PlayerLoop.AllComponents().FirstOrDefault(match);
 			if (c != null) return c;
@@ -103,7 +110,10 @@ namespace UnityEngine
 			GameObject root = GameObject.Find(PlayerLoop.LoadedScenes[PlayerLoop.LoadedScenes.Count - 1]);
 			GameObject go = new GameObject(type.Name);
 			go.transform.SetParent(root.transform, false);
-			return go.AddComponent(type);
+			c = go.AddComponent(type);
+			// シーンにあった物なので Start は済んでいる
+			PlayerLoop.Frame();
+			return c;
 		}
 
 		private static string Call(string text)
