@@ -160,10 +160,10 @@ namespace GameServer
 				return Error("部隊に志士がいません", 201);
 			}
 
-			// 通行手形
+			// 通行手形 (端末と同じく charge_count を数える)
 			int tickets = Int(dungeon["sp_ticket_num"]);
 			JsonObject ticket = player.Rows("trn_ticket_stack").FirstOrDefault(row => Int(row["mst_ticket_id"]) == 1);
-			if (tickets > 0 && (ticket == null || Int(ticket["free_count"]) + Int(ticket["charge_count"]) < tickets))
+			if (tickets > 0 && (ticket == null || Int(ticket["charge_count"]) < tickets))
 			{
 				return Error("通行手形が不足しています", 202);
 			}
@@ -189,10 +189,8 @@ namespace GameServer
 			List<JsonObject> update = new List<JsonObject>(), delete = new List<JsonObject>();
 			if (tickets > 0)
 			{
-				int free = Int(ticket["free_count"]);
-				ticket["free_count"] = Math.Max(0, free - tickets);
-				ticket["charge_count"] = Int(ticket["charge_count"]) - Math.Max(0, tickets - free);
-				if (Int(ticket["free_count"]) + Int(ticket["charge_count"]) == 0)
+				ticket["charge_count"] = Int(ticket["charge_count"]) - tickets;
+				if (Int(ticket["charge_count"]) == 0)
 				{
 					player.Rows("trn_ticket_stack").Remove(ticket);
 					delete.Add(ticket);

@@ -42,6 +42,66 @@ public class DungeonTests : GameTest
 		Run("call MyPageResultPanel.OnClick_NextButton");
 	}
 
+	private static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void MapShowsOpenSeriesAndFlagsThenTheTicketTab()
+	{
+		ToMyPage();
+		// 攻勲点 (kouken/get の分): 東海の6戦場のうち2つ達成, 掛川宿は半分. 期間限定戦場は開催中, 手形は2枚
+		util.MonoSingleton<GameManager>.instance.koukenPointBase.UpdateKoukenPointBase(350, new[] { new trn.trn_DungeonKouken(1001, 100), new trn.trn_DungeonKouken(1002, 150), new trn.trn_DungeonKouken(1003, 100) });
+		SqliteManager.ExecuteNonQuery("insert into trn_dungeon_release (id, mst_dungeon_id) values (89, 1002), (90, 1003), (91, 2003)");
+		SqliteManager.ExecuteNonQuery("update trn_dungeon_release set start_datetime = datetime('now', 'localtime') where id = 91");
+		SqliteManager.ExecuteNonQuery("insert into trn_ticket_stack (id, mst_ticket_id, charge_count) values (92, 1, 2)");
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_SortieButton");
+		Assert.Equal("BattleFieldMap", Scene());
+		Assert.True(Find<UnityEngine.UI.Button>("dungeonSeriesButtons0/button").interactable);
+		Assert.True(Find<UnityEngine.UI.Button>("dungeonSeriesButtons1/button").interactable);
+		Assert.False(Find<UnityEngine.UI.Button>("dungeonSeriesButtons2/button").interactable);
+		Assert.True(GameObject.Find("areas1").activeSelf);
+		Assert.Equal(new Color(25f / 255f, 10f / 255f, 1, 128f / 255f), Find<UnityEngine.UI.Image>("areas0").color);
+		Assert.Contains("normalDungeonPanel/koukenPoint: 350 ポイント", Screen());
+
+		Run("click dungeonSeriesButtons2");
+		Assert.Null(GameObject.Find("dungeonFlag(Clone)1001"));
+		Run("click dungeonSeriesButtons0");
+		Assert.Contains("dungeonFlag(Clone)1001/dungeonNameText: 甲府城下", Screen());
+		Assert.Equal(1f, Find<UnityEngine.UI.Slider>("dungeonFlag(Clone)1001/koukenGauge").value);
+		Assert.Equal(0.5f, Find<UnityEngine.UI.Slider>("dungeonFlag(Clone)1003/koukenGauge").value);
+		Assert.False(Find<UnityEngine.UI.Button>("dungeonFlag(Clone)1004/button").interactable);
+
+		// 手形戦場: 期間限定の地域には残り時間
+		Run("click tabToggle1");
+		Assert.Null(GameObject.Find("BattleFieldMap/dungeonPanel"));
+		string screen = Screen();
+		Assert.Contains("specialDungeonSeriesPanel/ticketText: 2", screen);
+		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 特別戦場　<size=28>残り00:59:", screen);
+		Run("call BattleFieldMapSpecialDungeonSeriesPanel.OnClick_DungeonButton specialDungeonSeriesButton(Clone)2001");
+		screen = Screen();
+		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 黒船来航", screen);
+		Assert.Contains("specialDungeonSeriesButton(Clone)2003/nameText: 【期間限定】鳥羽伏見の戦い", screen);
+
+		Run("call BattleFieldMapScene.OnClick_ReturnButton");
+		Assert.Equal("MyPage", Scene());
+	}
+
+	[Fact]
+	public void TimeLimitedSeriesIsSkippedWhenItsTimeIsOver()
+	{
+		ToMyPage();
+		SqliteManager.ExecuteNonQuery("insert into trn_dungeon_release (id, mst_dungeon_id, start_datetime) values (91, 2003, datetime('now', 'localtime', '-2 hours'))");
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_SortieButton");
+		Run("click tabToggle1");
+		string screen = Screen();
+		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 特別戦場\n", screen);
+		Assert.DoesNotContain("残り", screen);
+	}
+
 	[Fact]
 	public void SortieWithPortablesWritesTheLogThenGoesBackToMyPage()
 	{
@@ -104,5 +164,163 @@ public class DungeonTests : GameTest
 		Run("call MyPageResultPanel.OnClick_NextButton");
 		Assert.Equal("MyPage", Scene());
 		Assert.Equal(0, Count("select * from local_capture_characters"));
+	}
+
+	[Fact]
+	public void CheckRefusesShortSilverGoldOrTickets()
+	{
+		ToMyPage();
+		SqliteManager.ExecuteNonQuery("update trn_player set adventure_point = 20, free_rg = 0");
+		ToDungeon(0, 1001);
+		Run("click itemButtons0");
+		Run("call BattleFieldMapCheckDungeonPanel.OnClick_SortieButton");
+		Assert.Contains("silverText: 30<color=#C32583>(不足)</color>", Screen());
+		Assert.Contains("MessageText: 銀貨が不足しています", Screen());
+		Run("click DialogButton");
+		Run("click itemButtons0");
+		Run("click itemButtons0");
+		Run("click itemButtons0");
+		Run("call BattleFieldMapCheckDungeonPanel.OnClick_SortieButton");
+		Assert.Contains("MessageText: 金貨が不足しています", Screen());
+		Run("click DialogButton");
+
+		// 黒船来航は手形が1枚いる
+		Run("call BattleFieldMapCheckDungeonPanel.OnClick_ReturnButton");
+		Run("click tabToggle1");
+		Run("call BattleFieldMapSpecialDungeonSeriesPanel.OnClick_DungeonButton specialDungeonSeriesButton(Clone)2001");
+		Run("call BattleFieldMapSpecialDungeonInfoPanel.OnClick_DungeonButton specialDungeonSeriesButton(Clone)2001");
+		Assert.Contains("ticketText: 1枚<color=#C32583>(不足)</color>", Screen());
+		Run("call BattleFieldMapCheckDungeonPanel.OnClick_SortieButton");
+		Assert.Contains("MessageText: 通行手形が不足しています", Screen());
+		Assert.Equal(0, Count("select * from local_dungeon_logs"));
+	}
+
+	[Fact]
+	public void LastDungeonButtonSortiesAgainWithTheSavedPortables()
+	{
+		ToMyPage();
+		ToDungeon(0, 1001);
+		Run("click itemButtons0");
+		Run("call BattleFieldMapCheckDungeonPanel.OnClick_SortieButton");
+		Run("call SortieAnimationPanel.AnimationEnd");
+		Due();
+		Return();
+
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_SortieButton");
+		Run("call BattleFieldNormalDungeonLastButton.OnPointerClick tap");
+		Assert.Contains("<size=36>甲府城下</size>\\nに出撃します", Screen());
+		Run("click YesButton");
+		Assert.Contains("一番隊が甲府城下に出撃しました", Screen());
+		Assert.Equal("940", Value("select adventure_point from trn_player"));
+		Assert.Equal(2, Count("select * from local_dungeon_logs"));
+	}
+
+	[Fact]
+	public void WeakPartyIsWipedAndComesBackInjured()
+	{
+		ToMyPage();
+		// 一人きりの一番隊 (Lv1) は伏見街道 (難易度3) の最初の戦闘で全滅する
+		SqliteManager.ExecuteNonQuery("update local_party_members set character_stack_id = 0 where party_index = 0 and position > 0");
+		Sortie(1, 1011);
+		Assert.Equal(1, Count("select * from local_dungeon_logs where endDate < ddate"));
+		Assert.Equal(1, Count("select * from local_dungeon_log_details where detailType = 11"));
+		Due(true);
+		Assert.Equal("4", Value("select status from trn_party where id = 1"));
+
+		Run("click PartyButton1/button");
+		Run("call MyPageReturnAnimationPanel.AnimationEnd");
+		Assert.Contains("ResultPanel/textMoney: <color=#975029>0</color>", Screen());
+		Assert.Equal("1", Value("select dead_flg from trn_character_stack join local_party_members on character_stack_id = trn_character_stack.id where party_index = 0 and position = 0"));
+		Assert.Equal(0, Count("select * from trn_dungeon_release where mst_dungeon_id = 1012"));
+	}
+
+	[Fact]
+	public void CapturedFoeIsQueuedAndTheResultGoesToCapture()
+	{
+		ToMyPage();
+		// 伏見街道の2戦目は鬼の副長 (土方 歳三)
+		Sortie(1, 1011);
+		Due();
+		Return();
+		Assert.Equal("Capture", Scene());
+		Assert.Equal("10501", Value("select mst_character_id from local_capture_characters"));
+	}
+
+	[Fact]
+	public void GiveUpBringsThePartyBackAndDropsItsLog()
+	{
+		ToMyPage();
+		Sortie(0, 1001);
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_EscapeButton");
+		Run("click YesButton");
+		Assert.Contains("MessageText: 撤退を実行しました.", Screen());
+		Assert.Equal("1", Value("select status from trn_party where id = 1"));
+		Assert.Equal(0, Count("select * from local_dungeon_logs"));
+		Assert.Equal("10000", Value("select game_coin from trn_player"));
+	}
+
+	[Fact]
+	public void InstantReturnShowsItsPriceAndIsRefusedWhenGoldIsShort()
+	{
+		ToMyPage();
+		Sortie(0, 1001);
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_ComebackButton");
+		Assert.Contains("必要 : 金貨 1 枚", Screen());
+		SqliteManager.ExecuteNonQuery("update trn_player set free_rg = 0");
+		Run("click YesButton");
+		Assert.Contains("MessageText: 金貨が不足しています", Screen());
+		Run("click DialogButton");
+
+		SqliteManager.ExecuteNonQuery("update trn_player set free_rg = 100");
+		Run("call MyPagePartyDetailPanel.OnClick_ComebackButton");
+		Run("click YesButton");
+		Assert.Contains("一番隊が甲府城下から帰還しました", Screen());
+		Assert.Equal("99", Value("select free_rg from trn_player"));
+		Assert.Equal("10300", Value("select game_coin from trn_player"));
+	}
+
+	[Fact]
+	public void LogListsTheRunItsPagesAndRetryRewritesIt()
+	{
+		ToMyPage();
+		Sortie(0, 1001);
+		Due();
+		Return();
+		Run("click PartyButton1/button");
+		Run("call MyPagePartyDetailPanel.OnClick_LastLogButton");
+		Assert.Equal("MyPage,Log", Scene());
+		string screen = Screen();
+		Assert.Contains("subTitle/message: ◆出撃ログ　<size=24>一番隊戦記</size>", screen);
+		Assert.Contains("titleText: 【第1陣】到着", screen);
+		Assert.Contains("detailText: 浪士と交戦した", screen);
+		Assert.Contains("detailText: 宝箱から握り飯を手に入れた", screen);
+		Assert.Contains("titleText: 【第8陣】遠征終了", screen);
+
+		// 戦闘の記録: 合戦と勝利の2頁 (初めの一押しは置き物のパネルを作るだけなので閉じてから)
+		Run("call LogButton[1].OnClick_LogButton");
+		Run("call DetailLogPanel.Close");
+		Run("call LogButton[1].OnClick_LogButton");
+		screen = Screen();
+		Assert.Contains("pageText: 1/2", screen);
+		Assert.Contains("浪士が現れた！", screen);
+		Run("call DetailLogPanel.OnClick_BattleLogPage 2");
+		Assert.Contains("pageText: 2/2", Screen());
+		Assert.Contains("敵を討ち果たした！", Screen());
+		Run("call DetailLogPanel.OnClick_ReturnButton");
+
+		// 書きかけの記録 (遠征終了が無い) は再取得して書き直す
+		SqliteManager.ExecuteNonQuery("delete from local_dungeon_log_details where detailType = 14");
+		Run("call LogScene.OnClick_ReturnButton");
+		Assert.Equal("MyPage", Scene());
+		Run("call MyPagePartyDetailPanel.OnClick_LastLogButton");
+		Assert.Contains("ログの再取得を行います", Screen());
+		Run("click YesButton");
+		Assert.Contains("titleText: 【第8陣】遠征終了", Screen());
+		Assert.Equal(8, Count("select * from local_dungeon_log_details"));
+		Assert.Equal("1001", Value("select mst_dungeon_id from local_dungeon_logs"));
+		Assert.Equal(1, Count("select * from local_dungeon_logs"));
 	}
 }
