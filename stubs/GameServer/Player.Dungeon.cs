@@ -14,6 +14,7 @@ namespace GameServer
 
 	public class DungeonRun
 	{
+		public long trn_party_id;
 		public long mst_dungeon_id;
 		// 隊員の trn_character_stack_id
 		public List<long> members = new List<long>();

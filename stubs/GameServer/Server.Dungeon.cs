@@ -125,7 +125,7 @@ namespace GameServer
 
 			return new JsonObject
 			{
-				["tpid"] = 0,
+				["tpid"] = run.trn_party_id,
 				["mdid"] = run.mst_dungeon_id,
 				["sdate"] = Date(start),
 				["edate"] = Date(end),
@@ -146,7 +146,7 @@ namespace GameServer
 			{
 				return Error("出撃できません", 200);
 			}
-			DungeonRun run = new DungeonRun { mst_dungeon_id = (long)dungeon["id"] };
+			DungeonRun run = new DungeonRun { trn_party_id = (long)party["id"], mst_dungeon_id = (long)dungeon["id"] };
 			for (int i = 0; form.ContainsKey("trn_character_stack_ids[" + i + "]"); i++)
 			{
 				long id = long.Parse(form["trn_character_stack_ids[" + i + "]"]);

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -54,7 +56,7 @@ public class DungeonTests : GameTest
 		// 攻勲点 (kouken/get の分): 東海の6戦場のうち2つ達成, 掛川宿は半分. 期間限定戦場は開催中, 手形は2枚
 		util.MonoSingleton<GameManager>.instance.koukenPointBase.UpdateKoukenPointBase(350, new[] { new trn.trn_DungeonKouken(1001, 100), new trn.trn_DungeonKouken(1002, 150), new trn.trn_DungeonKouken(1003, 100) });
 		SqliteManager.ExecuteNonQuery("insert into trn_dungeon_release (id, mst_dungeon_id) values (89, 1002), (90, 1003), (91, 2003)");
-		SqliteManager.ExecuteNonQuery("update trn_dungeon_release set start_datetime = datetime('now', 'localtime') where id = 91");
+		SqliteManager.ExecuteNonQuery("update trn_dungeon_release set start_datetime = datetime('now', 'localtime', '-1 minutes') where id = 91");
 		SqliteManager.ExecuteNonQuery("insert into trn_ticket_stack (id, mst_ticket_id, charge_count) values (92, 1, 2)");
 		Run("click PartyButton1/button");
 		Run("call MyPagePartyDetailPanel.OnClick_SortieButton");
@@ -79,7 +81,7 @@ public class DungeonTests : GameTest
 		Assert.Null(GameObject.Find("BattleFieldMap/dungeonPanel"));
 		string screen = Screen();
 		Assert.Contains("specialDungeonSeriesPanel/ticketText: 2", screen);
-		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 特別戦場　<size=28>残り00:59:", screen);
+		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 特別戦場　<size=28>残り00:58:", screen);
 		Run("call BattleFieldMapSpecialDungeonSeriesPanel.OnClick_DungeonButton specialDungeonSeriesButton(Clone)2001");
 		screen = Screen();
 		Assert.Contains("specialDungeonSeriesButton(Clone)2001/nameText: 黒船来航", screen);
@@ -322,5 +324,30 @@ public class DungeonTests : GameTest
 		Assert.Equal(8, Count("select * from local_dungeon_log_details"));
 		Assert.Equal("1001", Value("select mst_dungeon_id from local_dungeon_logs"));
 		Assert.Equal(1, Count("select * from local_dungeon_logs"));
+	}
+
+	[Fact]
+	public void ServerRefusesWhatTheRunDoesNotAllow()
+	{
+		NewAccount();
+		string[] party = { "trn_party_id", "1", "trn_character_stack_ids[0]", Value("select id from trn_character_stack order by id") };
+		System.Func<string[], JsonNode> start = more => Api("dungeon/start", party.Concat(more).ToArray());
+		Assert.Equal(200, (int)start(new[] { "mst_dungeon_id", "1002" })["message"]["code"]);
+		Assert.Equal(202, (int)start(new[] { "mst_dungeon_id", "2001" })["message"]["code"]);
+		// 銀250の気付け薬5つは銀貨1000枚では買えない
+		Assert.Equal(203, (int)start(Enumerable.Range(0, 5).SelectMany(i => new[] { "mst_portable_ids[" + i + "]", "33", "pay_types[" + i + "]", "2" }).Concat(new[] { "mst_dungeon_id", "1001" }).ToArray())["message"]["code"]);
+		Assert.Equal(201, (int)Api("dungeon/start", "trn_party_id", "1", "mst_dungeon_id", "1001", "trn_character_stack_ids[0]", "0")["message"]["code"]);
+		foreach (string path in new[] { "dungeon/finish", "dungeon/get_shortcut_cost", "dungeon/giveup", "dungeon/retry" })
+		{
+			Assert.Equal(path == "dungeon/finish" ? 205 : 204, (int)Api(path, "trn_party_id", "1")["message"]["code"]);
+		}
+
+		// 遠征記録: 見出しと本文の文はマスタにあり, 最後は遠征終了. 出撃中は出撃できない
+		JsonNode log = start(new[] { "mst_dungeon_id", "1001" })["dungeon_log"][0];
+		Assert.Equal(200, (int)start(new[] { "mst_dungeon_id", "1001" })["message"]["code"]);
+		JsonArray li = log["li"].AsArray();
+		Assert.Equal(14, (int)li[li.Count - 1]["ctg"]);
+		Assert.All(li, entry => Assert.All(entry["tx"]["title"].AsArray().Concat(entry["tx"]["detail"].AsArray()), text => Assert.NotNull(GameServer.Master.Find("mst_dungeon_log_text", (int)text["mtid"]))));
+		Assert.Equal(log.ToJsonString(), Api("dungeon/retry", "trn_party_id", "1")["dungeon_log"][0].ToJsonString());
 	}
 }
