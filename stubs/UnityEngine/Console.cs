@@ -82,10 +82,12 @@ namespace UnityEngine
 				button.onClick.Invoke();
 				return "";
 			}
-			// ボタンでなければトグル: タップを受ける部品 (Toggle, EventTrigger) に順に送る
-			GameObject go = PlayerLoop.ActiveObjects().FirstOrDefault(g => PlayerLoop.Path(g).EndsWith(name) && g.GetComponents<UI.Toggle>().Length > 0);
-			if (go == null) return "no active button " + name + "\n";
-			foreach (EventSystems.IPointerClickHandler handler in go.GetComponents<EventSystems.IPointerClickHandler>()) handler.OnPointerClick(null);
+			// ボタンでなくタップを受ける物 (IPointerDownHandler / IPointerClickHandler)
+			Component tapped = PlayerLoop.ActiveComponents().FirstOrDefault(c => (c is EventSystems.IPointerDownHandler || c is EventSystems.IPointerClickHandler) && PlayerLoop.Path(c.gameObject).EndsWith(name));
+			if (tapped == null) return "no active button " + name + "\n";
+			EventSystems.PointerEventData data = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
+			foreach (EventSystems.IPointerDownHandler h in tapped.GetComponents<EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+			foreach (EventSystems.IPointerClickHandler h in tapped.GetComponents<EventSystems.IPointerClickHandler>()) h.OnPointerClick(data);
 			return "";
 		}
 
@@ -104,7 +106,10 @@ namespace UnityEngine
 			GameObject root = GameObject.Find(PlayerLoop.LoadedScenes[PlayerLoop.LoadedScenes.Count - 1]);
 			GameObject go = new GameObject(type.Name);
 			go.transform.SetParent(root.transform, false);
-			return go.AddComponent(type);
+			c = go.AddComponent(type);
+			// シーンにあった物なので Start は済んでいる
+			PlayerLoop.Frame();
+			return c;
 		}
 
 		private static string Call(string text)
