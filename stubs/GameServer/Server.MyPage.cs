@@ -14,7 +14,7 @@ namespace GameServer
 			return new
 			{
 				can_clear_quest_count = player.quests.Values.Count(flag => flag == 1),
-				not_read = player.presents == null ? 0 : player.presents.Count(present => (int)present["view_flg"] == 0),
+				not_read = Presents(player).Count(present => Int(present["view_flg"]) == 0),
 				current_datetime = Now,
 			};
 		}

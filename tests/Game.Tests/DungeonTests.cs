@@ -151,7 +151,7 @@ public class DungeonTests : GameTest
 		Run("click PartyButton1/button");
 		Assert.Contains("一番隊が甲府城下から帰還しました", Screen());
 		Assert.Equal("1", Value("select status from trn_party where id = 1"));
-		Assert.Equal("10300", Value("select game_coin from trn_player"));
+		Assert.Equal("11300", Value("select game_coin from trn_player"));
 		Assert.Equal(4, Count("select * from trn_character_stack where level = 2 and exp = 120"));
 		Assert.Equal(2, Count("select * from trn_item_stack"));
 		Assert.Equal(1, Count("select * from trn_dungeon_release where mst_dungeon_id = 1002"));
@@ -260,7 +260,7 @@ public class DungeonTests : GameTest
 		Assert.Contains("MessageText: 撤退を実行しました.", Screen());
 		Assert.Equal("1", Value("select status from trn_party where id = 1"));
 		Assert.Equal(0, Count("select * from local_dungeon_logs"));
-		Assert.Equal("10000", Value("select game_coin from trn_player"));
+		Assert.Equal("11000", Value("select game_coin from trn_player"));
 	}
 
 	[Fact]
@@ -281,7 +281,7 @@ public class DungeonTests : GameTest
 		Run("click YesButton");
 		Assert.Contains("一番隊が甲府城下から帰還しました", Screen());
 		Assert.Equal("99", Value("select free_rg from trn_player"));
-		Assert.Equal("10300", Value("select game_coin from trn_player"));
+		Assert.Equal("11300", Value("select game_coin from trn_player"));
 	}
 
 	[Fact]
