@@ -9,17 +9,10 @@ using Xunit;
 public class CaptureQuestTests : GameTest
 {
 	// サーバーの持つこのプレイヤーの状態 (帰還や捕縛は別の画面の仕事なので, ここで直に足す)
-	private static GameServer.Player ServerPlayer()
-	{
-		object server = typeof(GameTest).GetField("server", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Dictionary<string, GameServer.Player> players = (Dictionary<string, GameServer.Player>)typeof(GameServer.Server).GetField("players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-		return players[Device.LoginId];
-	}
-
 	// 帰還で捕縛した志士: サーバーの記録と, 端末が DUNGEON_FINISH の capture_stack から書く行
 	private static void Capture(int id, int mstCharacterId, string words)
 	{
-		ServerPlayer().captures.Add(new JsonObject { ["trn_hobaku_id"] = id.ToString(), ["mst_character_id"] = mstCharacterId, ["words"] = words, ["name"] = "", ["state"] = "1" });
+		ServerPlayer.captures.Add(new JsonObject { ["trn_hobaku_id"] = id.ToString(), ["mst_character_id"] = mstCharacterId, ["words"] = words, ["name"] = "", ["state"] = "1" });
 		new local.local_capture_characters(id.ToString(), mstCharacterId, words).InsertDatabase();
 	}
 
@@ -57,7 +50,7 @@ public class CaptureQuestTests : GameTest
 		Assert.Contains("GameCoinText:     12,000", Screen());
 		Assert.Equal("1", Value("select count from trn_item_stack where mst_item_id = 40001"));
 		Assert.Equal(0, Count("select * from trn_character_stack where mst_character_id = 10601"));
-		Assert.Empty(ServerPlayer().captures);
+		Assert.Empty(ServerPlayer.captures);
 
 		Run("click DialogButton");
 		Assert.Equal("MyPage", Scene());
@@ -84,7 +77,7 @@ public class CaptureQuestTests : GameTest
 		Run("click YesButton");
 		Assert.Equal(0, Count("select * from local_capture_characters"));
 		Assert.Equal("MyPage", Scene());
-		Assert.Single(ServerPlayer().captures);
+		Assert.Single(ServerPlayer.captures);
 		Assert.Equal(4, Count("select * from trn_character_stack"));
 	}
 
@@ -122,7 +115,7 @@ public class CaptureQuestTests : GameTest
 		Assert.Contains("受注数 1/3", Screen());
 
 		// どこかの部隊が帰還すると, 受注中の依頼は達成
-		ServerPlayer().returns++;
+		ServerPlayer.returns++;
 		Run("call MenuManager.ChangeSubScene MyPage");
 		Run("call MenuManager.ChangeSubScene Quest");
 		Assert.Equal((int)def.QuestStatus.Complete, Cell("初陣").quest.clear_flag);
@@ -151,7 +144,7 @@ public class CaptureQuestTests : GameTest
 		Assert.Equal((int)def.QuestStatus.None, Cell("宝玉の輝き").quest.clear_flag);
 		Run("click DialogButton");
 
-		ServerPlayer().returns++;
+		ServerPlayer.returns++;
 		Run("call MenuManager.ChangeSubScene MyPage");
 		Run("call MenuManager.ChangeSubScene Quest");
 		Run("call Dialog.ReviewDialog.Close");

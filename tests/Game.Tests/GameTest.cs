@@ -37,6 +37,12 @@ public abstract class GameTest
 		return path;
 	}
 
+	// テストの準備用: このアカウントのサーバー側の状態
+	protected static GameServer.Player ServerPlayer
+	{
+		get { return server.PlayerOf(Device.LoginId); }
+	}
+
 	protected static string Run(string command)
 	{
 		return PlayerConsole.Execute(command);

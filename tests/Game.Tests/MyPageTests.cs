@@ -13,13 +13,6 @@ public class MyPageTests : GameTest
 {
 	private static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
-	private static GameServer.Player ServerPlayer()
-	{
-		object server = typeof(GameTest).GetField("server", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		var players = (Dictionary<string, GameServer.Player>)typeof(GameServer.Server).GetField("players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-		return players[Device.LoginId];
-	}
-
 	private static void Sql(string query)
 	{
 		Assert.True(SqliteManager.ExecuteNonQuery(query));
@@ -38,8 +31,8 @@ public class MyPageTests : GameTest
 	public void MyPageShowsPartiesTimersCountsAndTheLeader()
 	{
 		NewAccount();
-		ServerPlayer().quests["1"] = 1;
-		ServerPlayer().presents = new List<JsonObject> { new JsonObject { ["view_flg"] = 0 }, new JsonObject { ["view_flg"] = 1 } };
+		ServerPlayer.quests["1"] = 1;
+		ServerPlayer.presents = new List<JsonObject> { new JsonObject { ["view_flg"] = 0 }, new JsonObject { ["view_flg"] = 1 } };
 		string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		Sql("update trn_party set status = 2 where id = 2");
 		Sql("insert into local_dungeon_logs (trn_party_id, mst_dungeon_id, startDate, endDate, ddate) values (2, 1001, '" + now + "', '" + DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss") + "', '" + DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "')");
@@ -131,7 +124,7 @@ public class MyPageTests : GameTest
 		string weapon = Value("select id from trn_weapon_stack");
 		Assert.Equal(weapon, Value("select equipment_weapon_1 from trn_player_unit where trn_character_stack_id = 11"));
 		Assert.Equal("11", Value("select trn_character_stack_id from trn_guard_stack"));
-		Assert.Equal(weapon, ServerPlayer().Find("trn_player_unit", 11, "trn_character_stack_id")["equipment_weapon_1"].ToString());
+		Assert.Equal(weapon, ServerPlayer.Find("trn_player_unit", 11, "trn_character_stack_id")["equipment_weapon_1"].ToString());
 		Assert.Contains("Status/statusEquipButton0/equipText: 木刀", Screen());
 		Assert.Contains("Status/statusEquipButton1/equipText: 鉢金", Screen());
 		Assert.Contains("威力　　　<color=#F7E60D>3～6", Screen());

@@ -6,7 +6,6 @@ using Xunit;
 // Issue 4: start screen, login bonus, menu bar, navigator, options and settings.
 public class StartTests : GameTest
 {
-	private static GameServer.Player Account { get { return server.PlayerOf(Device.LoginId); } }
 
 	private static T Placeholder<T>(string name) where T : Component
 	{
@@ -17,8 +16,8 @@ public class StartTests : GameTest
 	public void StartScreenShowsContributionPointsAndTheNavigatorLine()
 	{
 		NewAccount();
-		Account.kouken["1001"] = 100;
-		Account.kouken["1002"] = 400;
+		ServerPlayer.kouken["1001"] = 100;
+		ServerPlayer.kouken["1002"] = 400;
 		Start("Start");
 
 		string screen = Screen();
@@ -59,7 +58,7 @@ public class StartTests : GameTest
 	{
 		NewAccount();
 		Assert.Equal("11000", Value("select game_coin from trn_player"));
-		Assert.Equal(11000, (int)Account.trn_player["game_coin"]);
+		Assert.Equal(11000, (int)ServerPlayer.trn_player["game_coin"]);
 		Run("call StartScene.OnClick_StratButton");
 		Assert.Contains("ContinuationBonus/todayPanel/message: 累計ログイン<size=50>1日目</size>報酬", Screen());
 		Assert.Contains("銭貨×1000 獲得！", Screen());
@@ -77,8 +76,8 @@ public class StartTests : GameTest
 		Assert.Equal("11000", Value("select game_coin from trn_player"));
 
 		// 別の日: 8 日目は 7 日の表の 1 日目に戻る
-		Account.last_login_date = "2000-01-01";
-		Account.continue_days = 7;
+		ServerPlayer.last_login_date = "2000-01-01";
+		ServerPlayer.continue_days = 7;
 		PlayerLoop.Reset();
 		Start("Title");
 		Login();
@@ -152,7 +151,7 @@ public class StartTests : GameTest
 			Assert.False(store.activeSelf);
 			Run("call ReviewDialog.OnClick_StarButton " + star);
 			Run("call ReviewDialog.OnClick_ReviewButton");
-			Assert.Equal(star == 4, Account.reviewed);
+			Assert.Equal(star == 4, ServerPlayer.reviewed);
 			Assert.Equal(star == 4, store.activeSelf);
 		}
 		Assert.Equal((int)Dialog.RegisterFlag.Registered, PlayerPrefsHelper.RegisterFlag);
@@ -225,7 +224,7 @@ public class StartTests : GameTest
 			Run("call PlayerInfo.OnClick_ChangeName");
 			Assert.Contains(c[1], Screen());
 			Run("click DialogButton");
-			Assert.Equal("無名の侍", (string)Account.trn_player["name"]);
+			Assert.Equal("無名の侍", (string)ServerPlayer.trn_player["name"]);
 		}
 
 		Run("type PlayerInfo.NameInputField 坂本");
@@ -243,7 +242,7 @@ public class StartTests : GameTest
 		Assert.Contains("MenuManager/PlayerNameText: 坂本", screen);
 		Assert.Contains("MenuManager/ClanNameText: 海援隊", screen);
 		Assert.Equal("坂本", Value("select name from trn_player"));
-		Assert.Equal("海援隊", (string)Account.trn_player["clan_name"]);
+		Assert.Equal("海援隊", (string)ServerPlayer.trn_player["clan_name"]);
 	}
 
 	[Fact]
@@ -253,9 +252,9 @@ public class StartTests : GameTest
 		Run("call MenuManager.ChangeSubScene Option");
 		Run("call OptionChangeOverPanel.Open");
 		Run("call OptionChangeOverPanel.OnClick_ChangeOverButton");
-		Assert.Contains("Option/OptionChangeOverPanel/passwordText: " + Account.password, Screen());
+		Assert.Contains("Option/OptionChangeOverPanel/passwordText: " + ServerPlayer.password, Screen());
 		Run("call OptionChangeOverPanel.OnClick_CopyButton");
-		Assert.Equal(Account.password, GUIUtility.systemCopyBuffer);
+		Assert.Equal(ServerPlayer.password, GUIUtility.systemCopyBuffer);
 		Assert.Contains("引き継ぎIDをコピーしました", Screen());
 	}
 }

@@ -23,7 +23,6 @@ public class TempleTests : GameTest
 		ReceiveStarterKit();
 	}
 
-	private static GameServer.Player Player { get { return server.PlayerOf(Device.LoginId); } }
 
 	private static long Id(string name)
 	{
@@ -33,13 +32,13 @@ public class TempleTests : GameTest
 	// 準備: サーバーと端末の行を同じに変える (ダンジョンでの負傷, 装備など)
 	private static void Set(string table, long id, string column, JsonNode value)
 	{
-		Player.Find(table, id)[column] = value;
+		ServerPlayer.Find(table, id)[column] = value;
 		SqliteManager.ExecuteNonQuery(string.Format("update {0} set {1} = '{2}' where id = {3}", table, column, value, id));
 	}
 
 	private static void Coins(int coin)
 	{
-		Player.trn_player["game_coin"] = coin;
+		ServerPlayer.trn_player["game_coin"] = coin;
 		SqliteManager.ExecuteNonQuery("update trn_player set game_coin = " + coin);
 	}
 
@@ -166,7 +165,7 @@ public class TempleTests : GameTest
 		Run("call SelectDevotionSeedPanel.OnClick_SeedButton SeedButton");
 		Run("click YesButton");
 		Assert.Contains("撃剣の秘伝書が足りません", Screen());
-		Assert.Equal(1, (int)Player.Rows("trn_seed_stack").First(row => row["mst_seed_id"].ToString() == "1")["count"]);
+		Assert.Equal(1, (int)ServerPlayer.Rows("trn_seed_stack").First(row => row["mst_seed_id"].ToString() == "1")["count"]);
 	}
 
 	[Fact]
@@ -193,7 +192,7 @@ public class TempleTests : GameTest
 		Assert.Equal(2, Count("select * from trn_player_unit"));
 		Assert.Equal(2, Count("select * from local_party_members where character_stack_id > 0"));
 		Assert.Equal("0", Value("select trn_character_stack_id from trn_weapon_stack"));
-		Assert.Equal(2, Player.Rows("trn_character_stack").Count);
+		Assert.Equal(2, ServerPlayer.Rows("trn_character_stack").Count);
 		Run("call CheckFarewellPanel.OnClick_ReturnButton");
 		Assert.Contains("所持数　2/30", Screen());
 	}
@@ -226,7 +225,7 @@ public class TempleTests : GameTest
 		KitAccount();
 		Injure();
 		long tessai = Id("鉄斎");
-		Player.kouken["1001"] = 300;
+		ServerPlayer.kouken["1001"] = 300;
 		GameManager.instance.isBeginner = false;
 		Run("call MenuManager.ChangeSubScene Temple");
 		Run("call TempleScene.ChangeSubScene Treatment");
@@ -251,7 +250,7 @@ public class TempleTests : GameTest
 		Assert.Contains("moneyText: 0", Screen());
 
 		// 初心者は無料
-		Player.kouken.Clear();
+		ServerPlayer.kouken.Clear();
 		GameManager.instance.isBeginner = true;
 		Set("trn_character_stack", tessai, "dead_flg", 1);
 		Run("call TreatmentScene.Refresh");
