@@ -20,7 +20,6 @@ namespace UnityEngine
 			get { return this is Component c && c.gameObject != null ? c.gameObject.name : objectName; }
 			set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value; }
 		}
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -38,7 +37,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) { if (!IsNull(obj)) PlayerLoop.Destroy(obj, t); }
 		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -72,9 +70,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type) { return PlayerLoop.FindObjects(type).ToArray(); }
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Cube }
 
 	public sealed class GameObject : Object
 	{
@@ -139,15 +135,6 @@ namespace UnityEngine
 			list.AddRange(go.components.Where(c => c is T && !c.destroyed).Cast<T>());
 			foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, list, includeInactive);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.components.OfType<T>().FirstOrDefault();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { return PlayerLoop.AddComponent(this, type); }
@@ -157,13 +144,7 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray()) PlayerLoop.CallByName(c, methodName, value);
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Component c in GetComponentsInChildren<Component>()) PlayerLoop.CallByName(c, methodName, value);
-		}
-		public bool CompareTag(string value) { return tag == value; }
 		public static GameObject Find(string name) { return PlayerLoop.FindGameObject(name); }
-		public static GameObject FindWithTag(string tag) { return PlayerLoop.FindObjects(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.tag == tag); }
 	}
 
 	public class Component : Object
@@ -176,10 +157,7 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
-		public bool CompareTag(string value) { return gameObject.tag == value; }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -204,8 +182,6 @@ namespace UnityEngine
 		}
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-		public Vector3 lossyScale { get { return localScale; } }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -247,12 +223,6 @@ namespace UnityEngine
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-		public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.parent) if (t == other) return true; return false; }
-		public void Translate(Vector3 v) { localPosition += v; }
-		public void Rotate(Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
@@ -266,8 +236,6 @@ namespace UnityEngine
 		public Vector2 offsetMin { get; set; }
 		public Vector2 offsetMax { get; set; }
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) { sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size); }
-		public enum Axis { Horizontal, Vertical }
 	}
 
 	public class Behaviour : Component
@@ -301,12 +269,8 @@ namespace UnityEngine
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 
 		public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Invoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -316,8 +280,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -326,24 +288,11 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -351,7 +351,6 @@ namespace UnityEngine
 			if (type != null) go.AddComponent(type);
 			else Debug.LogWarning("Scene '" + name + "' has no class " + name + "Scene");
 			if (mode == SceneManagement.LoadSceneMode.Additive) ActiveScene = previous;
-			SceneManagement.SceneManager.RaiseLoaded(name, mode);
 		}
 
 		// シーンのクラスはゲームのアセンブリ (Assembly-CSharp) にある
@@ -608,23 +607,14 @@ namespace UnityEngine.SceneManagement
 		private readonly string sceneName;
 		internal Scene(string name) { sceneName = name; }
 		public string name { get { return sceneName; } }
-		public bool isLoaded { get { return PlayerLoop.LoadedScenes.Contains(sceneName); } }
 		public bool IsValid() { return sceneName != null; }
-		public GameObject[] GetRootGameObjects() { string n = sceneName; return PlayerLoop.ActiveObjects().Where(g => g.transform.parent == null && g.sceneName == n).ToArray(); }
 	}
 
 	public static class SceneManager
 	{
-		public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCount { get { return PlayerLoop.LoadedScenes.Count; } }
-		internal static void RaiseLoaded(string name, LoadSceneMode mode) { if (sceneLoaded != null) sceneLoaded(new Scene(name), mode); }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { PlayerLoop.QueueScene(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { PlayerLoop.QueueScene(sceneName, mode); return new AsyncOperation(); }
 		public static bool UnloadScene(string sceneName) { PlayerLoop.UnloadScene(sceneName); return true; }
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { PlayerLoop.UnloadScene(sceneName); return new AsyncOperation(); }
 		public static Scene GetActiveScene() { return new Scene(PlayerLoop.ActiveScene); }
-		public static Scene GetSceneAt(int index) { return new Scene(PlayerLoop.LoadedScenes[index]); }
-		public static Scene GetSceneByName(string name) { return new Scene(PlayerLoop.LoadedScenes.Contains(name) ? name : null); }
 	}
 }
