@@ -229,12 +229,14 @@ namespace GameServer
 			party["status"] = 1;
 			JsonObject dungeon = Master.Find("mst_dungeon", run.mst_dungeon_id);
 			List<JsonObject> members = run.members.Select(id => player.Find("trn_character_stack", id)).Where(row => row != null).ToList();
+			// 全滅の重さ: 戦場の難易度に部隊のレベルの合計が足りない分 (1～2 要治療, 3 以上 死亡)
+			int shortfall = Int(dungeon["level"]) - members.Sum(member => Int(member["level"]));
 			JsonArray levelUps = new JsonArray();
 			foreach (JsonObject member in members)
 			{
 				if (run.wiped)
 				{
-					member["dead_flg"] = 1;
+					member["dead_flg"] = Math.Min(shortfall, 3);
 					continue;
 				}
 				int before = Int(member["level"]), level = before, exp = Int(member["exp"]) + run.exp;
@@ -308,7 +310,7 @@ namespace GameServer
 				{
 					["get_kouken_point"] = run.kouken.ToString(),
 					["kouken_point"] = player.kouken.Values.Sum().ToString(),
-					["beginner_flg"] = 0,
+					["beginner_flg"] = Beginner(player) ? 1 : 0,
 					["season_change_flg"] = "0",
 					["trn_dungeon_kouken"] = new JsonObject { ["mst_dungeon_id"] = run.mst_dungeon_id, ["kouken_point"] = player.kouken[key] },
 				},

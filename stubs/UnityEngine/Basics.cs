@@ -144,11 +144,9 @@ namespace UnityEngine
 	{
 		public static readonly Logger logger = new Logger();
 		public static bool isDebugBuild { get { return true; } }
-		public static event Action<LogType, string> onLog;
 		private static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			if (onLog != null) onLog(type, text);
 			if (Application.quiet) return;
 			Console.WriteLine("[" + type + "] " + text);
 		}

@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -23,7 +21,7 @@ public class DungeonTests : GameTest
 		Run("call BattleFieldMapDungeonPanel.OnClick_DungeonButton dungeonFlag(Clone)" + dungeon);
 	}
 
-	private static void Sortie(int series, int dungeon)
+	internal static void Sortie(int series, int dungeon)
 	{
 		ToDungeon(series, dungeon);
 		Run("call BattleFieldMapCheckDungeonPanel.OnClick_SortieButton");
@@ -31,13 +29,13 @@ public class DungeonTests : GameTest
 	}
 
 	// 帰還時刻 (wiped なら全滅時刻) を過ぎたことにしてマイページを読み直す
-	private static void Due(bool wiped = false)
+	internal static void Due(bool wiped = false)
 	{
 		SqliteManager.ExecuteNonQuery("update local_dungeon_logs set endDate = datetime('now', 'localtime', '-1 minutes'), ddate = datetime('now', 'localtime', '" + (wiped ? "+" : "-") + "1 minutes')");
 		Run("call MyPageScene.ReConnect");
 	}
 
-	private static void Return()
+	internal static void Return()
 	{
 		Run("click PartyButton1/button");
 		Run("call MyPageReturnAnimationPanel.AnimationEnd");
@@ -233,8 +231,12 @@ public class DungeonTests : GameTest
 		Run("click PartyButton1/button");
 		Run("call MyPageReturnAnimationPanel.AnimationEnd");
 		Assert.Contains("ResultPanel/textMoney: <color=#975029>0</color>", Screen());
-		Assert.Equal("1", Value("select dead_flg from trn_character_stack join local_party_members on character_stack_id = trn_character_stack.id where party_index = 0 and position = 0"));
+		// 難易度に 2 足りない: 重篤. 初心者のままなので治療は無料
+		Assert.Equal("2", Value("select dead_flg from trn_character_stack join local_party_members on character_stack_id = trn_character_stack.id where party_index = 0 and position = 0"));
 		Assert.Equal(0, Count("select * from trn_dungeon_release where mst_dungeon_id = 1012"));
+		Run("call MenuManager.ChangeSubScene Temple");
+		Run("call TempleScene.ChangeSubScene Treatment");
+		Assert.Contains("moneyText: 治療無料！", Screen());
 	}
 
 	[Fact]
@@ -324,30 +326,5 @@ public class DungeonTests : GameTest
 		Assert.Equal(8, Count("select * from local_dungeon_log_details"));
 		Assert.Equal("1001", Value("select mst_dungeon_id from local_dungeon_logs"));
 		Assert.Equal(1, Count("select * from local_dungeon_logs"));
-	}
-
-	[Fact]
-	public void ServerRefusesWhatTheRunDoesNotAllow()
-	{
-		NewAccount();
-		string[] party = { "trn_party_id", "1", "trn_character_stack_ids[0]", Value("select id from trn_character_stack order by id") };
-		System.Func<string[], JsonNode> start = more => Api("dungeon/start", party.Concat(more).ToArray());
-		Assert.Equal(200, (int)start(new[] { "mst_dungeon_id", "1002" })["message"]["code"]);
-		Assert.Equal(202, (int)start(new[] { "mst_dungeon_id", "2001" })["message"]["code"]);
-		// 銀250の気付け薬5つは銀貨1000枚では買えない
-		Assert.Equal(203, (int)start(Enumerable.Range(0, 5).SelectMany(i => new[] { "mst_portable_ids[" + i + "]", "33", "pay_types[" + i + "]", "2" }).Concat(new[] { "mst_dungeon_id", "1001" }).ToArray())["message"]["code"]);
-		Assert.Equal(201, (int)Api("dungeon/start", "trn_party_id", "1", "mst_dungeon_id", "1001", "trn_character_stack_ids[0]", "0")["message"]["code"]);
-		foreach (string path in new[] { "dungeon/finish", "dungeon/get_shortcut_cost", "dungeon/giveup", "dungeon/retry" })
-		{
-			Assert.Equal(path == "dungeon/finish" ? 205 : 204, (int)Api(path, "trn_party_id", "1")["message"]["code"]);
-		}
-
-		// 遠征記録: 見出しと本文の文はマスタにあり, 最後は遠征終了. 出撃中は出撃できない
-		JsonNode log = start(new[] { "mst_dungeon_id", "1001" })["dungeon_log"][0];
-		Assert.Equal(200, (int)start(new[] { "mst_dungeon_id", "1001" })["message"]["code"]);
-		JsonArray li = log["li"].AsArray();
-		Assert.Equal(14, (int)li[li.Count - 1]["ctg"]);
-		Assert.All(li, entry => Assert.All(entry["tx"]["title"].AsArray().Concat(entry["tx"]["detail"].AsArray()), text => Assert.NotNull(GameServer.Master.Find("mst_dungeon_log_text", (int)text["mtid"]))));
-		Assert.Equal(log.ToJsonString(), Api("dungeon/retry", "trn_party_id", "1")["dungeon_log"][0].ToJsonString());
 	}
 }

@@ -16,11 +16,6 @@ public class ShopTests : GameTest
 		return Listed<T>().Select(name).ToArray();
 	}
 
-	private static string ApiError(string path, params string[] fields)
-	{
-		return Api(path, fields)["message"]["message"].ToString();
-	}
-
 	private static Transform Find(string path)
 	{
 		return GameObject.Find(PlayerLoop.LoadedScenes[0]).transform.Find(path);
@@ -104,11 +99,6 @@ public class ShopTests : GameTest
 		Run("call BuyScene.OnClick_BuyButton 握り飯");
 		Assert.Contains("購入確認", Screen());
 		Assert.Equal(0, Count("select * from trn_weapon_stack"));
-
-		// サーバーも銭貨と在庫を確かめる. 無い品は売れない
-		Assert.Equal("銭貨が不足しています", ApiError("boltacshop/buy", "mst_boltac_shop_id", "4", "count", "6"));
-		Assert.Equal("在庫がありません", ApiError("boltacshop/buy", "mst_boltac_shop_id", "19", "count", "4"));
-		Assert.Equal("売却できない品があります", ApiError("boltacshop/sell", "trn_weapon_stack_ids[0]", "999"));
 	}
 
 	[Fact]

@@ -267,19 +267,30 @@ public class TempleTests : GameTest
 	{
 		KitAccount();
 		long gonzo = Id("田中 権三"), ryonen = Id("了然"), tessai = Id("鉄斎"), weapon = long.Parse(Value("select id from trn_weapon_stack"));
-		Set("trn_character_stack", gonzo, "dead_flg", 3);
 		Set("trn_weapon_stack", weapon, "trn_character_stack_id", tessai);
-		LeaveParty("了然", "鉄斎");
+		// 田中 権三 を除く三人で伏見街道 (難易度3) を制すると三条河原 (難易度5) が開く. そこへ一人きりで出た Lv1 は死亡して戻る
+		LeaveParty("田中 権三");
+		Run("call MenuManager.ChangeSubScene MyPage");
+		DungeonTests.Sortie(1, 1011);
+		DungeonTests.Due();
+		DungeonTests.Return();
+		Run("call MenuManager.ChangeSubScene MyPage");
+		SqliteManager.ExecuteNonQuery("update local_party_members set character_stack_id = case position when 0 then " + gonzo + " else 0 end where party_index = 0");
+		DungeonTests.Sortie(1, 1012);
+		DungeonTests.Due(true);
+		DungeonTests.Return();
+		Assert.Equal("3", Value("select dead_flg from trn_character_stack where id = " + gonzo));
+
 		Run("call MenuManager.ChangeSubScene Temple");
 		Run("call TempleScene.ChangeSubScene Revive");
 		Run("call ReviveDonorPanel.Close");
 		Run("call ReviveBasePanel.Open");
 		Run("call ReviveBasePanel.OnClick_ReviveCellButton " + gonzo);
-		Assert.Equal(2, UnityEngine.Object.FindObjectOfType<Revive.ReviveDonorPanel>().GetComponentsInChildren<CharacterCellButton>().Length);
+		Assert.Equal(3, UnityEngine.Object.FindObjectOfType<Revive.ReviveDonorPanel>().GetComponentsInChildren<CharacterCellButton>().Length);
 		Run("call ReviveDonorPanel.OnClickCharaListCell " + ryonen);
 		Run("call ReviveDonorPanel.OnClickCharaListCell " + tessai);
 		Run("call ReviveDonorPanel.OnClick_EnterButton");
-		// ドナー二人: レベル 5+5, レア度 R 10 と UC 5, 人数 5
+		// ドナー二人 (Lv3): レベル 5+5, レア度 R 10 と UC 5, 人数 5
 		Assert.Contains("使用 銭貨 : 300 枚</color>\\n成功確率 : 30 ％", Screen());
 
 		GameServer.Server.Dice = new Fixed(0.29);
@@ -290,7 +301,7 @@ public class TempleTests : GameTest
 		Assert.Equal("0", Value("select dead_flg from trn_character_stack where id = " + gonzo));
 		Assert.Equal(2, Count("select * from trn_character_stack"));
 		Assert.Equal("0", Value("select trn_character_stack_id from trn_weapon_stack"));
-		Assert.Equal("10700", Value("select game_coin from trn_player"));
+		Assert.Equal("11600", Value("select game_coin from trn_player"));
 		Assert.Contains("templeCount: 0", Screen());
 	}
 

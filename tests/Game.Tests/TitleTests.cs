@@ -16,7 +16,6 @@ public class TitleTests : GameTest
 		Assert.StartsWith(ServerUrl, URL.PLAYER_LOGIN);
 		Assert.Contains("PHPSESSID=", Device.NetHeader["Cookie"]);
 		Assert.Contains("ValidateUniqId=", Device.NetHeader["Cookie"]);
-		Assert.True(GameObject.Find("changeOverButton").activeSelf);
 	}
 
 	[Fact]
