@@ -7,9 +7,9 @@ public class SupplyDatabase : MonoBehaviour
     public static List<Supply> GetStacks(def.SupplyType supplyType)
     {
         string query = string.Format(
-            "select trn_{0}_stack.id, trn_{0}_stack.mst_{0}_id, trn_{0}_stack.count, mst_{0}.name from trn_{0}_stack " +
+            "select trn_{0}_stack.id, trn_{0}_stack.mst_{0}_id, trn_{0}_stack.{1}, mst_{0}.name from trn_{0}_stack " +
             "join mst_{0} on trn_{0}_stack.mst_{0}_id=mst_{0}.id;",
-                        supplyType.ToString());
+                        supplyType.ToString(), supplyType == def.SupplyType.ticket ? "charge_count" : "count");
         List<Supply> supplies = new List<Supply>();
 
         DataTable dt;
@@ -136,7 +136,7 @@ where mst_training_stone.kind = {0};", (int)kind);
         string query = string.Format(
             "select * from mst_jewel where id = {0};", id);
         DataTable dt;
-        if (!SqliteManager.ExecuteQuery(query, out dt))
+        if (!SqliteManager.ExecuteQuery(query, out dt) || dt.Rows.Count == 0)
         {
             return null;
         }
@@ -149,7 +149,7 @@ where mst_training_stone.kind = {0};", (int)kind);
         string query = string.Format(
             "select * from mst_seed where id = {0};", id);
         DataTable dt;
-        if (!SqliteManager.ExecuteQuery(query, out dt))
+        if (!SqliteManager.ExecuteQuery(query, out dt) || dt.Rows.Count == 0)
         {
             return null;
         }
@@ -162,7 +162,7 @@ where mst_training_stone.kind = {0};", (int)kind);
         string query = string.Format(
             "select * from mst_training_stone where id = {0};", id);
         DataTable dt;
-        if (!SqliteManager.ExecuteQuery(query, out dt))
+        if (!SqliteManager.ExecuteQuery(query, out dt) || dt.Rows.Count == 0)
         {
             return null;
         }
@@ -175,7 +175,7 @@ where mst_training_stone.kind = {0};", (int)kind);
         string query = string.Format(
             "select * from mst_ticket where id={0};", id);
         DataTable dt;
-        if (!SqliteManager.ExecuteQuery(query, out dt))
+        if (!SqliteManager.ExecuteQuery(query, out dt) || dt.Rows.Count == 0)
         {
             return null;
         }

@@ -43,6 +43,23 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
+	public void MastersAreWrittenOnADeviceWithACommaDecimalSeparator()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			NewAccount();
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal("1.2", Value("select rate from mst_cost_rate where id = 2"));
+		Assert.Equal(12, Count("select * from mst_dungeon"));
+	}
+
+	[Fact]
 	public void RegisterFormRefusesBadInput()
 	{
 		Start("Title");

@@ -210,6 +210,7 @@ public class TempleTests : GameTest
 	{
 		KitAccount();
 		Injure();
+		SqliteManager.ExecuteNonQuery("delete from trn_character_book");
 		Run("call MenuManager.ChangeSubScene Temple");
 		Assert.Contains("treatmentCount: 1", Screen());
 		Assert.Contains("reviveCount: 1", Screen());

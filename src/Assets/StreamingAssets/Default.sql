@@ -1,7 +1,7 @@
 -- ローカルDB (Local.db) の初期状態。Default.db はこのSQLから作られ、初回起動時に persistentDataPath/Local.db へコピーされる
 -- 列は全て NOT NULL + DEFAULT (読み込み側は dr["x"].ToString() でnullを考慮しないため)
 
--- システム (master は1行のみ: マイグレーションの update master set ... は where 無し)
+-- システム (master の version 行はマイグレーション毎に更新される)
 CREATE TABLE master (key TEXT NOT NULL PRIMARY KEY, value TEXT NOT NULL DEFAULT '0');
 INSERT INTO master (key, value) VALUES ('version', '0');
 

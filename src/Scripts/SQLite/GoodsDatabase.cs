@@ -39,7 +39,7 @@ select (select count(*) from trn_weapon_stack)
     public static List<Goods> GetGoodsStacks(def.GoodsType type, bool isContainsEquipment = false) {
 
         string sql = String.Empty;
-        if (!isContainsEquipment && type != def.GoodsType.Item) {
+        if (type != def.GoodsType.Item) {
 
             if (type == def.GoodsType.Weapon) {
 
@@ -51,7 +51,7 @@ select (select count(*) from trn_weapon_stack)
 select trn_{0}_stack.*, mst_{0}.name, mst_{0}.rare, mst_{0}.sale_price, mst_{0}.max_power, mst_{0}.attack_count, mst_{0}.hit, mst_{0}.asset_bundle_id, mst_{0}.category
 from trn_{0}_stack join mst_{0}
 on trn_{0}_stack.mst_{0}_id = mst_{0}.id
-where trn_{0}_stack.trn_character_stack_id = 0;", type.ToString().ToLower()
+where trn_{0}_stack.trn_character_stack_id = 0 or {1};", type.ToString().ToLower(), isContainsEquipment ? 1 : 0
                 );
 
             } else if (type == def.GoodsType.Guard) {
@@ -64,7 +64,7 @@ where trn_{0}_stack.trn_character_stack_id = 0;", type.ToString().ToLower()
 select trn_{0}_stack.*, mst_{0}.name, mst_{0}.rare, mst_{0}.sale_price, mst_{0}.physical_defense, mst_{0}.magic_defense, mst_{0}.evasion_rate, mst_{0}.type, mst_{0}.asset_bundle_id, mst_{0}.type
 from trn_{0}_stack join mst_{0}
 on trn_{0}_stack.mst_{0}_id = mst_{0}.id
-where trn_{0}_stack.trn_character_stack_id = 0;", type.ToString().ToLower()
+where trn_{0}_stack.trn_character_stack_id = 0 or {1};", type.ToString().ToLower(), isContainsEquipment ? 1 : 0
                 );
 
             } else if (type == def.GoodsType.Accessory) {
@@ -77,7 +77,7 @@ where trn_{0}_stack.trn_character_stack_id = 0;", type.ToString().ToLower()
 select trn_{0}_stack.*, mst_{0}.name, mst_{0}.rare, mst_{0}.sale_price, mst_{0}.physical_defense, mst_{0}.magic_defense, mst_{0}.evasion_rate, mst_{0}.asset_bundle_id
 from trn_{0}_stack join mst_{0}
 on trn_{0}_stack.mst_{0}_id = mst_{0}.id
-where trn_{0}_stack.trn_character_stack_id = 0;", type.ToString().ToLower()
+where trn_{0}_stack.trn_character_stack_id = 0 or {1};", type.ToString().ToLower(), isContainsEquipment ? 1 : 0
                 );
             }
 

@@ -131,7 +131,7 @@ order by random();"
 where mst_navigator_id={0} and place={1} and content=1 and (words_type=0 or words_type={2});",
 			mst_navigator_id,
 			(int) navigatorPlace,
-			1
+			GameManager.instance.NavigatorWordsType
 		);
 
 		DataTable dataTable;

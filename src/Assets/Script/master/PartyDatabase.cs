@@ -151,7 +151,9 @@ from trn_party as q2;"
 		SqliteManager.Initialize();
 		string query = @"select id from trn_character_stack limit 1;";
 		DataTable dataTable;
-		SqliteManager.ExecuteQuery(query, out dataTable);
+		if (SqliteManager.ExecuteQuery(query, out dataTable) == false || dataTable.Rows.Count == 0) {
+			return 0;
+		}
 		return int.Parse(dataTable.Rows[0]["id"].ToString());
 	}
 	
@@ -252,7 +254,7 @@ join mst_character on tb2.mst_character_id = mst_character.id;",
 (select * from local_party_members where party_index = 0 and position = 0) as tb1
 join trn_character_stack on tb1.character_stack_id = trn_character_stack.id;";
 		DataTable dataTable;
-		if (SqliteManager.ExecuteQuery(query, out dataTable) == false) {
+		if (SqliteManager.ExecuteQuery(query, out dataTable) == false || dataTable.Rows.Count == 0) {
 			return null;
 		}
 
@@ -337,7 +339,7 @@ where local_party_members.local_party_id = {0};",
 		Dictionary<string, int> dict = new Dictionary<string, int>();
 		string query = @"
 select
-	count(*) as count, cast(avg(level) as int) as average_level, max(level) as max_level, min(level) as min_level
+	count(*) as count, ifnull(cast(avg(level) as int), 0) as average_level, ifnull(max(level), 0) as max_level, ifnull(min(level), 0) as min_level
 from
 	local_party_members as lpm
 inner join

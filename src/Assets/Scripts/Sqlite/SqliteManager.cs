@@ -71,11 +71,11 @@ public static  class SqliteManager
           var query = dt.Rows[i]["query"].ToString();
           LocalDB.ExecuteNonQuery(query);
           var id = int.Parse(dt.Rows[i]["id"].ToString());
-          query = "update master set key = 'version', value = " + id + ";";
+          query = "update master set value = " + id + " where key = 'version';";
           LocalDB.ExecuteNonQuery(query);
         }
-      }catch{
-
+      }catch(Exception e){
+        throw new SqliteManagerException("migrate failed", e);
       }
     }
 

@@ -36,7 +36,7 @@ public class local_party_items
 
 	public long Local_party_id { get { return long.Parse(local_party_id); } }
 
-	public int[] Items { get { return new int[]{item_1, item_2, item_3, item_4, item_5, item_6, item_7, item_8, item_9}; } }
+	public int[] Items { get { return new int[]{item_1, item_2, item_3, item_4, item_5, item_6, item_7, item_8, item_9, item_10}; } }
 
 	public int getItemCount(int id)
 	{

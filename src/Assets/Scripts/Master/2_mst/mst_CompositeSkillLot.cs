@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace mst
 {
@@ -18,7 +19,7 @@ namespace mst
 						base_rank + ", " +
 						material_rank + ", " +
 						result_rank + ", " +
-						success_percent + ")";
+						success_percent.ToString(CultureInfo.InvariantCulture) + ")";
 			return SqliteManager.ExecuteNonQuery(sql);
 		}
 
@@ -34,7 +35,7 @@ namespace mst
 						base_rank + ", " +
 						material_rank + ", " +
 						result_rank + ", " +
-						success_percent + ")";
+						success_percent.ToString(CultureInfo.InvariantCulture) + ")";
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace mst
 {
@@ -36,7 +37,7 @@ namespace mst
 						id + ", " +
 						type + ", " +
 						rare + ", " +
-						rate + ", " +
+						rate.ToString(CultureInfo.InvariantCulture) + ", " +
 						cost + ")";
 			return SqliteManager.ExecuteNonQuery(sql);
 		}
@@ -52,7 +53,7 @@ namespace mst
 						id + ", " +
 						type + ", " +
 						rare + ", " +
-						rate + ", " +
+						rate.ToString(CultureInfo.InvariantCulture) + ", " +
 						cost + ")";
 		}
 	}

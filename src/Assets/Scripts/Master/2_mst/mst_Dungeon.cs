@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace mst
 {
@@ -81,8 +82,8 @@ namespace mst
 						floor_num + ", " +
 						log_num + ", " +
 						log_seconds + ", " +
-						pos_x + ", " +
-						pos_y + ")";
+						pos_x.ToString(CultureInfo.InvariantCulture) + ", " +
+						pos_y.ToString(CultureInfo.InvariantCulture) + ")";
 			return SqliteManager.ExecuteNonQuery(sql);
 		}
 
@@ -106,8 +107,8 @@ namespace mst
 						floor_num + ", " +
 						log_num + ", " +
 						log_seconds + ", " +
-						pos_x + ", " +
-						pos_y + ")";
+						pos_x.ToString(CultureInfo.InvariantCulture) + ", " +
+						pos_y.ToString(CultureInfo.InvariantCulture) + ")";
 		}
 	}
 }

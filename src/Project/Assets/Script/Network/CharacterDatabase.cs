@@ -188,7 +188,7 @@ WHERE `id` = " + id + @";
 WHERE `trn_character_stack_id` = " + id + @";
 ");
 		DataTable dt;
-		if(!SqliteManager.ExecuteQuery(sql,out dt)) return null;
+		if(!SqliteManager.ExecuteQuery(sql,out dt) || dt.Rows.Count == 0) return null;
 		return new trn.trn_PlayerUnit(dt.Rows[0]);
 
 	}
@@ -709,8 +709,7 @@ order by
 		need_revive = 0;
 		string sql = @"select
   (select count(*) from trn_character_stack where (dead_flg>0 and dead_flg<3) or abnormal_condition!='0000000000000000') as need_treatment,
-  (select count(*) from trn_character_stack where dead_flg=3) as need_revive
-  from trn_character_book;";
+  (select count(*) from trn_character_stack where dead_flg=3) as need_revive;";
 		DataTable dt;
 		if(!SqliteManager.ExecuteQuery(sql, out dt)) return false;
 		need_treatment = int.Parse(dt.Rows[0]["need_treatment"].ToString());
