@@ -136,6 +136,8 @@ public class GuardStatusInfo : MonoBehaviour
         evasionText.text = evasion;
 
         iconImage.sprite = AssetBundleKeeper.GetIcon(g);
+
+        CreateEnchantList(g);
     }
     //info 데이터
     private void SetInformation(Accessory a)
@@ -157,6 +159,8 @@ public class GuardStatusInfo : MonoBehaviour
         evasionText.text = evasion;
 
         iconImage.sprite = AssetBundleKeeper.GetIcon(a);
+
+        CreateEnchantList(a);
     }
 
     private void CreateEnchantList(Equipment e)

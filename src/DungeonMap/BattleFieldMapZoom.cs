@@ -25,7 +25,7 @@ public class BattleFieldMapZoom : MonoBehaviour
     private void Start()
     {
         TextAsset textAsset = Resources.Load ("Data/mapZoomData") as TextAsset;
-        string[] lines = textAsset.text.GetLineEndingToLF().Split('\n');
+        string[] lines = textAsset.text.GetLineEndingToLF().Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 
         for (int i = 0; i <lines.Length; i++){
             string[] datas = lines[i].Split('\t');

@@ -101,6 +101,8 @@ namespace Revive
 
         public void MakeReviveCharacterList()
         {
+            RemoveListners();
+            characterCellButtons.Clear();
             scrollRect.content.DestroyChildren();
 
             //所属している志士のリスト

@@ -46,6 +46,7 @@ namespace Revive
         public void Open(int result)
         {
             this.result = result;
+            keepTime = Time.time;
             DirectStage.SetActive(true);
         }
 

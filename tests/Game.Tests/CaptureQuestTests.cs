@@ -53,6 +53,13 @@ public class CaptureQuestTests : GameTest
 
 		Run("click DialogButton");
 		Assert.Equal("MyPage", Scene());
+
+		// 褒美の無い答え (achievement 無し) でも志士は去っていく
+		new local.local_capture_characters("903", 10601, "……").InsertDatabase();
+		Run("call MenuManager.ChangeSubScene Capture");
+		Object.FindObjectOfType<CaptureScene>().CaptureCallback("{\"hobaku_result\":{\"name\":\"沖田 総司\",\"words\":\"さらばだ。\",\"move_player_data\":{\"game_coin\":\"0\",\"free_rg\":\"0\",\"charge_rg\":\"0\",\"adventure_point\":\"0\"}}}");
+		Run("call CaptureAnimationPanel.AnimationFadeoutEnd");
+		Assert.Contains("沖田 総司\\nは去っていった", Screen());
 	}
 
 	private static int CountStars(string name)

@@ -73,6 +73,9 @@ public class DungeonTests : GameTest
 		Assert.Equal(1f, Find<UnityEngine.UI.Slider>("dungeonFlag(Clone)1001/koukenGauge").value);
 		Assert.Equal(0.5f, Find<UnityEngine.UI.Slider>("dungeonFlag(Clone)1003/koukenGauge").value);
 		Assert.False(Find<UnityEngine.UI.Button>("dungeonFlag(Clone)1004/button").interactable);
+		// 地域の一覧へ戻って縮小しても地図は消えない
+		Run("call BattleFieldMapDungeonPanel.OnClick_ReturnButton");
+		Assert.NotEqual(0f, Object.FindObjectOfType<BattleField.BattleFieldMapZoom>().transform.localScale.x);
 
 		// 手形戦場: 期間限定の地域には残り時間
 		Run("click tabToggle1");

@@ -71,6 +71,27 @@ public class MyPageTests : GameTest
 		Assert.Equal("BattleFieldMap", Scene());
 	}
 
+	// 部隊ボタンの背景: Background2 は出陣できない部隊
+	private static string PartyBackground(int party)
+	{
+		return GameObject.Find("PartyButton" + party + "/bg").GetComponent<UnityEngine.UI.Image>().sprite.name;
+	}
+
+	[Fact]
+	public void PartyButtonsShowAgainWhichPartiesCanSortie()
+	{
+		NewAccount();
+		Sql("update trn_character_stack set dead_flg = 1 where id = 13");
+		Start("MyPage");
+		Assert.Equal("Background2", PartyBackground(1));
+		Run("click PartyButton2/button");
+		Run("call MyPageCharacterButton.OnClick_CharacterButton");
+		Run("call CharaListScene.OnClickCharaListCell 13");
+		Run("call MyPagePartyDetailPanel.Close");
+		Assert.Equal("Background0", PartyBackground(1));
+		Assert.Equal("Background2", PartyBackground(2));
+	}
+
 	[Fact]
 	public void SortieIsRefusedWithTheReason()
 	{

@@ -119,6 +119,15 @@ public class ShopTests : GameTest
 		{
 			cell.ChangeItemState();
 		}
+		// 並べ替えると選択は解ける
+		Run("call SortOpenButton.OnClick_SortOpenButton");
+		Run("call SortDialog.OnClickSortButton 価格");
+		Assert.Contains("Sell/sellMoneyText: 0", Screen());
+		Assert.Equal(0, Object.FindObjectOfType<SellScene>().SelectedCount);
+		foreach (Sell.SellCellButton cell in Listed<Sell.SellCellButton>())
+		{
+			cell.ChangeItemState();
+		}
 		Assert.Contains("Sell/sellMoneyText: 50", Screen());
 		Run("call SellScene.OnClick_SellButton");
 		Assert.Contains("木刀\\n</size>", Screen());
@@ -155,8 +164,10 @@ public class ShopTests : GameTest
 	public void GachaListsSeriesAndDraws()
 	{
 		NewAccount();
+		SqliteManager.ExecuteNonQuery("update mst_summon_series set end_date = '2020-01-01 00:00:00' where id = 5");
 		Run("call MenuManager.ChangeSubScene GachaShop");
 		Run("call GachaShopScene.ChangeSubScene Gacha");
+		Assert.Null(GameObject.Find("gachaCell5"));
 		Assert.Contains("gachaCell3/valueText: ×100", Screen());
 		Assert.Contains("gachaCell4/valueText: ×1   <size=24>所持 0</size>", Screen());
 		Assert.False(GameObject.Find("gachaCell4").GetComponentInChildren<UnityEngine.UI.Button>().interactable);

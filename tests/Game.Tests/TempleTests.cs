@@ -307,6 +307,26 @@ public class TempleTests : GameTest
 	}
 
 	[Fact]
+	public void ReviveListKeepsItsOrderWhenTheDonorPanelCloses()
+	{
+		KitAccount();
+		long ryonen = Id("了然"), gonzo = Id("田中 権三");
+		Set("trn_character_stack", ryonen, "dead_flg", 3);
+		Set("trn_character_stack", gonzo, "dead_flg", 3);
+		LeaveParty("了然");
+		Run("call MenuManager.ChangeSubScene Temple");
+		Run("call TempleScene.ChangeSubScene Revive");
+		Run("call ReviveDonorPanel.Close");
+		Run("call ReviveBasePanel.Open");
+		// 並びは「部隊」: 部隊にいる志士が先
+		Revive.ReviveBasePanel panel = UnityEngine.Object.FindObjectOfType<Revive.ReviveBasePanel>();
+		Assert.Equal(new[] { gonzo, ryonen }, panel.GetComponentsInChildren<CharacterCellButton>().Select(c => c.GetID).ToArray());
+		Run("call ReviveBasePanel.OnClick_ReviveCellButton " + gonzo);
+		Run("call ReviveBasePanel.closeDonorPanel");
+		Assert.Equal(new[] { gonzo, ryonen }, panel.GetComponentsInChildren<CharacterCellButton>(true).Select(c => c.GetID).ToArray());
+	}
+
+	[Fact]
 	public void SkillChangeLearnsCompositesAndForgetsWithMaterialCharacters()
 	{
 		KitAccount();

@@ -17,7 +17,7 @@ namespace BattleField
 				this.map.enabled = true;
 				this.map.color = def.GameSystem.COLOR_TRANSPARENCY;
 				
-				iTween.Stop(this.gameObject);
+				iTween.Stop(this.map.gameObject);
 				iTween.ValueTo(
 					this.map.gameObject,
 					iTween.Hash(

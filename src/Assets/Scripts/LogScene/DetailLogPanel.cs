@@ -128,7 +128,7 @@ public class DetailLogPanel : MonoBehaviour
         {
             for (int i = 0; i < pageButton.Length; i++)
             {
-                pageButton[i].interactable = true;
+                pageButton[i].interactable = false;
             }
         }
         else if (currentBattlePage == 1)

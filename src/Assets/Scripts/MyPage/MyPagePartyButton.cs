@@ -191,6 +191,7 @@ namespace MyPage
 
         private void ChangeLabelImage(common.Party.Status status)
         {
+            LabelImage.enabled = true;
             switch (status)
             {
                 case common.Party.Status.Dungeon:

@@ -136,7 +136,6 @@ namespace MyPage{
 					);
 
 					iTween.MoveTo(mpb.gameObject, param);
-					break;
 				}
 			}
 

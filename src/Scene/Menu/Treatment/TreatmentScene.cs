@@ -91,6 +91,7 @@ public class TreatmentScene : MonoBehaviour
         characterCellButtons.Clear();
         CreateCharaList();
         RefreshSelected();
+        RefreshPrice();
     }
 
     /// <summary>

@@ -99,6 +99,6 @@ public class QuestDetailPanel : MonoBehaviour
 	}
 
 	public void SetAllow(bool isShow){
-		allowQuestOrder.SetActive(false);
+		allowQuestOrder.SetActive(isShow);
 	}
 }

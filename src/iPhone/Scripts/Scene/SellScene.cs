@@ -472,6 +472,9 @@ public class SellScene : MonoBehaviour
                 break;
         }
 
+        sellMoneyText.text = "0";
+        selectedCount = 0;
+        sellButton.interactable = false;
         scrollRect.content.DestroyChildren();
         CreateGoodsList();
         scrollRect.verticalNormalizedPosition = 1f;

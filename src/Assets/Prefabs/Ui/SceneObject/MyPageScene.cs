@@ -276,6 +276,7 @@ public class MyPageScene : MonoBehaviour
 		MonoSingleton<GameManager>.instance.isSeasonChange = res.IsSeasonChange;
 		
 		if (!DungeonDatabase.DungeonFinish(res)) {
+			myPagePartySelectPanel.isClickLock = false;
 			MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, false, null);
 			return;
 		}

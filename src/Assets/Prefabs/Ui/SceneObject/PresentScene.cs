@@ -152,6 +152,7 @@ public class PresentScene : MonoBehaviour {
 			
 			if (i.isType == PresentType.Present && i.IsStatus != PresentStatus.Received)  cnt++;
 		}
+		FilteringList(isFilter);
 		
 		if (cnt == 0) {
 			bulkButton.interactable = false;

@@ -38,6 +38,7 @@ public class GachaScene : MonoBehaviour
             Gacha g = gachalist[i];
             if (!MonoSingleton<GameManager>.instance.CheckInTime(g.start_date, g.end_date))
             {
+                continue;
             }
 
             GachaCell cell = Instantiate<GachaCell>(gachaCell);

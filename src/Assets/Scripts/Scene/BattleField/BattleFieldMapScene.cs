@@ -57,6 +57,7 @@ public class BattleFieldMapScene : MonoBehaviour
         //ダンジョン開始処理を行うか確認
         if (!DungeonDatabase.DungeonStart(responseData))
         {
+            util.MonoSingleton<DialogManager>.instance.waitDialog.Close();
             util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
             return;
         }

@@ -151,7 +151,7 @@ public class CaptureScene : MonoBehaviour
             if (data.IndexOf("\"hobaku_result\"") >= 0)
             {
                 string s = string.Empty;
-                if (contact.hobaku_result.achievement.character_stack != null)
+                if (contact.hobaku_result.achievement != null && contact.hobaku_result.achievement.character_stack != null)
                 {
                     foreach (trn.trn_CharacterStack character_stack in contact.hobaku_result.achievement.character_stack)
                     {

@@ -89,6 +89,7 @@ namespace Treatment
             }
             resultMessage += "</size>";
 
+            keepTime = UnityEngine.Time.time;
             directStagePanel.SetActive(true);
         }
 

@@ -20,7 +20,7 @@ namespace SkillChange
 		private float keepTime;
 
 		// Use this for initialization
-		private void Start()
+		private void OnEnable()
 		{
 			//タップ有効開始時間セーブ
 			keepTime = Time.time;
