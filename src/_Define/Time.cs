@@ -12,7 +12,7 @@ namespace def
 
         public static readonly WaitForSeconds WAIT_FOR_FPS_30 = new WaitForSeconds(0.03f);
 
-        public static readonly WaitForSeconds WAIT_FOR_FPS_60 = new WaitForSeconds(0.06f);
+        public static readonly WaitForSeconds WAIT_FOR_FPS_60 = new WaitForSeconds(0.016f);
 
         public static readonly WaitForSeconds WAIT_FOR_SECOND_0_1 = new WaitForSeconds(0.1f);
 

@@ -43,10 +43,18 @@ public class ResponseHelperTests : GameTest
 	public void ReloginAndUnreadableJson()
 	{
 		Start("Title");
+		int closed = 0;
+		Dialog.Message("贈物を受け取りました", "", n => closed++);
+		PlayerLoop.Run(1f);
+		Run("click DialogButton");
 		ResponseBase response;
 		Assert.False(ResponseHelper.CheckResponse("{\"relogin_flg\":\"1\"}", out response, Dialog));
 		PlayerLoop.Run(1f);
 		Assert.Contains("日付が変わりました", Screen());
+		// タイトルへ戻るだけで, 前のダイアログを閉じた時の処理はもう走らない
+		Run("click DialogButton");
+		Assert.Equal(1, closed);
+		Assert.Equal("Title", Scene());
 
 		Assert.False(ResponseHelper.CheckResponse("<html>", out response, Dialog));
 		PlayerLoop.Run(1f);

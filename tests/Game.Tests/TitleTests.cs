@@ -36,6 +36,21 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
+	public void SlidesThatCannotBeDownloadedAreRetriedOnTap()
+	{
+		Start("Title");
+		response.AccessUrl url = new response.AccessUrl { web = ServerUrl, game = ServerUrl, resource = "http://127.0.0.1:1/res/" };
+		URL.SetUrl(url);
+		Run("call TitleScene.OnClick_TermsYes");
+		Assert.Contains("TitleText: 通信エラー", Screen());
+
+		url.resource = ServerUrl.Replace("/api/", "/res/");
+		URL.SetUrl(url);
+		Run("click DialogButton");
+		Assert.True(UnityEngine.Object.FindObjectOfType<TutorialSlideScene>().image.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ContactAndPanelsOpen()
 	{
 		Start("Title");

@@ -49,7 +49,7 @@ public class MenuManager : util.MonoSingleton<MenuManager> {
 	void Awake()
 	{
 		if (this != instance) {
-			Destroy (this);
+			Destroy (gameObject);
 			return;
 		}
 		DontDestroyOnLoad (gameObject);

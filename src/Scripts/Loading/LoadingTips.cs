@@ -71,14 +71,16 @@ namespace loading
                     if (www.error != null)
                     {
                         Debug.Log(www.error);
+                        loadingDatas.RemoveAt(i--);
                         continue;
                     }
 
                     Image image = ExtensionTransform.InstantiateChild<Image>(scrollRectSnap.content, original.gameObject);
 
+                    Texture2D texture = www.texture;
                     Sprite sprite = Sprite.Create(
-                                        www.texture,
-                                        new Rect(0f, 0f, www.texture.width, www.texture.height), 
+                                        texture,
+                                        new Rect(0f, 0f, texture.width, texture.height), 
                                         new Vector2(0.5f, 0.5f),
                                         100f);
                     image.sprite = sprite;

@@ -32,6 +32,7 @@ public partial class LoadingScene : MonoBehaviour
 	private int abCount;
 	private int abLoadedCount;
 	private bool isAssetBundleError;
+	private Coroutine mstConnecting;
 
 	private int INSERT_COUNT = 100;
 
@@ -62,7 +63,7 @@ public partial class LoadingScene : MonoBehaviour
 		SqliteManager.Initialize();
 
 		// 同期
-		StartCoroutine(MstConnecting());
+		mstConnecting = StartCoroutine(MstConnecting());
 	}
 
 	private List<string> trnTableNameList;
@@ -110,7 +111,7 @@ public partial class LoadingScene : MonoBehaviour
 		{
 			// エラー
 			isAssetBundleError = true;
-			StopCoroutine(MstConnecting());
+			StopCoroutine(mstConnecting);
 			util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage("リソース読み込み中にエラーが発生しました\nタイトル画面から\n[データ同期]＞[全て同期を行う]\nをお試しください", string.Empty, true);
 			return;
 		}
@@ -381,8 +382,9 @@ public partial class LoadingScene : MonoBehaviour
 						{
 							continue;
 						}
-						string[] kvpCookie = arrayCookie[j].Split(new string[] { "=" }, System.StringSplitOptions.None);
+						string[] kvpCookie = arrayCookie[j].Split(new string[] { "=" }, 2, System.StringSplitOptions.None);
 						Device.SetCookie(kvpCookie[0], kvpCookie[1]);
+						break;
 					}
 				}
 

@@ -150,6 +150,7 @@ public class TitleScene : MonoBehaviour
 
 		if (false == PlayerDatabase.Login(response.login_result))
 		{
+			MonoSingleton<DialogManager>.instance.waitDialog.Close();
 			MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
 			return;
 		}

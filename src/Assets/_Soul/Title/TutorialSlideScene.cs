@@ -47,6 +47,8 @@ public class TutorialSlideScene : MonoBehaviour
 			if (!String.IsNullOrEmpty(www.error))
 			{
 				Debug.Log(www.error);
+				MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage("<color=yellow>※通信環境の良いところで\nプレイしてください</color>\n\nタップで再通信します", "通信エラー", false, (int button) => StartCoroutine(this.InitLoad()));
+				yield break;
 			}
 			TextAsset ta = www.assetBundle.LoadAsset<TextAsset>("tutorial_data");
 			Debug.Log(ta.text);
@@ -120,6 +122,10 @@ public class TutorialSlideScene : MonoBehaviour
 		{
 			www.Dispose();
 			retryURL = url;
+			if (isDoneAction)
+			{
+				StartCoroutine(this.WaitCortoutin());
+			}
 		}
 		
 		if (MonoSingleton<GameManager>.instance.isChangeSceneBusy)
@@ -155,6 +161,11 @@ public class TutorialSlideScene : MonoBehaviour
 			
 			while (isLoading)
 			{
+				if (!string.IsNullOrEmpty(retryURL))
+				{
+					StartCoroutine(this.WaitCortoutin());
+					yield break;
+				}
 				yield return def.Time.WAIT_FOR_SECOND_0_5;
 			}
 		}
@@ -203,6 +214,7 @@ public class TutorialSlideScene : MonoBehaviour
 		this.tutorialPage++;
 		AnalyticsHelper.Tutorial(this.tutorialPage);
 		this.allowAnime.SetActive(false);
+		this.button.gameObject.SetActive(false);
 		Next();
 	}
 

@@ -161,7 +161,7 @@ public class ScrollRectSnap : ScrollRect
 
     Vector2 SetPageX(int index)
     {
-        float x = (float)this.CheckPageX(index) / (float)(this.content.transform.childCount - 1);
+        float x = this.content.transform.childCount > 1 ? (float)this.CheckPageX(index) / (float)(this.content.transform.childCount - 1) : 0.0f;
         return new Vector2(this.CheckScrollPositionX(x), this.normalizedPosition.y);
     }
 
@@ -186,6 +186,7 @@ public class ScrollRectSnap : ScrollRect
     {
         this.isToggle = true;
         this.targetPosition = this.SetPageX(this.CheckPageX(index));
+        this.StopAllCoroutines();
         this.StartCoroutine(this.MoveScrollPositionX());
     }
 
@@ -193,6 +194,7 @@ public class ScrollRectSnap : ScrollRect
     {
         int page = this.GetPageX();
         this.targetPosition = this.SetPageX(this.CheckPageX(++page));
+        this.StopAllCoroutines();
         this.StartCoroutine(this.MoveScrollPositionX());
     }
 
@@ -200,6 +202,7 @@ public class ScrollRectSnap : ScrollRect
     {
         int page = this.GetPageX();
         this.targetPosition = this.SetPageX(this.CheckPageX(--page));
+        this.StopAllCoroutines();
         this.StartCoroutine(this.MoveScrollPositionX());
     }
 

@@ -76,7 +76,7 @@ public class AssetBundleKeeper
         {
             return iconDict[asset_bundle_id];
         }
-        int type = int.Parse(asset_bundle_id.ToString().Substring(2, 1));
+        int type = int.Parse(asset_bundle_id.ToString("D5").Substring(2, 1));
         if (!itemIcons.ContainsKey (type))
             itemIcons [type] = Resources.Load<Sprite> ("Icon/icon_0000" + type);
         return itemIcons[type];

@@ -40,7 +40,7 @@ public class CharaPortraitGetter : MonoBehaviour
 			{
 				yield return www;
 				if (www.error != null)
-					yield break;
+					continue;
 
 				AssetBundleRequest abr = www.assetBundle.LoadAssetAsync<Sprite>(GetName(mst_character_id));
 				yield return abr;

@@ -49,7 +49,7 @@ public static class ExtensionString
 			return extName;
 		
 		// 拡張子を削る
-		var result = extName.Split ('.') [0];
+		var result = extName.LastIndexOf ('.') < 0 ? extName : extName.Substring (0, extName.LastIndexOf ('.'));
 
 		// そのまま返す
 		return result;

@@ -42,7 +42,7 @@ public class HttpManager : MonoSingleton<HttpManager>
 			// クッキー保存 (属性は除く)
 			if (www.responseHeaders.ContainsKey("SET-COOKIE"))
 			{
-				string[] cookie = www.responseHeaders["SET-COOKIE"].Split(';')[0].Split('=');
+				string[] cookie = www.responseHeaders["SET-COOKIE"].Split(';')[0].Split(new[] { '=' }, 2);
 				if (cookie.Length == 2)
 				{
 					Device.SetCookie(cookie[0].Trim(), cookie[1].Trim());

@@ -59,8 +59,9 @@ public class ContinuationPanel : MonoBehaviour
                 yield break;
             }
 
-            Sprite sprite = Sprite.Create(www.texture,
-            new Rect(0, 0, www.texture.width, www.texture.height),
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture,
+            new Rect(0, 0, texture.width, texture.height),
             new Vector2(0.5f, 0.5f), 100f);
             image.enabled = true;
             image.sprite = sprite;

@@ -265,6 +265,7 @@ namespace Dialog
 
         public void ReLogin()
         {
+            closeCallback = null;
             SetHeader("日付が変わりました", DialogType.Error);
             SetMessage("タイトル画面に戻ります");
             SetFooter(null);
@@ -293,7 +294,7 @@ public class DialogManager : util.MonoSingleton<DialogManager>
     {
         if (this != instance)
         {
-            Destroy(this);
+            Destroy(gameObject);
             return;
         }
         DontDestroyOnLoad(gameObject);

@@ -64,7 +64,7 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 		var to = new Vector2(0, 0);
 
 		if (scrollRect.horizontal) { // 横スクロール
-			if (horizontalPages > 1) {
+			if (horizontalPages > 0) {
 				to.x = (Mathf.Round(scrollRect.horizontalNormalizedPosition * horizontalPages) / horizontalPages);
 			}
 		} else {

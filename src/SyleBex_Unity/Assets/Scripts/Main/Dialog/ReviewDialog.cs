@@ -140,6 +140,10 @@ namespace Dialog
                     PlayerPrefsHelper.RegisterFlag = (int)RegisterFlag.Registered;
                 }
             }
+            else
+            {
+                PlayerPrefsHelper.RegisterFlag = (int)RegisterFlag.Registered;
+            }
         }
 
         public void OnClick_StoreButton()
