@@ -143,7 +143,7 @@ public class StartTests : GameTest
 		Run("call OptionScene.OnClick_PercentageButton");
 		Assert.Equal(URL.PERCENTAGE, WebViewObject.LastUrl);
 
-		// 星 3 つは送らない, 5 つで登録. 二度目はサーバーが登録済みと答え, 以後は送らない
+		// 星 3 つは送らない, 5 つで登録. 登録を覚えるので二度目からは送らない
 		GameObject store = GameObject.Find("storeButton");
 		foreach (int star in new[] { 2, 4, 4 })
 		{
