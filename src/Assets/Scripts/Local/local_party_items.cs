@@ -38,10 +38,10 @@ public class local_party_items
 
 	public int[] Items { get { return new int[]{item_1, item_2, item_3, item_4, item_5, item_6, item_7, item_8, item_9, item_10}; } }
 
-	public int getItemCount(int id)
+	public int getItemCount(int index)
 	{
 		int count = 0;
-		switch(id)
+		switch(index)
 		{
 			case 0: count = item_1; break;
 			case 1: count = item_2; break;
@@ -56,9 +56,9 @@ public class local_party_items
 		}
 		return count;
 	}
-	public void setItemCount(int id, int count)
+	public void setItemCount(int index, int count)
 	{
-		switch(id)
+		switch(index)
 		{
 			case 0: item_1 = count; break;
 			case 1: item_2 = count; break;
