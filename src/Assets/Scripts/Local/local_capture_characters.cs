@@ -57,9 +57,7 @@ public class local_capture_characters
 		DataTable dt;
 		SqliteManager.ExecuteQuery(sql, out dt);
 
-		DataRow dr = dt.Rows[0];
-
-		return int.Parse(dr["COUNT(*)"].ToString());
+		return int.Parse(dt.Rows[0]["COUNT(*)"].ToString());
 	}
 
 	public static List<local_capture_characters> GetDatabaseList()

@@ -79,10 +79,9 @@ values(
 
     public string InsertValues()
     {
-        string values = "("
+        return "("
             + local_dungeon_log_id + @", " + logNo + @", " + tx4_no + @", " + mst_dungeon_log_text_id + @", '" + Escape(s1)
             + @"', '" + Escape(s2) + @"', '" + Escape(s3) + @"', '" + Escape(s4) + @"', '" + Escape(s5) + @"')";
-        return values;
     }
 }
 
