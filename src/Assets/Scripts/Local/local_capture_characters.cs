@@ -5,7 +5,7 @@ using System.Data;
 
 namespace local
 {
-[System.SerializableAttribute()]
+[Serializable]
 public class local_capture_characters
 {
 	[SerializeField]

@@ -4,7 +4,7 @@ using System.Data;
 
 namespace local
 {
-[System.SerializableAttribute()]
+[Serializable]
 public class local_dungeon_log_details
 {
 	public int? id = null;
