@@ -2,7 +2,6 @@ using UnityEngine;
 using def;
 using common;
 using UnityEngine.UI;
-using DB;
 using System.Collections.Generic;
 using util;
 

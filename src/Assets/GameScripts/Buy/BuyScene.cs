@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 using mst;
-using User;
 using send;
 using common;
 using response;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
 using util;
-using FrameWork;
 using send;
 using response;
 using Dialog;

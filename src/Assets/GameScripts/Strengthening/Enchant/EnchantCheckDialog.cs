@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 using send;
 using response;
-using User;
 
 namespace Enchant
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using common;
 using def;
-using DB;
 using util;
 
 namespace PictureBook {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using common;
 using def;
-using DB;
 using util;
 
 public class CharacterBookScene : MonoBehaviour {

@@ -6,7 +6,6 @@ using util;
 using Dialog;
 using def;
 using System;
-using DB;
 using common;
 using send;
 using response;

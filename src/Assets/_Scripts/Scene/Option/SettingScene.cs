@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using response;
 using util;
-using DB;
 using Dialog;
 
 public class SettingScene : MonoBehaviour {

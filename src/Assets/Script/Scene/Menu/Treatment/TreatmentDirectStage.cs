@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using def;
-using FrameWork;
 using response;
 using util;
 using Dialog;
