@@ -49,10 +49,10 @@ public class local_dungeon_logs
 	{
 		this.trn_party_id = GameManager.instance.selectPartyID.ToString();
 		this.mst_dungeon_id = GameManager.instance.selectDungeonID;
-		this.startDate = data.GetDugeonLog.sdate;
-		this.endDate = data.GetDugeonLog.edate;
-		this.ddate = data.GetDugeonLog.ddate;
-		this.logSeconds = data.GetDugeonLog.log_seconds;
+		this.startDate = data.GetDungeonLog.sdate;
+		this.endDate = data.GetDungeonLog.edate;
+		this.ddate = data.GetDungeonLog.ddate;
+		this.logSeconds = data.GetDungeonLog.log_seconds;
 		result_rank = data.Rank;
 		reason_no = 1;
 	}

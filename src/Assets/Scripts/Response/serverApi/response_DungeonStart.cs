@@ -10,7 +10,7 @@ namespace response
 		
 		public TicketStack trn_ticket_stack;
 		
-		public DungeonLog GetDugeonLog {
+		public DungeonLog GetDungeonLog {
 			get {
 				return dungeon_log[0];
 			}

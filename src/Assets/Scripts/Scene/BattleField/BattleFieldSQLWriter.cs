@@ -32,17 +32,17 @@ namespace BattleField
             if (SqliteManager.ExecuteQuery("select max(id) from local_dungeon_logs", out dt))
             {
                 int maxID = int.Parse (dt.Rows[0]["max(id)"].ToString());
-                for (int i = 0; i < data.GetDugeonLog.li.Length; i++)
+                for (int i = 0; i < data.GetDungeonLog.li.Length; i++)
                 {
-                    local_dungeon_log_details ldld = new local_dungeon_log_details(maxID, data.GetDugeonLog.li[i]);
+                    local_dungeon_log_details ldld = new local_dungeon_log_details(maxID, data.GetDungeonLog.li[i]);
                     ldld.InsertDatabase();
 
-                    if (data.GetDugeonLog.li[i].tx.detail == null)
+                    if (data.GetDungeonLog.li[i].tx.detail == null)
                     {
                         continue;
                     }
 
-                    LI li = data.GetDugeonLog.li[i];
+                    LI li = data.GetDungeonLog.li[i];
                     Detail[] details = li.tx.detail;
 
                     string sql = TX4_SQL;
