@@ -52,7 +52,7 @@ namespace def
         public const string SORT_ATTACK_COUNT = "攻撃回数";
         public const string SORT_HIT = "命中";
         public const string SORT_PHYSICAL_DEFENCE = "撃剣耐性";
-        public const string SORT_MAGIL_DEFENCE = "砲撃耐性";
+        public const string SORT_MAGIC_DEFENCE = "砲撃耐性";
         public const string SORT_EVASION_RATE = "回避率";
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace def
                         SORT_RARE,
                         SORT_PRICE,
                         SORT_PHYSICAL_DEFENCE,
-                        SORT_MAGIL_DEFENCE,
+                        SORT_MAGIC_DEFENCE,
                         SORT_EVASION_RATE
                     };
                 case SortPreset.MstGoods:
@@ -158,7 +158,7 @@ namespace def
                         SORT_PRICE_HIGH,
                         SORT_RARE,
                         SORT_PHYSICAL_DEFENCE,
-                        SORT_MAGIL_DEFENCE,
+                        SORT_MAGIC_DEFENCE,
                         SORT_EVASION_RATE
                     };
                 case SortPreset.TrnWeapons:
@@ -186,7 +186,7 @@ namespace def
                     {
                         SORT_RARE,
                         SORT_PHYSICAL_DEFENCE,
-                        SORT_MAGIL_DEFENCE,
+                        SORT_MAGIC_DEFENCE,
                         SORT_EVASION_RATE
                     };
                 case SortPreset.TrnWeaponsEquip:
