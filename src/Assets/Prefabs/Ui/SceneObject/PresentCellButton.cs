@@ -30,11 +30,11 @@ namespace Present {
 			
 			presentIcon.sprite = presentSprite[IconType(box)];
 			
-			if (box.isType == PresentType.Present) {
-				if (box.IsStatus == def.PresentStatus.New) {
+			if (box.PresentType == PresentType.Present) {
+				if (box.PresentStatus == def.PresentStatus.New) {
 					statusIcon.sprite = statusSprite[0];
 					titleText.color = Color.black;
-				} else if (box.IsStatus == def.PresentStatus.AlreadyRead) {
+				} else if (box.PresentStatus == def.PresentStatus.AlreadyRead) {
 					statusIcon.sprite = statusSprite[1];
 					titleText.color = Color.black;
 				} else {
@@ -44,7 +44,7 @@ namespace Present {
 					presentIcon.color = Color.grey;
 				}
 			} else {
-				if (box.IsStatus == def.PresentStatus.New) {
+				if (box.PresentStatus == def.PresentStatus.New) {
 					statusIcon.sprite = statusSprite[0];
 					titleText.color = Color.black;
 				} else {
@@ -58,14 +58,14 @@ namespace Present {
 		
 		int IconType(MessageBox _box) {
 			def.PresentIconType t;
-			if (_box.isType == PresentType.Present) {
-				if (_box.IsStatus == def.PresentStatus.New || _box.IsStatus == def.PresentStatus.AlreadyRead) {
+			if (_box.PresentType == PresentType.Present) {
+				if (_box.PresentStatus == def.PresentStatus.New || _box.PresentStatus == def.PresentStatus.AlreadyRead) {
 					t = def.PresentIconType.Present;
 				} else {
 					t = def.PresentIconType.PresentOpen;
 				}
 			} else {
-				if (box.IsStatus == def.PresentStatus.New) { 
+				if (box.PresentStatus == def.PresentStatus.New) { 
 					t = def.PresentIconType.Message;
 				} else {
 					t = def.PresentIconType.MessageOpen;

@@ -61,7 +61,7 @@ namespace Present {
 				rewardText.text += "・" + e.name + "　×　" + e.count + System.Environment.NewLine;
 			}
 			
-			if (box.IsStatus == PresentStatus.New || box.IsStatus == PresentStatus.AlreadyRead) {
+			if (box.PresentStatus == PresentStatus.New || box.PresentStatus == PresentStatus.AlreadyRead) {
 				
 				footer.SetActive(true);
 				footer2.SetActive(true);

@@ -76,12 +76,12 @@ public class PresentScene : MonoBehaviour {
 		} else {
 			for (int i=0;i<scrollView.content.transform.childCount;i++) {
 				PresentCellButton pcb = scrollView.content.GetChild(i).GetComponent<PresentCellButton>();
-				if (pcb.box.isType == PresentType.Present) {
-					if (pcb.box.IsStatus == PresentStatus.Received) {
+				if (pcb.box.PresentType == PresentType.Present) {
+					if (pcb.box.PresentStatus == PresentStatus.Received) {
 						pcb.gameObject.SetActive(false);
 					}
 				} else {
-					if (pcb.box.IsStatus == PresentStatus.AlreadyRead) {
+					if (pcb.box.PresentStatus == PresentStatus.AlreadyRead) {
 						pcb.gameObject.SetActive(false);
 					}
 				}
@@ -136,7 +136,7 @@ public class PresentScene : MonoBehaviour {
 		List<MessageBox> received = new List<MessageBox>(); 
 		List<MessageBox> list = new List<MessageBox>();
 		foreach (MessageBox i in res.message_list.item) {
-			if (i.IsStatus == PresentStatus.Received) {
+			if (i.PresentStatus == PresentStatus.Received) {
 				received.Add(i);
 			} else {
 				list.Add(i);
@@ -150,7 +150,7 @@ public class PresentScene : MonoBehaviour {
 			pcb.transform.SetParent(scrollView.content, false);
 			pcb.SetInformation(i);
 			
-			if (i.isType == PresentType.Present && i.IsStatus != PresentStatus.Received)  cnt++;
+			if (i.PresentType == PresentType.Present && i.PresentStatus != PresentStatus.Received)  cnt++;
 		}
 		FilteringList(isFilter);
 		
@@ -165,7 +165,7 @@ public class PresentScene : MonoBehaviour {
 
 	static int CompareReceived(MessageBox a, MessageBox b) 
 	{
-		if (a.IsStatus != PresentStatus.Received && b.IsStatus == PresentStatus.Received) return -1;
+		if (a.PresentStatus != PresentStatus.Received && b.PresentStatus == PresentStatus.Received) return -1;
 		DateTime da = DateTime.Parse(a.regist_date);
 		DateTime db = DateTime.Parse(b.regist_date);
 		return DateTime.Compare(da, db);
@@ -198,7 +198,7 @@ public class PresentScene : MonoBehaviour {
 			return;
 		}
 		
-		if (presentCellButton.box.isType == PresentType.Present) {
+		if (presentCellButton.box.PresentType == PresentType.Present) {
 			detailPanel.Present(presentCellButton.box, res.message_detail);
 		} else {
 			detailPanel.Message(presentCellButton.box, res.message_detail);
@@ -267,7 +267,7 @@ public class PresentScene : MonoBehaviour {
 		presentList.Clear();
 		foreach (Transform obj in scrollView.content) {
 			PresentCellButton pcb = obj.GetComponent<PresentCellButton>();
-			if (pcb.box.isType == PresentType.Present && pcb.box.IsStatus != PresentStatus.Received) {
+			if (pcb.box.PresentType == PresentType.Present && pcb.box.PresentStatus != PresentStatus.Received) {
 				presentList.Add(pcb.box.message_id.ToString());
 			}
 		}

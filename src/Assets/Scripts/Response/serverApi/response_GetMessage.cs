@@ -26,14 +26,14 @@ namespace response
 		public int view_flg;
 		public string regist_date;
 		
-		public def.PresentType isType
+		public def.PresentType PresentType
 		{
 			get
 			{
 				return (def.PresentType) reward;
 			}
 		}
-		public def.PresentStatus IsStatus
+		public def.PresentStatus PresentStatus
 		{
 			get
 			{
