@@ -107,8 +107,8 @@ public class Equipment : Goods {
 	/// </summary>
 	public int GetEnchantCounts() {
 		int count = 0;
-		foreach(int num in GetEnchants) {
-			if(num != 0) {
+		foreach(int mst_enchant_id in GetEnchants) {
+			if(mst_enchant_id != 0) {
 				count++;
 			}
 		}
