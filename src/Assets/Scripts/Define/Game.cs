@@ -58,7 +58,7 @@ namespace def
         /// <summary>
         /// 大修羅場シリーズID
         /// </summary>
-        public static readonly int[] DUNGEON_SERIESES =
+        public static readonly int[] DUNGEON_SERIES_IDS =
         {
             1001,
             1011,

@@ -69,9 +69,9 @@ namespace BattleField
             {
                 var x = dungeonSeriesButtons[i];
                 // シーンファイルが地域IDを入れていないボタンは地図の領域と同じ順
-                if (x.series_id == 0 && i < def.GameSystem.DUNGEON_SERIESES.Length)
+                if (x.series_id == 0 && i < def.GameSystem.DUNGEON_SERIES_IDS.Length)
                 {
-                    x.series_id = def.GameSystem.DUNGEON_SERIESES[i];
+                    x.series_id = def.GameSystem.DUNGEON_SERIES_IDS[i];
                 }
                 if (x.series_id == 2001)
                 {
@@ -113,13 +113,13 @@ namespace BattleField
             }
 
             //領域表示
-            for (int i = 0; i < def.GameSystem.DUNGEON_SERIESES.Length; i++)
+            for (int i = 0; i < def.GameSystem.DUNGEON_SERIES_IDS.Length; i++)
             {
                 //領域リリース
                 SeriesStatus status = SeriesStatus.None;
 
                 // リリース済みでない領域はスキップ
-                if (!dungeonReleaseSeriesIdList.Contains(def.GameSystem.DUNGEON_SERIESES[i]))
+                if (!dungeonReleaseSeriesIdList.Contains(def.GameSystem.DUNGEON_SERIES_IDS[i]))
                 {
                     continue;
                 }
@@ -128,7 +128,7 @@ namespace BattleField
                 status = SeriesStatus.Active;
 
                 //交戦意欲をもとに色変更
-                float koukenPercent = util.MonoSingleton<GameManager>.instance.koukenPointBase.GetSeriesPercent(def.GameSystem.DUNGEON_SERIESES[i]);
+                float koukenPercent = util.MonoSingleton<GameManager>.instance.koukenPointBase.GetSeriesPercent(def.GameSystem.DUNGEON_SERIES_IDS[i]);
                 if (koukenPercent == 1)
                 {
                     status = SeriesStatus.Clear100;
@@ -166,7 +166,7 @@ namespace BattleField
             }
 
             //領域全非表示
-            for (int i = 0; i < def.GameSystem.DUNGEON_SERIESES.Length; i++)
+            for (int i = 0; i < def.GameSystem.DUNGEON_SERIES_IDS.Length; i++)
             {
                 areas[i].gameObject.SetActive(false);
             }
