@@ -1,9 +1,10 @@
+using System;
 using trn;
 using UnityEngine;
 
 namespace response
 {
-	[SerializeField]
+	[Serializable]
 	public class response_PlayerPartyWait : response.ResponseBase 
 	{
 		public PartyStack trn_party;
