@@ -993,7 +993,7 @@ order by id desc limit 1;", trn_party_id);
         return GameManager.instance.IsInPeriod(dungeon.Start_datetime, dungeon.End_datetime);
     }
 
-    public static bool GetOepnLatestNormalDungeon(out int mst_dungeon_id, out int series_id)
+    public static bool GetOpenLatestNormalDungeon(out int mst_dungeon_id, out int series_id)
     {
         mst_dungeon_id = 0;
         series_id = 0;

@@ -199,7 +199,7 @@ public class MyPageScene : MonoBehaviour
 			if (!isInit) {
 				int nid;
 				int num;
-				DungeonDatabase.GetOepnLatestNormalDungeon(out nid, out num);
+				DungeonDatabase.GetOpenLatestNormalDungeon(out nid, out num);
 				switch (nid) {
 				case 1001:
 					if (Probability.IsHit(1.0f)) {
