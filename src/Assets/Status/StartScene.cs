@@ -56,7 +56,7 @@ public class StartScene : MonoBehaviour
     // 交友Pt情報の画面セット
     private void SetKoukenPt(response_KoukenGet rsp)
     {
-        var normalDungeonSerieses = DungeonDatabase.GetNormalDungeonSerieses();
+        var normalDungeonSerieses = DungeonDatabase.GetNormalDungeonSeriesIds();
         for (int i = 0; i < normalDungeonSerieses.Length; ++i)
         {
             var seriesPercent = MonoSingleton<GameManager>.instance.koukenPointBase.GetSeriesPercent(normalDungeonSerieses[i]);

@@ -750,7 +750,7 @@ order by id desc limit 1;", trn_party_id);
         return true;
     }
 
-    public static int[] GetNormalDungeonSerieses()
+    public static int[] GetNormalDungeonSeriesIds()
     {
         string query = "select distinct series_id from mst_dungeon where dungeon_type=0 order by series_id asc";
         DataTable dt;
