@@ -325,14 +325,14 @@ select * from mst_class_skill
 where id = {0}
 order by id desc limit 1;", mst_class_skill_id);
 		DataTable dt;
-		mst.mst_ClassSkill rpp = null;
+		mst.mst_ClassSkill skill = null;
 		if(SqliteManager.ExecuteQuery(sql, out dt)){
 			foreach(DataRow dr in dt.Rows){
-				rpp = new mst.mst_ClassSkill(dr);
+				skill = new mst.mst_ClassSkill(dr);
 				break;
 			}
 		}
-		return rpp;
+		return skill;
 
 	}
 

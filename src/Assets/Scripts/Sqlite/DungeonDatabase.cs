@@ -286,8 +286,8 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
         for (int i = 0; i < rows.Length; i++)
         {
             local_dungeon_log_tx4 row = rows[i];
-            int re;
-            int.TryParse(row.s1, out re);
+            int position;
+            int.TryParse(row.s1, out position);
             if (row.mst_dungeon_log_text_id == 100042)
             {
                 var set = new Dictionary<int, int>();
@@ -298,7 +298,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
             }
             else if (row.mst_dungeon_log_text_id == 100050)
             {
-                current[re] = -1;
+                current[position] = -1;
             }
             else if (row.mst_dungeon_log_text_id == 100045)
             {
@@ -492,10 +492,10 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
 
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            string temp = dt.Rows[i]["id"].ToString();
-            delete_log += "id = " + temp;
-            delete_details += "local_dungeon_log_id = " + temp;
-            delete_tx4 += "local_dungeon_log_id = " + temp;
+            string logId = dt.Rows[i]["id"].ToString();
+            delete_log += "id = " + logId;
+            delete_details += "local_dungeon_log_id = " + logId;
+            delete_tx4 += "local_dungeon_log_id = " + logId;
 
             if (i < dt.Rows.Count - 1)
             {
@@ -732,15 +732,15 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool AllLogDelete()
     {
-        string[] array = new string[]
+        string[] tables = new string[]
         {
         "local_dungeon_log_details",
         "local_dungeon_log_tx4",
         "local_dungeon_logs"
         };
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < tables.Length; i++)
         {
-            string name = array[i];
+            string name = tables[i];
             string query = "delete from " + name + ";";
             if (!SqliteManager.ExecuteNonQuery(query))
             {
@@ -827,14 +827,14 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool DungeonFinish(response.response_DungeonFinish rsp)
     {
-        trn_Player temp = rsp.dungeon_result[0].trn_player;
-        if (!string.IsNullOrEmpty(temp.name))
+        trn_Player player = rsp.dungeon_result[0].trn_player;
+        if (!string.IsNullOrEmpty(player.name))
         {
-            if (!temp.UpdateDatabase())
+            if (!player.UpdateDatabase())
             {
                 return false;
             }
-            MenuManager.instance.UpdateUserData(temp);
+            MenuManager.instance.UpdateUserData(player);
         }
         if (!TrnManager.Update<trn_Party>(new trn_Party[]
         {
@@ -885,10 +885,10 @@ order by id desc limit 1;", trn_party_id);
 
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            string temp = dt.Rows[i]["id"].ToString();
-            delete_log += "id = " + temp;
-            delete_details += "local_dungeon_log_id = " + temp;
-            delete_tx4 += "local_dungeon_log_id = " + temp;
+            string logId = dt.Rows[i]["id"].ToString();
+            delete_log += "id = " + logId;
+            delete_details += "local_dungeon_log_id = " + logId;
+            delete_tx4 += "local_dungeon_log_id = " + logId;
 
             if (i < dt.Rows.Count - 1)
             {

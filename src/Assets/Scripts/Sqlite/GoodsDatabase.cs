@@ -389,11 +389,11 @@ where ws.trn_character_stack_id = 0{1}
     /// 装備名取得
     /// </summary>
     /// <param name="key"></param>
-    /// <param name="getId"></param>
+    /// <param name="id"></param>
     /// <returns></returns>
-    public static DataRow GetGoodsName(string key, long getId) {
+    public static DataRow GetGoodsName(string key, long id) {
 
-        if (getId == 0) {
+        if (id == 0) {
 
             return null;
         }
@@ -403,7 +403,7 @@ where ws.trn_character_stack_id = 0{1}
         string sql = string.Format(
 @"select w.name, w.rare from trn_{0}_stack ws 
 Inner join mst_{0} w on ws.mst_{0}_id = w.id
-where ws.id = {1};", key, getId);
+where ws.id = {1};", key, id);
 
         DataTable dt;
         DataRow row = null;

@@ -117,11 +117,11 @@ where type = {0} and rare = {1}", type, rare);
 
         return (int)(levelData.revive_cost * costData.rate + 0.9999f);
     }
-    public static mst_SoulForget GetSoulForgetDataFromRare(int getRare)
+    public static mst_SoulForget GetSoulForgetDataFromRare(int rare)
     {
         var query = string.Format(
           "select * from mst_soul_forget where rare = {0};",
-          getRare);
+          rare);
 
         DataTable dt;
         mst_SoulForget data = null;
@@ -132,11 +132,11 @@ where type = {0} and rare = {1}", type, rare);
         return data;
     }
 
-    public static mst_SoulLearn GetSoulLearnDataFromRank(int getRank)
+    public static mst_SoulLearn GetSoulLearnDataFromRank(int rank)
     {
         var query = string.Format(
           "select * from mst_soul_learn where rank = {0};",
-          getRank);
+          rank);
 
         DataTable dt;
         if (!SqliteManager.ExecuteQuery(query, out dt))
