@@ -18,10 +18,10 @@ namespace BattleField
 
         public void SetInformation(response_DungeonStart data, Action callback)
         {
-            StartCoroutine(Coroutine(data, callback));
+            StartCoroutine(WriteLogs(data, callback));
         }
 
-        private IEnumerator Coroutine(response_DungeonStart data, Action callback)
+        private IEnumerator WriteLogs(response_DungeonStart data, Action callback)
         {
 
             //DB書き込み
