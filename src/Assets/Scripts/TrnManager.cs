@@ -4,7 +4,7 @@ using trn;
 
 public class TrnManager : MonoBehaviour
 {
-	public static bool Insert<Type>(Type[] tables) where Type : TrnBase
+	public static bool Insert<T>(T[] tables) where T : TrnBase
 	{
 		if (tables == null) {
 			return true;
@@ -19,7 +19,7 @@ public class TrnManager : MonoBehaviour
 		return true;
 	}
 
-	public static bool Update<Type>(Type[] tables) where Type : TrnBase
+	public static bool Update<T>(T[] tables) where T : TrnBase
 	{
 		if (tables == null) {
 			return true;
@@ -34,7 +34,7 @@ public class TrnManager : MonoBehaviour
 		return true;
 	}
 
-	public static bool Upsert<Type>(Type[] tables) where Type : TrnBase
+	public static bool Upsert<T>(T[] tables) where T : TrnBase
 	{
 		if (tables == null) {
 			return true;
@@ -49,7 +49,7 @@ public class TrnManager : MonoBehaviour
 		return true;
 	}
 
-	public static bool Delete<Type>(Type[] tables) where Type : TrnBase
+	public static bool Delete<T>(T[] tables) where T : TrnBase
 	{
 		if (tables == null) {
 			return true;
@@ -65,8 +65,8 @@ public class TrnManager : MonoBehaviour
 	}
 
 	// add は insert, update は upsert, delete は delete
-	public static bool Apply<Type>(Type[] add, Type[] update, Type[] delete) where Type : TrnBase
+	public static bool Apply<T>(T[] add, T[] update, T[] delete) where T : TrnBase
 	{
-		return Insert<Type> (add) && Upsert<Type> (update) && Delete<Type> (delete);
+		return Insert<T> (add) && Upsert<T> (update) && Delete<T> (delete);
 	}
 }
