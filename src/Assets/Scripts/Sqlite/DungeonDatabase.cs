@@ -606,7 +606,7 @@ order by id desc limit 1;", trn_party_id);
         for (int i = 1; i <= 3; i++)
         {
             // 期間開催か判断し制限時間が0以下なら配布は加えない
-            if (i == 2 && secondsLeftLimitDungeon <= 0)
+            if (i == (int)DUNGEON_TYPE.TIMELIMIT && secondsLeftLimitDungeon <= 0)
             {
                 continue;
             }
@@ -807,7 +807,7 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool DungeonStart(response.response_DungeonStart rsp)
     {
-        if (!PartyDatabase.UpdateStatus(GameManager.instance.selectPartyID, 2))
+        if (!PartyDatabase.UpdateStatus(GameManager.instance.selectPartyID, (int)Party.Status.Dungeon))
         {
             return false;
         }
