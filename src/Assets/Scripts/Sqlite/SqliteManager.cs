@@ -42,13 +42,13 @@ public static  class SqliteManager
 		}
 			
 			
-		if(!CheckFileExist(Application.streamingAssetsPath+"/Default.db")){
+		if(!CheckFileExist(Application.streamingAssetsPath+"/"+DefaultFileName)){
 		    Debug.LogError("DefaultDB is not Exist!");
 		}
 		LocalDB = new SqliteDatabase(LocalFileName, DefaultFileName,false);
 		var beginVersion = GetLocalDBVersion();
 		Debug.Log("beginVersion : "+beginVersion);
-		if(!CheckFileExist(Application.streamingAssetsPath+"/Migrate.db")){
+		if(!CheckFileExist(Application.streamingAssetsPath+"/"+MigrateFileName)){
 		    Debug.LogError("MigrateDB is not Exist!");
 		}
 		MigrateDB = new SqliteDatabase(MigrateFileName, MigrateFileName, true);
