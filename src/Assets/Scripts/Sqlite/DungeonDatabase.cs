@@ -156,7 +156,7 @@ public class DungeonDatabase
 
         string query = string.Format("\n" + @"select * from  local_dungeon_log_tx4
 inner join mst_dungeon_log_text on local_dungeon_log_tx4.mst_dungeon_log_text_id = mst_dungeon_log_text.id
-where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo, new object[0]);
+where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo);
 
         DataTable dt;
         if (!SqliteManager.ExecuteQuery(query, out dt))
@@ -183,7 +183,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
 
     public static int GetBattleLogTotalPageCount(int local_dungeon_log_id, int logNo)
     {
-        string query = string.Format("select count(*) as count from local_dungeon_log_tx4 where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045);", new object[0]);
+        string query = string.Format("select count(*) as count from local_dungeon_log_tx4 where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045);");
 
         DataTable dt;
         if(!SqliteManager.ExecuteQuery(query, out dt))
@@ -198,7 +198,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
     {
         //バトルログを表示しているテーブルのid(tx4_no)をリストに格納する
         List<int> tx4_no_list = new List<int>();
-        string query = string.Format("\nselect tx4_no from local_dungeon_log_tx4 as ldlt where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045) order by tx4_no ASC", new object[0]);
+        string query = string.Format("\nselect tx4_no from local_dungeon_log_tx4 as ldlt where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045) order by tx4_no ASC");
 
         DataTable dt;
         if (!SqliteManager.ExecuteQuery(query, out dt))
@@ -216,26 +216,26 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
             {
                 query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
                 " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " order by tx4_no ASC", new object[0]);
+                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " order by tx4_no ASC");
             }
             else
             {
                 query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
                 " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC", new object[0]);
+                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC");
             }
         }
         else if (page == tx4_no_list.Count)
         {
             query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
             " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " order by tx4_no ASC", new object[0]);
+            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " order by tx4_no ASC");
         }
         else
         {
             query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
             " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC", new object[0]);
+            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC");
         }
 
         if (!SqliteManager.ExecuteQuery(query, out dt))
