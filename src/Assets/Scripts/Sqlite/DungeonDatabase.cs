@@ -109,8 +109,7 @@ public class DungeonDatabase
         local_dungeon_log_details[] array = new local_dungeon_log_details[dt.Rows.Count];
         foreach (DataRow row in dt.Rows)
         {
-            local_dungeon_log_details local_details = new local_dungeon_log_details(row);
-            array[i++] = local_details;
+            array[i++] = new local_dungeon_log_details(row);
         }
         return array;
     }
@@ -611,8 +610,7 @@ order by id desc limit 1;", trn_party_id);
                 continue;
             }
 
-            string dungeon_dtype = string.Empty;
-            dungeon_dtype = "( id in ( select mst_dungeon_id from trn_dungeon_release ) and dungeon_type = " + i.ToString() + ")";
+            string dungeon_dtype = "( id in ( select mst_dungeon_id from trn_dungeon_release ) and dungeon_type = " + i.ToString() + ")";
 
             string query = string.Format(@"select id as series_id, name as series_name from mst_dungeon_series
                 where id in ( select series_id from mst_dungeon
@@ -740,8 +738,7 @@ order by id desc limit 1;", trn_party_id);
         };
         for (int i = 0; i < tables.Length; i++)
         {
-            string name = tables[i];
-            string query = "delete from " + name + ";";
+            string query = "delete from " + tables[i] + ";";
             if (!SqliteManager.ExecuteNonQuery(query))
             {
                 return false;
