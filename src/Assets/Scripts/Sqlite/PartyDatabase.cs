@@ -53,11 +53,11 @@ from trn_party as q2;"
 			return null;
 		}
 
-		common.Party[] partys = new common.Party[dataTable.Rows.Count];
+		common.Party[] parties = new common.Party[dataTable.Rows.Count];
 		for (int row = 0; row < dataTable.Rows.Count; ++row) {
-			partys[row] = new common.Party(dataTable.Rows[row]);
+			parties[row] = new common.Party(dataTable.Rows[row]);
 		}
-		return partys;
+		return parties;
 	}
 
 	public static local.local_party_members[] GetPartyMembers(long local_party_id) {
