@@ -109,8 +109,7 @@ public class DungeonDatabase
         local_dungeon_log_details[] array = new local_dungeon_log_details[dt.Rows.Count];
         foreach (DataRow row in dt.Rows)
         {
-            local_dungeon_log_details local_details = new local_dungeon_log_details(row);
-            array[i++] = local_details;
+            array[i++] = new local_dungeon_log_details(row);
         }
         return array;
     }
@@ -156,7 +155,7 @@ public class DungeonDatabase
 
         string query = string.Format("\n" + @"select * from  local_dungeon_log_tx4
 inner join mst_dungeon_log_text on local_dungeon_log_tx4.mst_dungeon_log_text_id = mst_dungeon_log_text.id
-where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo, new object[0]);
+where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo);
 
         DataTable dt;
         if (!SqliteManager.ExecuteQuery(query, out dt))
@@ -183,7 +182,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
 
     public static int GetBattleLogTotalPageCount(int local_dungeon_log_id, int logNo)
     {
-        string query = string.Format("select count(*) as count from local_dungeon_log_tx4 where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045);", new object[0]);
+        string query = string.Format("select count(*) as count from local_dungeon_log_tx4 where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045);");
 
         DataTable dt;
         if(!SqliteManager.ExecuteQuery(query, out dt))
@@ -198,7 +197,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
     {
         //バトルログを表示しているテーブルのid(tx4_no)をリストに格納する
         List<int> tx4_no_list = new List<int>();
-        string query = string.Format("\nselect tx4_no from local_dungeon_log_tx4 as ldlt where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045) order by tx4_no ASC", new object[0]);
+        string query = string.Format("\nselect tx4_no from local_dungeon_log_tx4 as ldlt where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and mst_dungeon_log_text_id in (100042, 100045) order by tx4_no ASC");
 
         DataTable dt;
         if (!SqliteManager.ExecuteQuery(query, out dt))
@@ -216,26 +215,26 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
             {
                 query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
                 " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " order by tx4_no ASC", new object[0]);
+                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " order by tx4_no ASC");
             }
             else
             {
                 query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
                 " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC", new object[0]);
+                " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC");
             }
         }
         else if (page == tx4_no_list.Count)
         {
             query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
             " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " order by tx4_no ASC", new object[0]);
+            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " order by tx4_no ASC");
         }
         else
         {
             query = string.Format("\nselect * from local_dungeon_log_tx4 as ldlt inner join mst_dungeon_log_text as mdlt\n" +
             " on ldlt.mst_dungeon_log_text_id = mdlt.id\n" +
-            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC", new object[0]);
+            " where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo + " and tx4_no >= " + tx4_no_list[(page - 1)] + " and tx4_no < " + tx4_no_list[page] + " order by tx4_no ASC");
         }
 
         if (!SqliteManager.ExecuteQuery(query, out dt))
@@ -286,8 +285,8 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
         for (int i = 0; i < rows.Length; i++)
         {
             local_dungeon_log_tx4 row = rows[i];
-            int re;
-            int.TryParse(row.s1, out re);
+            int position;
+            int.TryParse(row.s1, out position);
             if (row.mst_dungeon_log_text_id == 100042)
             {
                 var set = new Dictionary<int, int>();
@@ -298,7 +297,7 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
             }
             else if (row.mst_dungeon_log_text_id == 100050)
             {
-                current[re] = -1;
+                current[position] = -1;
             }
             else if (row.mst_dungeon_log_text_id == 100045)
             {
@@ -492,10 +491,10 @@ where local_dungeon_log_id = " + local_dungeon_log_id + " and logNo = " + logNo,
 
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            string temp = dt.Rows[i]["id"].ToString();
-            delete_log += "id = " + temp;
-            delete_details += "local_dungeon_log_id = " + temp;
-            delete_tx4 += "local_dungeon_log_id = " + temp;
+            string logId = dt.Rows[i]["id"].ToString();
+            delete_log += "id = " + logId;
+            delete_details += "local_dungeon_log_id = " + logId;
+            delete_tx4 += "local_dungeon_log_id = " + logId;
 
             if (i < dt.Rows.Count - 1)
             {
@@ -606,13 +605,12 @@ order by id desc limit 1;", trn_party_id);
         for (int i = 1; i <= 3; i++)
         {
             // 期間開催か判断し制限時間が0以下なら配布は加えない
-            if (i == 2 && secondsLeftLimitDungeon <= 0)
+            if (i == (int)DUNGEON_TYPE.TIMELIMIT && secondsLeftLimitDungeon <= 0)
             {
                 continue;
             }
 
-            string dungeon_dtype = string.Empty;
-            dungeon_dtype = "( id in ( select mst_dungeon_id from trn_dungeon_release ) and dungeon_type = " + i.ToString() + ")";
+            string dungeon_dtype = "( id in ( select mst_dungeon_id from trn_dungeon_release ) and dungeon_type = " + i.ToString() + ")";
 
             string query = string.Format(@"select id as series_id, name as series_name from mst_dungeon_series
                 where id in ( select series_id from mst_dungeon
@@ -732,16 +730,15 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool AllLogDelete()
     {
-        string[] array = new string[]
+        string[] tables = new string[]
         {
         "local_dungeon_log_details",
         "local_dungeon_log_tx4",
         "local_dungeon_logs"
         };
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < tables.Length; i++)
         {
-            string name = array[i];
-            string query = "delete from " + name + ";";
+            string query = "delete from " + tables[i] + ";";
             if (!SqliteManager.ExecuteNonQuery(query))
             {
                 return false;
@@ -750,7 +747,7 @@ order by id desc limit 1;", trn_party_id);
         return true;
     }
 
-    public static int[] GetNormalDungeonSerieses()
+    public static int[] GetNormalDungeonSeriesIds()
     {
         string query = "select distinct series_id from mst_dungeon where dungeon_type=0 order by series_id asc";
         DataTable dt;
@@ -807,7 +804,7 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool DungeonStart(response.response_DungeonStart rsp)
     {
-        if (!PartyDatabase.UpdateStatus(GameManager.instance.selectPartyID, 2))
+        if (!PartyDatabase.UpdateStatus(GameManager.instance.selectPartyID, (int)Party.Status.Dungeon))
         {
             return false;
         }
@@ -827,14 +824,14 @@ order by id desc limit 1;", trn_party_id);
 
     public static bool DungeonFinish(response.response_DungeonFinish rsp)
     {
-        trn_Player temp = rsp.dungeon_result[0].trn_player;
-        if (!string.IsNullOrEmpty(temp.name))
+        trn_Player player = rsp.dungeon_result[0].trn_player;
+        if (!string.IsNullOrEmpty(player.name))
         {
-            if (!temp.UpdateDatabase())
+            if (!player.UpdateDatabase())
             {
                 return false;
             }
-            MenuManager.instance.UpdateUserData(temp);
+            MenuManager.instance.UpdateUserData(player);
         }
         if (!TrnManager.Update<trn_Party>(new trn_Party[]
         {
@@ -885,10 +882,10 @@ order by id desc limit 1;", trn_party_id);
 
         for (int i = 0; i < dt.Rows.Count; i++)
         {
-            string temp = dt.Rows[i]["id"].ToString();
-            delete_log += "id = " + temp;
-            delete_details += "local_dungeon_log_id = " + temp;
-            delete_tx4 += "local_dungeon_log_id = " + temp;
+            string logId = dt.Rows[i]["id"].ToString();
+            delete_log += "id = " + logId;
+            delete_details += "local_dungeon_log_id = " + logId;
+            delete_tx4 += "local_dungeon_log_id = " + logId;
 
             if (i < dt.Rows.Count - 1)
             {
@@ -993,7 +990,7 @@ order by id desc limit 1;", trn_party_id);
         return GameManager.instance.IsInPeriod(dungeon.Start_datetime, dungeon.End_datetime);
     }
 
-    public static bool GetOepnLatestNormalDungeon(out int mst_dungeon_id, out int series_id)
+    public static bool GetOpenLatestNormalDungeon(out int mst_dungeon_id, out int series_id)
     {
         mst_dungeon_id = 0;
         series_id = 0;
