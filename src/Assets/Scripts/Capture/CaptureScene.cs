@@ -33,19 +33,19 @@ public class CaptureScene : MonoBehaviour
     [SerializeField, Header("Prefab")] public AssetBundleGetter assetBundleGetter;  // アセットバンドル取得
 
     private List<local.local_capture_characters> mLccs;
-    private int miCuptureId;
+    private int captureIndex;
 
     // Use this for initialization
     void Start()
     {
         mLccs = local.local_capture_characters.GetDatabaseList();
-        miCuptureId = 0;
+        captureIndex = 0;
         if (mLccs == null)
         {
             ChangeScene("MyPage");
             return;
         }
-        setCuptureData();
+        setCaptureData();
     }
 
 
@@ -63,21 +63,21 @@ public class CaptureScene : MonoBehaviour
         getter.Setup(def.AssetBundleType.chara_port, c.asset_bundle_id.ToString(), OnCompleteGetAB);
 
         // ステータス
-        int[] growthes = new int[7];
-        growthes[0] = c.vit_growth;
-        growthes[1] = c.str_growth;
-        growthes[2] = c.pie_growth;
-        growthes[3] = c.dex_growth;
-        growthes[4] = c.@int_growth;
-        growthes[5] = c.agi_growth;
-        growthes[6] = c.luk_growth;
+        int[] growths = new int[7];
+        growths[0] = c.vit_growth;
+        growths[1] = c.str_growth;
+        growths[2] = c.pie_growth;
+        growths[3] = c.dex_growth;
+        growths[4] = c.@int_growth;
+        growths[5] = c.agi_growth;
+        growths[6] = c.luk_growth;
 
-        for (int i = 0; i < growthes.Length; i++)
+        for (int i = 0; i < growths.Length; i++)
         {
             ExtensionTransform.DestroyChildren(statusStarArea[i].transform);
             for (int j = 0; j < 5; j++)
             {
-                if (j <= growthes[i])
+                if (j <= growths[i])
                 {
                     Image s = Instantiate(star);
                     s.gameObject.SetActive(true);
@@ -102,21 +102,21 @@ public class CaptureScene : MonoBehaviour
         characterImage.enabled = true;
     }
 
-    public bool setCuptureData()
+    public bool setCaptureData()
     {
-        if (mLccs.Count <= miCuptureId)
+        if (mLccs.Count <= captureIndex)
         {
             ChangeScene("MyPage");
             return false;
         }
 
         //モンスターパネル
-        int id = mLccs[miCuptureId].mst_character_id;
+        int id = mLccs[captureIndex].mst_character_id;
         mst_Character mc = CharacterDatabase.GetMstCharacterData(id);
         common.Character character = new common.Character(mc);
         SetInformation(character);
 
-        messageText.text = mLccs[miCuptureId].message;
+        messageText.text = mLccs[captureIndex].message;
 
         return true;
     }
@@ -133,7 +133,7 @@ public class CaptureScene : MonoBehaviour
         // 通信中ダイアログを表示
         DialogManager.instance.waitDialog.Connecting();
 
-        send.send_Capture sendData = new send.send_Capture(mLccs[miCuptureId].id, selection);
+        send.send_Capture sendData = new send.send_Capture(mLccs[captureIndex].id, selection);
         HttpManager.instance.Post(URL.HOBAKU, sendData, this.CaptureCallback);
     }
 
@@ -304,7 +304,7 @@ public class CaptureScene : MonoBehaviour
                 }
 
                  // 捕縛情報を削除
-                mLccs[miCuptureId++].DeleteDatabase();
+                mLccs[captureIndex++].DeleteDatabase();
 
                 // 会話文
                 messageText.text = contact.hobaku_result.words;
@@ -333,8 +333,8 @@ public class CaptureScene : MonoBehaviour
         AudioManager.instance.PlayYes();
 
         // 捕縛情報を削除
-        mLccs[miCuptureId++].DeleteDatabase();
-        if (setCuptureData())
+        mLccs[captureIndex++].DeleteDatabase();
+        if (setCaptureData())
         {
             // パネルを閉じる
             selectPanel.SetActive(false);
@@ -351,7 +351,7 @@ public class CaptureScene : MonoBehaviour
 
     public void CaptureCloseCallback(int n)
     {
-        if (setCuptureData())
+        if (setCaptureData())
         {
             // パネルを閉じる
             selectPanel.SetActive(false);

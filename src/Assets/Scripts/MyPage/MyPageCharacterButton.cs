@@ -88,7 +88,7 @@ public class MyPageCharacterButton : MonoBehaviour
         util.MonoSingleton<AudioManager>.instance.PlayYes();
         util.MonoSingleton<GameManager>.instance.selectPartyMemberIndex = myIndex;
         util.MonoSingleton<GameManager>.instance.selectStatusCharacter = character_stack_id;
-        myPageScene.AdditiveSecne("Status");
+        myPageScene.AdditiveScene("Status");
     }
 
     void OnLongClickCharacterCell(long trn_character_stack_id)

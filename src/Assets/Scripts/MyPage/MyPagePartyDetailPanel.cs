@@ -211,7 +211,7 @@ namespace MyPage
 		public void OnClick_CharacterButton()
 		{
 			MonoSingleton<AudioManager>.instance.PlayYes();
-			myPageScene.AdditiveSecne("CharaList");
+			myPageScene.AdditiveScene("CharaList");
 		}
 
 		public void OnClick_LastLogButton()

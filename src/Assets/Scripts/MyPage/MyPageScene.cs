@@ -50,7 +50,7 @@ public class MyPageScene : MonoBehaviour
 	// 受け取る贈り物の数
 	int notRead;
 	
-	int questClearCounr;
+	int questClearCount;
 
 	void Start()
 	{
@@ -123,9 +123,9 @@ public class MyPageScene : MonoBehaviour
 		presentFukidashi.SetActive(notRead > 0);
 		presentCount.text = notRead > 99 ? "99" : notRead.ToString();
 
-		questClearCounr = res.can_clear_quest_count;
+		questClearCount = res.can_clear_quest_count;
 		
-		MonoSingleton<MenuManager>.instance.SetQuestClearCount(questClearCounr);
+		MonoSingleton<MenuManager>.instance.SetQuestClearCount(questClearCount);
 		MonoSingleton<MenuManager>.instance.UpdateTempleCount();
 
 		bool isViewLimitedDungeonStatus = MonoSingleton<GameManager>.instance.GetSecondsLeftTimelimitDungeonStartDateTime() < 3600;
@@ -303,7 +303,7 @@ public class MyPageScene : MonoBehaviour
 		this.canvas.enabled = enabled;
 	}
 
-	public void AdditiveSecne(string sceneName)
+	public void AdditiveScene(string sceneName)
 	{
 		SetCanvas(false);
 		MonoSingleton<GameManager>.instance.AdditiveSecne(sceneName);

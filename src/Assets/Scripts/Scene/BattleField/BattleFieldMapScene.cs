@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BattleFieldMapScene : MonoBehaviour
 {
-    [SerializeField, Header("Inspaectors")] BattleField.BattleFieldMapCheckDungeonPanel battleFieldCheckDungeonPanel;
+    [SerializeField, Header("Inspectors")] BattleField.BattleFieldMapCheckDungeonPanel battleFieldCheckDungeonPanel;
     [SerializeField] SortieAnimationPanel sortieAnimationPanel;
     [SerializeField, Header("Prefabs")] BattleField.BattleFieldSQLWriter battleFieldSQLWriter;
 

@@ -33,9 +33,9 @@ public class BattleFieldNormalDungeonSeriesButton : MonoBehaviour, IPointerClick
 			button.interactable = !isLock;
 
 			if( isLock ){
-				Color loclColor = GameSystem.COLOR_GREY_DOWN; 
-				title.color = loclColor;
-				level.color = loclColor;
+				Color lockColor = GameSystem.COLOR_GREY_DOWN; 
+				title.color = lockColor;
+				level.color = lockColor;
 			}
 
             //メダル獲得チェック
