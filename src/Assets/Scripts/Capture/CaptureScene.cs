@@ -32,15 +32,15 @@ public class CaptureScene : MonoBehaviour
     // ------------ プレハブ ------------
     [SerializeField, Header("Prefab")] public AssetBundleGetter assetBundleGetter;  // アセットバンドル取得
 
-    private List<local.local_capture_characters> mLccs;
+    private List<local.local_capture_characters> captureCharacters;
     private int captureIndex;
 
     // Use this for initialization
     void Start()
     {
-        mLccs = local.local_capture_characters.GetDatabaseList();
+        captureCharacters = local.local_capture_characters.GetDatabaseList();
         captureIndex = 0;
-        if (mLccs == null)
+        if (captureCharacters == null)
         {
             ChangeScene("MyPage");
             return;
@@ -104,19 +104,19 @@ public class CaptureScene : MonoBehaviour
 
     public bool setCaptureData()
     {
-        if (mLccs.Count <= captureIndex)
+        if (captureCharacters.Count <= captureIndex)
         {
             ChangeScene("MyPage");
             return false;
         }
 
         //モンスターパネル
-        int id = mLccs[captureIndex].mst_character_id;
+        int id = captureCharacters[captureIndex].mst_character_id;
         mst_Character mc = CharacterDatabase.GetMstCharacterData(id);
         common.Character character = new common.Character(mc);
         SetInformation(character);
 
-        messageText.text = mLccs[captureIndex].message;
+        messageText.text = captureCharacters[captureIndex].message;
 
         return true;
     }
@@ -133,7 +133,7 @@ public class CaptureScene : MonoBehaviour
         // 通信中ダイアログを表示
         DialogManager.instance.waitDialog.Connecting();
 
-        send.send_Capture sendData = new send.send_Capture(mLccs[captureIndex].id, selection);
+        send.send_Capture sendData = new send.send_Capture(captureCharacters[captureIndex].id, selection);
         HttpManager.instance.Post(URL.HOBAKU, sendData, this.CaptureCallback);
     }
 
@@ -144,16 +144,16 @@ public class CaptureScene : MonoBehaviour
 
         if (!string.IsNullOrEmpty(data))
         {
-            response.response_Hobaku contact;
-            if (!ResponseHelper.CheckResponse(data, out contact, DialogManager.instance.modalDialog)) return;
+            response.response_Hobaku res;
+            if (!ResponseHelper.CheckResponse(data, out res, DialogManager.instance.modalDialog)) return;
 
             bool isTarget = false;
             if (data.IndexOf("\"hobaku_result\"") >= 0)
             {
-                string s = string.Empty;
-                if (contact.hobaku_result.achievement != null && contact.hobaku_result.achievement.character_stack != null)
+                string message = string.Empty;
+                if (res.hobaku_result.achievement != null && res.hobaku_result.achievement.character_stack != null)
                 {
-                    foreach (trn.trn_CharacterStack character_stack in contact.hobaku_result.achievement.character_stack)
+                    foreach (trn.trn_CharacterStack character_stack in res.hobaku_result.achievement.character_stack)
                     {
                         if (character_stack.next_exp == null)
                         {
@@ -166,7 +166,7 @@ public class CaptureScene : MonoBehaviour
                             return;
                         }
                     }
-                    foreach (trn.trn_PlayerUnit player_unit in contact.hobaku_result.achievement.trn_player_unit)
+                    foreach (trn.trn_PlayerUnit player_unit in res.hobaku_result.achievement.trn_player_unit)
                     {
                         if (!player_unit.InsertDatabase())
                         {
@@ -174,57 +174,57 @@ public class CaptureScene : MonoBehaviour
                             return;
                         }
                     }
-                    if (contact.hobaku_result.trn_character_book != null)
+                    if (res.hobaku_result.trn_character_book != null)
                     {
-                        if (!contact.hobaku_result.trn_character_book.InsertDatabase())
+                        if (!res.hobaku_result.trn_character_book.InsertDatabase())
                         {
                             DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                             return;
                         }
                     }
 
-                    s = contact.hobaku_result.name + "\nが仲間になった";
+                    message = res.hobaku_result.name + "\nが仲間になった";
                     isTarget = true;
                 }
                 else
                 {
-                    if (contact.hobaku_result.move_player_data.game_coin != null)
+                    if (res.hobaku_result.move_player_data.game_coin != null)
                     {
-                        if (int.Parse(contact.hobaku_result.move_player_data.game_coin) > 0)
+                        if (int.Parse(res.hobaku_result.move_player_data.game_coin) > 0)
                         {
-                            int results1 = int.Parse(contact.hobaku_result.move_player_data.game_coin);
-                            s += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.game_coin)) + ">銭" + results1 + "</color>";
+                            int amount = int.Parse(res.hobaku_result.move_player_data.game_coin);
+                            message += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.game_coin)) + ">銭" + amount + "</color>";
                         }
-                        if (int.Parse(contact.hobaku_result.move_player_data.free_rg) > 0)
+                        if (int.Parse(res.hobaku_result.move_player_data.free_rg) > 0)
                         {
-                            int results1 = int.Parse(contact.hobaku_result.move_player_data.free_rg);
-                            s += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.rg)) + ">金" + results1 + "</color>";
+                            int amount = int.Parse(res.hobaku_result.move_player_data.free_rg);
+                            message += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.rg)) + ">金" + amount + "</color>";
                         }
-                        if (int.Parse(contact.hobaku_result.move_player_data.adventure_point) > 0)
+                        if (int.Parse(res.hobaku_result.move_player_data.adventure_point) > 0)
                         {
-                            int results1 = int.Parse(contact.hobaku_result.move_player_data.adventure_point);
-                            s += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.adventure_point)) + ">銀" + results1 + "</color>";
+                            int amount = int.Parse(res.hobaku_result.move_player_data.adventure_point);
+                            message += "<color=#" + ColorUtility.ToHtmlStringRGBA(GameSystem.GetCoinColor(CoinType.adventure_point)) + ">銀" + amount + "</color>";
                         }
-                        s += "を受け取った\n";
+                        message += "を受け取った\n";
                     }
 
-                    if (contact.hobaku_result.achievement != null)
+                    if (res.hobaku_result.achievement != null)
                     {
-                        if (contact.hobaku_result.achievement.guard_stack != null)
+                        if (res.hobaku_result.achievement.guard_stack != null)
                         {
-                            foreach (trn.trn_GuardStack guard_stack in contact.hobaku_result.achievement.guard_stack)
+                            foreach (trn.trn_GuardStack guard_stack in res.hobaku_result.achievement.guard_stack)
                             {
                                 if (!guard_stack.InsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += GoodsDatabase.GetMstGoodsStatus(guard_stack.mst_guard_id, GoodsType.Guard).name + "を受け取った\n";
+                                message += GoodsDatabase.GetMstGoodsStatus(guard_stack.mst_guard_id, GoodsType.Guard).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.accessory_stack != null)
+                        if (res.hobaku_result.achievement.accessory_stack != null)
                         {
-                            foreach (trn.trn_AccessoryStack accessory_stack in contact.hobaku_result.achievement.accessory_stack)
+                            foreach (trn.trn_AccessoryStack accessory_stack in res.hobaku_result.achievement.accessory_stack)
                             {
                                 if (!accessory_stack.InsertDatabase())
                                 {
@@ -232,85 +232,85 @@ public class CaptureScene : MonoBehaviour
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += GoodsDatabase.GetMstGoodsStatus(accessory_stack.mst_accessory_id, GoodsType.Accessory).name + "を受け取った\n";
+                                message += GoodsDatabase.GetMstGoodsStatus(accessory_stack.mst_accessory_id, GoodsType.Accessory).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.weapon_stack != null)
+                        if (res.hobaku_result.achievement.weapon_stack != null)
                         {
-                            foreach (trn.trn_WeaponStack weapon_stack in contact.hobaku_result.achievement.weapon_stack)
+                            foreach (trn.trn_WeaponStack weapon_stack in res.hobaku_result.achievement.weapon_stack)
                             {
                                 if (!weapon_stack.InsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += GoodsDatabase.GetMstGoodsStatus(weapon_stack.mst_weapon_id, GoodsType.Weapon).name + "を受け取った\n";
+                                message += GoodsDatabase.GetMstGoodsStatus(weapon_stack.mst_weapon_id, GoodsType.Weapon).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.item_stack != null)
+                        if (res.hobaku_result.achievement.item_stack != null)
                         {
-                            foreach (trn.trn_ItemStack item_stack in contact.hobaku_result.achievement.item_stack)
+                            foreach (trn.trn_ItemStack item_stack in res.hobaku_result.achievement.item_stack)
                             {
                                 if (!item_stack.UpsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += GoodsDatabase.GetMstGoodsStatus(item_stack.mst_item_id, GoodsType.Item).name + "を受け取った\n";
+                                message += GoodsDatabase.GetMstGoodsStatus(item_stack.mst_item_id, GoodsType.Item).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.jewel_stack != null)
+                        if (res.hobaku_result.achievement.jewel_stack != null)
                         {
-                            foreach (trn.trn_JewelStack jewel_stack in contact.hobaku_result.achievement.jewel_stack)
+                            foreach (trn.trn_JewelStack jewel_stack in res.hobaku_result.achievement.jewel_stack)
                             {
                                 if (!jewel_stack.InsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += SupplyDatabase.GetJewelMaster(jewel_stack.mst_jewel_id).name + "を受け取った\n";
+                                message += SupplyDatabase.GetJewelMaster(jewel_stack.mst_jewel_id).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.seed_stack != null)
+                        if (res.hobaku_result.achievement.seed_stack != null)
                         {
-                            foreach (trn.trn_SeedStack seed_stack in contact.hobaku_result.achievement.seed_stack)
+                            foreach (trn.trn_SeedStack seed_stack in res.hobaku_result.achievement.seed_stack)
                             {
                                 if (!seed_stack.InsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += SupplyDatabase.GetSeedMaster(seed_stack.mst_seed_id).name + "を受け取った\n";
+                                message += SupplyDatabase.GetSeedMaster(seed_stack.mst_seed_id).name + "を受け取った\n";
                             }
                         }
-                        if (contact.hobaku_result.achievement.training_stone_stack != null)
+                        if (res.hobaku_result.achievement.training_stone_stack != null)
                         {
-                            foreach (trn.trn_TrainingStoneStack training_stone_stack in contact.hobaku_result.achievement.training_stone_stack)
+                            foreach (trn.trn_TrainingStoneStack training_stone_stack in res.hobaku_result.achievement.training_stone_stack)
                             {
                                 if (!training_stone_stack.InsertDatabase())
                                 {
                                     DialogManager.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError);
                                     return;
                                 }
-                                s += SupplyDatabase.GetTrainingStoneMaster(training_stone_stack.mst_training_stone_id).name + "を受け取った\n";
+                                message += SupplyDatabase.GetTrainingStoneMaster(training_stone_stack.mst_training_stone_id).name + "を受け取った\n";
                             }
                         }
                     }
-                    if (s.Length > 0)
+                    if (message.Length > 0)
                     {
-                        s += "\n";
+                        message += "\n";
                     }
-                    s += contact.hobaku_result.name + "\nは去っていった";
+                    message += res.hobaku_result.name + "\nは去っていった";
                 }
 
                  // 捕縛情報を削除
-                mLccs[captureIndex++].DeleteDatabase();
+                captureCharacters[captureIndex++].DeleteDatabase();
 
                 // 会話文
-                messageText.text = contact.hobaku_result.words;
+                messageText.text = res.hobaku_result.words;
                 fukidashi.Hopping();
 
-                animationPanel.setFadeout(isTarget, s, CaptureCloseCallback);
+                animationPanel.setFadeout(isTarget, message, CaptureCloseCallback);
                 return;
             }
         }
@@ -333,7 +333,7 @@ public class CaptureScene : MonoBehaviour
         AudioManager.instance.PlayYes();
 
         // 捕縛情報を削除
-        mLccs[captureIndex++].DeleteDatabase();
+        captureCharacters[captureIndex++].DeleteDatabase();
         if (setCaptureData())
         {
             // パネルを閉じる

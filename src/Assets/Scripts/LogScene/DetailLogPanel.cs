@@ -102,8 +102,8 @@ public class DetailLogPanel : MonoBehaviour
             }
         }
 
-        AssetBundleGetter temp = Instantiate(assetBundleGetter);
-        temp.Setup(requestEnemyData, OnCompleteCharaPort);
+        AssetBundleGetter getter = Instantiate(assetBundleGetter);
+        getter.Setup(requestEnemyData, OnCompleteCharaPort);
     }
 
     private void OnCompleteCharaPort(Dictionary<KeyValuePair<def.AssetBundleType, string>, Object> dict)

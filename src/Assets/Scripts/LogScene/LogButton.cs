@@ -37,58 +37,58 @@ public class LogButton : MonoBehaviour
         localDungeonLogDetails = ldld;
 
         Image image = GetComponent<Image>();
-        int sIndex;
+        int spriteIndex;
         switch ((def.DungeonLogType)ldld.detailType)
         {
             case def.DungeonLogType.Arrive:
-                sIndex = 0;
+                spriteIndex = 0;
                 break;
             case def.DungeonLogType.BattleSingle:
             case def.DungeonLogType.BattleMulti:
-                sIndex = 1;
+                spriteIndex = 1;
                 break;
             case def.DungeonLogType.TreasureNotOpen:
             case def.DungeonLogType.TreasureTrap:
             case def.DungeonLogType.Treasure:
-                sIndex = 2;
+                spriteIndex = 2;
                 break;
             case def.DungeonLogType.Trap:
-                sIndex = 6;
+                spriteIndex = 6;
                 break;
             case def.DungeonLogType.SomeEvent:
-                sIndex = 9;
+                spriteIndex = 9;
                 break;
             case def.DungeonLogType.Camp:
-                sIndex = 11;
+                spriteIndex = 11;
                 break;
             case def.DungeonLogType.Return:
-                sIndex = 3;
+                spriteIndex = 3;
                 break;
             case def.DungeonLogType.Annihilation:
-                sIndex = 7;
+                spriteIndex = 7;
                 break;
             case def.DungeonLogType.Inn:
-                sIndex = 10;
+                spriteIndex = 10;
                 break;
             case def.DungeonLogType.Continue:
-                sIndex = 5;
+                spriteIndex = 5;
                 break;
             case def.DungeonLogType.End:
-                sIndex = 8;
+                spriteIndex = 8;
                 break;
             case def.DungeonLogType.Portable:
-                sIndex = 12;
+                spriteIndex = 12;
                 break;
             default:
-                sIndex = 4;
+                spriteIndex = 4;
                 break;
         }
 
-        image.sprite = logBackground[sIndex];
+        image.sprite = logBackground[spriteIndex];
 
-        var strs = ldld.title.Split('\n');
-        titleText.text = strs[0];
-        detailText.text = strs[1];
+        var lines = ldld.title.Split('\n');
+        titleText.text = lines[0];
+        detailText.text = lines[1];
     }
 
     public void OnClick_LogButton()

@@ -161,10 +161,10 @@ namespace MyPage
         public void RefreshLeader()
         {
             var leader = PartyDatabase.GetPartyLeader(partyID);
-            var tf = leader != null ? true : false;
-            CharacterImage.enabled = tf;
+            var hasLeader = leader != null ? true : false;
+            CharacterImage.enabled = hasLeader;
 
-            if (tf)
+            if (hasLeader)
             {
                 CharacterImage.sprite = AssetBundleKeeper.GetCharaIcon(leader);
             }

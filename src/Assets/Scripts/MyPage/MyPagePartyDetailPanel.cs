@@ -189,7 +189,7 @@ namespace MyPage
 
 		void UpdateParty()
 		{
-			var isSent = false;
+			var canSortie = false;
 			var lpms = PartyDatabase.GetPartyMembers(MonoSingleton<GameManager>.instance.selectPartyID);
 
 			for(int i=0; i<lpms.Length; ++i)
@@ -201,11 +201,11 @@ namespace MyPage
 				// 出陣可能状態か
 				if(i == (int)PartyMember.Index.Leader && lpm.character_stack_id > 0)
 				{
-					isSent = true;
+					canSortie = true;
 				}
 			}
 
-			sortieButton.interactable = isSent;
+			sortieButton.interactable = canSortie;
 		}
 
 		public void OnClick_CharacterButton()

@@ -48,7 +48,7 @@ namespace MyPage{
 		
 			DestroyPartyButtons();
 
-			common.Party[] partys = PartyDatabase.GetPartyDatas();
+			common.Party[] parties = PartyDatabase.GetPartyDatas();
 			bool[] sortieErrors = PartyDatabase.GetSortieErrors();
 
 			// ボタン表示
@@ -63,7 +63,7 @@ namespace MyPage{
 
 				mpb.SetPosition(i, BASE_X + (i*SPACE_X), BASE_Y);
 
-				var party = partys[i];
+				var party = parties[i];
 				mpb.name = PartyButton.name + party.id;
 				mpb.SetInformation(party, sortieErrors[i]);
 
@@ -116,13 +116,13 @@ namespace MyPage{
 		
 			myPageScene.ChangeLeader(false);
 
-			bool[] sorties = PartyDatabase.GetSortieErrors();
+			bool[] sortieErrors = PartyDatabase.GetSortieErrors();
 
 			// 出勤可能状態を更新
 			for(int i=0; i<myPagePartyButtons.Count; ++i)
 			{
 				var mpb = myPagePartyButtons[i];
-				mpb.SetInformation(sorties[mpb.partyIndex]);
+				mpb.SetInformation(sortieErrors[mpb.partyIndex]);
 
 				if(mpb.partyID == MonoSingleton<GameManager>.instance.selectPartyID)
 				{

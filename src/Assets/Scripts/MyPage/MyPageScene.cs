@@ -197,10 +197,10 @@ public class MyPageScene : MonoBehaviour
 			bool isBeginner = false;
 			//初回出擊なら出す
 			if (!isInit) {
-				int nid;
-				int num;
-				DungeonDatabase.GetOepnLatestNormalDungeon(out nid, out num);
-				switch (nid) {
+				int dungeonId;
+				int seriesId;
+				DungeonDatabase.GetOepnLatestNormalDungeon(out dungeonId, out seriesId);
+				switch (dungeonId) {
 				case 1001:
 					if (Probability.IsHit(1.0f)) {
 						isBeginner = true;

@@ -30,11 +30,11 @@ public class StartScene : MonoBehaviour
     {
         MonoSingleton<AudioManager>.instance.PlayBGM("login", 0.95f);
         MonoSingleton<GameManager>.instance.selectPartyID = PartyDatabase.GetFirstPartyID();
-        MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.KOUKEN_GET, new SendBase(), MypageGetCallback);
+        MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.KOUKEN_GET, new SendBase(), KoukenGetCallback);
     }
 
     // 結果を見て画面を表示するための一連の処理
-    private void MypageGetCallback(string json)
+    private void KoukenGetCallback(string json)
     {
         Debug.Log(json);
         if (!ResponseHelper.CheckResponse<response_KoukenGet>(json, out var reData, MonoSingleton<DialogManager>.instance.modalDialog))
@@ -56,10 +56,10 @@ public class StartScene : MonoBehaviour
     // 交友Pt情報の画面セット
     private void SetKoukenPt(response_KoukenGet rsp)
     {
-        var normalDungeonSerieses = DungeonDatabase.GetNormalDungeonSerieses();
-        for (int i = 0; i < normalDungeonSerieses.Length; ++i)
+        var normalSeriesIds = DungeonDatabase.GetNormalDungeonSerieses();
+        for (int i = 0; i < normalSeriesIds.Length; ++i)
         {
-            var seriesPercent = MonoSingleton<GameManager>.instance.koukenPointBase.GetSeriesPercent(normalDungeonSerieses[i]);
+            var seriesPercent = MonoSingleton<GameManager>.instance.koukenPointBase.GetSeriesPercent(normalSeriesIds[i]);
             dungeonSeriesSet[i].SetInformation(seriesPercent);
         }
         totalKoukenPt.text = rsp.kouken_point.ToCommaFormat() + " ポイント";
@@ -73,8 +73,8 @@ public class StartScene : MonoBehaviour
         var rewards = new StartKoukenReward[rsp.kouken_season.reward.Length];
         for (int i = 0; i < rsp.kouken_season.reward.Length; ++i)
         {
-            var br = rsp.kouken_season.reward[i];
-            rewards[i] = new StartKoukenReward(br.kouken_point, br.description, rsp.kouken_point >= br.kouken_point);
+            var seasonReward = rsp.kouken_season.reward[i];
+            rewards[i] = new StartKoukenReward(seasonReward.kouken_point, seasonReward.description, rsp.kouken_point >= seasonReward.kouken_point);
         }
         for (int i = 0; i < rewards.Length; ++i)
         {

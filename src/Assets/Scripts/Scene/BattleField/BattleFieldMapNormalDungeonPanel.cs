@@ -67,20 +67,20 @@ namespace BattleField
             // ラベル表示
             for (int i = 0; i < dungeonSeriesButtons.Length; i++)
             {
-                var x = dungeonSeriesButtons[i];
+                var seriesButton = dungeonSeriesButtons[i];
                 // シーンファイルが地域IDを入れていないボタンは地図の領域と同じ順
-                if (x.series_id == 0 && i < def.GameSystem.DUNGEON_SERIES_IDS.Length)
+                if (seriesButton.series_id == 0 && i < def.GameSystem.DUNGEON_SERIES_IDS.Length)
                 {
-                    x.series_id = def.GameSystem.DUNGEON_SERIES_IDS[i];
+                    seriesButton.series_id = def.GameSystem.DUNGEON_SERIES_IDS[i];
                 }
-                if (x.series_id == 2001)
+                if (seriesButton.series_id == 2001)
                 {
                     // 特別な地域は表示しない
-                    x.SetInformation(false);
+                    seriesButton.SetInformation(false);
                 }
                 else
                 {
-                    x.SetInformation(!dungeonReleaseSeriesIdList.Contains(x.series_id));
+                    seriesButton.SetInformation(!dungeonReleaseSeriesIdList.Contains(seriesButton.series_id));
                 }
             }
 

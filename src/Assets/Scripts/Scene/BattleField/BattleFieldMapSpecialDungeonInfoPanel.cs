@@ -39,16 +39,16 @@ namespace BattleField{
         {
             seriesButtonLayoutTransform.DestroyChildren();
             List<int> ids = DungeonDatabase.getDungeonReleaseIdList();
-            List<Dungeon> _dungeon = DungeonDatabase.GetDungeons(seriesId);
-            for( int i = 0 ; i < _dungeon.Count ; i++){
-                if (!ids.Contains(_dungeon[i].id))
+            List<Dungeon> dungeons = DungeonDatabase.GetDungeons(seriesId);
+            for( int i = 0 ; i < dungeons.Count ; i++){
+                if (!ids.Contains(dungeons[i].id))
                 {
                     continue;
                 }
                 BattleFieldSpecialDungeonInfoButton battleFieldButton = Instantiate(specialDungeonSeriesButton);
-                battleFieldButton.name += _dungeon[i].id;
+                battleFieldButton.name += dungeons[i].id;
                 battleFieldButton.transform.SetParent(seriesButtonLayoutTransform, false);
-                battleFieldButton.SetInformation(i % 3, _dungeon[i].id , UnityEngine.Random.Range(0, 100),  _dungeon[i].name, dungeonType, _dungeon[i].sp_ticket_num);
+                battleFieldButton.SetInformation(i % 3, dungeons[i].id , UnityEngine.Random.Range(0, 100),  dungeons[i].name, dungeonType, dungeons[i].sp_ticket_num);
             }
         }
 
