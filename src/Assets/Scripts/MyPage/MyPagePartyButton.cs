@@ -306,7 +306,7 @@ namespace MyPage
 
                 if (rdd == 0 && returnEndDate >= returnDdate)
                 {
-                    PartyDatabase.UpdateStatus(partyID, 3);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Return);
                     partyStatus = common.Party.Status.Return;
 
                     TimeText.gameObject.SetActive(false);
@@ -323,7 +323,7 @@ namespace MyPage
 
                 if (red == 0)
                 {
-                    PartyDatabase.UpdateStatus(partyID, 4);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Dead);
                     partyStatus = common.Party.Status.Dead;
 
                     TimeText.gameObject.SetActive(false);
