@@ -161,7 +161,7 @@ namespace MyPage
         public void RefreshLeader()
         {
             var leader = PartyDatabase.GetPartyLeader(partyID);
-            var hasLeader = leader != null ? true : false;
+            var hasLeader = leader != null;
             CharacterImage.enabled = hasLeader;
 
             if (hasLeader)

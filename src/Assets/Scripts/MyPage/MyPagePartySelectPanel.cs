@@ -199,9 +199,7 @@ namespace MyPage{
 
 		int SortPartyIndex(MyPagePartyButton a, MyPagePartyButton b)
 		{
-			var compareResult = a.partyIndex.CompareTo(b.partyIndex);
-
-			return compareResult;
+			return a.partyIndex.CompareTo(b.partyIndex);
 		}
 
 		int SortReturnTime(MyPagePartyButton a, MyPagePartyButton b)
@@ -209,7 +207,7 @@ namespace MyPage{
 			var compareResult = a.SortReturn.CompareTo(b.SortReturn);
 
 			// 帰還時間が同じの場合はインデックスで並び替え
-			if(compareResult == 0 && compareResult == 0)
+			if(compareResult == 0)
 			{
 				compareResult = a.partyIndex.CompareTo(b.partyIndex);
 			}

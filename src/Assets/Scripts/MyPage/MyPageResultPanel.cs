@@ -63,8 +63,7 @@ namespace MyPage
 			
 			textMoney.text = GameSystem.GetCoinRichText(CoinType.game_coin, int.Parse(dungeonResult.result_data.sum_gold));
 
-			string dungeonName = DungeonDatabase.GetDungeonName(dungeonId);
-			textDungeonName.text = dungeonName;
+			textDungeonName.text = DungeonDatabase.GetDungeonName(dungeonId);
 
 			int ranking = 0;
 

@@ -49,7 +49,7 @@ namespace MyPage{
 				return;
 			
 			// キャラポート取得
-			AssetBundleGetter charaPortABG = (AssetBundleGetter)GameObject.Instantiate(assetBundleGetter);
+			AssetBundleGetter charaPortABG = GameObject.Instantiate(assetBundleGetter);
 			charaPortABG.Setup(def.AssetBundleType.chara_port, leader.asset_bundle_id.ToString(), OnCompleteGetAB);
 		}
 

@@ -60,8 +60,7 @@ namespace BattleField
             dungeonReleaseSeriesIdList = new System.Collections.Generic.List<int>();
             for (int i = 0; i < releaseSeries.Count; i++)
             {
-                common.Dungeon dungeon = releaseSeries[i];
-                dungeonReleaseSeriesIdList.Add(dungeon.series_id);
+                dungeonReleaseSeriesIdList.Add(releaseSeries[i].series_id);
             }
 
             // ラベル表示
