@@ -123,7 +123,7 @@ namespace BattleField
 
             //携行品を初期化
             //一度選択したクエストの場合は初期化しない
-            List<mst.mst_Portable> mstPortable = DungeonDatabase.GetPortableItems();
+            List<mst.mst_Portable> mstPortables = DungeonDatabase.GetPortableItems();
             for (int i = 0; i < itemButtons.Length; i++)
             {
                 //更新しない場合
@@ -139,7 +139,7 @@ namespace BattleField
                 }
 
                 //使用可能携行品を設定
-                foreach (mst.mst_Portable row in mstPortable)
+                foreach (mst.mst_Portable row in mstPortables)
                 {
                     //Groupが一致すれば
                     if (itemButtons[i].groupId == row.group_id)

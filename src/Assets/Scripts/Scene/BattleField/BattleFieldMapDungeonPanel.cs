@@ -74,7 +74,7 @@ namespace BattleField
             dungeonFlags.Clear();
 
             //戦場フラグを生成する
-            List<int> releaseDungeonID = DungeonDatabase.getDungeonReleaseIdList();
+            List<int> releaseDungeonIds = DungeonDatabase.getDungeonReleaseIdList();
             List<common.Dungeon> dungeons = DungeonDatabase.GetDungeons(seriesId);
             for (int i = 0; i < dungeons.Count; i++)                
             {
@@ -83,7 +83,7 @@ namespace BattleField
                 flag.transform.SetParent(mapTransform, false);
 
                 flag.transform.localPosition = new Vector3(dungeons[i].pos_x, dungeons[i].pos_y, 0);
-                flag.SetInformation(dungeons[i], !releaseDungeonID.Contains(dungeons[i].id));
+                flag.SetInformation(dungeons[i], !releaseDungeonIds.Contains(dungeons[i].id));
                 dungeonFlags.Add(flag);
             }
 
