@@ -161,10 +161,10 @@ namespace MyPage
         public void RefreshLeader()
         {
             var leader = PartyDatabase.GetPartyLeader(partyID);
-            var tf = leader != null ? true : false;
-            CharacterImage.enabled = tf;
+            var hasLeader = leader != null;
+            CharacterImage.enabled = hasLeader;
 
-            if (tf)
+            if (hasLeader)
             {
                 CharacterImage.sprite = AssetBundleKeeper.GetCharaIcon(leader);
             }
@@ -306,7 +306,7 @@ namespace MyPage
 
                 if (rdd == 0 && returnEndDate >= returnDdate)
                 {
-                    PartyDatabase.UpdateStatus(partyID, 3);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Return);
                     partyStatus = common.Party.Status.Return;
 
                     TimeText.gameObject.SetActive(false);
@@ -323,7 +323,7 @@ namespace MyPage
 
                 if (red == 0)
                 {
-                    PartyDatabase.UpdateStatus(partyID, 4);
+                    PartyDatabase.UpdateStatus(partyID, (int)common.Party.Status.Dead);
                     partyStatus = common.Party.Status.Dead;
 
                     TimeText.gameObject.SetActive(false);
