@@ -39,7 +39,7 @@ public class DevotionScene : MonoBehaviour
 
     void OnDestroy()
     {
-        RemoveListners();
+        RemoveListeners();
     }
 
     // キャラ一覧作成.
@@ -110,7 +110,7 @@ public class DevotionScene : MonoBehaviour
     /// <summary>
     /// 選択キャラのリスナーを削除する.
     /// </summary>
-    private void RemoveListners()
+    private void RemoveListeners()
     {
         //-------- 郷屋敷キャラリストの取得 --------.
         for (int i = 0; i < characterCellButtons.Count; i++)

@@ -63,14 +63,14 @@ public class FarewellScene : MonoBehaviour
     {
         farewellButton.interactable = false;
         selectCharacters.Clear();
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         this.CreateCharaList();
     }
 
     private void RefreshLock()
     {
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         this.CreateCharaList();
 
@@ -107,7 +107,7 @@ public class FarewellScene : MonoBehaviour
 
     void OnDestroy()
     {
-        RemoveListners();
+        RemoveListeners();
     }
 
     // キャラ一覧作成.
@@ -257,7 +257,7 @@ public class FarewellScene : MonoBehaviour
     /// <summary>
     /// 選択キャラのリスナーを削除する.
     /// </summary>
-    private void RemoveListners()
+    private void RemoveListeners()
     {
         //-------- 郷屋敷キャラリストの取得 --------.
         for (int i = 0; i < characterCellButtons.Count; i++)

@@ -57,7 +57,7 @@ namespace Revive
         /// </summary>
         public void Refresh()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             MakeReviveCharacterList();
             MonoSingleton<MenuManager>.instance.UpdateTempleCount();
@@ -76,7 +76,7 @@ namespace Revive
 
         private void OnDestroy()
         {
-            RemoveListners();
+            RemoveListeners();
         }
 
         private void OnSceneResume(string prevScene)
@@ -93,7 +93,7 @@ namespace Revive
         /// </summary>
         private void RefreshLock()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             MakeReviveCharacterList();
             MonoSingleton<MenuManager>.instance.UpdateTempleCount();
@@ -101,7 +101,7 @@ namespace Revive
 
         public void MakeReviveCharacterList()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             scrollRect.content.DestroyChildren();
 
@@ -165,7 +165,7 @@ namespace Revive
             donorPanel.Close();
         }
 
-        private void RemoveListners()
+        private void RemoveListeners()
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {

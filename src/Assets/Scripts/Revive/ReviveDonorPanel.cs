@@ -64,7 +64,7 @@ namespace Revive
         {
             gameObject.SetActive(false);
 
-            RemoveListners();
+            RemoveListeners();
             selectCharacters.Clear();
             characterCellButtons.Clear();
         }
@@ -81,7 +81,7 @@ namespace Revive
 
         private void OnDestroy()
         {
-            RemoveListners();
+            RemoveListeners();
         }
 
         private void OnSceneResume(string prevScene)
@@ -378,7 +378,7 @@ namespace Revive
             }
         }
 
-        private void RemoveListners()
+        private void RemoveListeners()
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {

@@ -45,14 +45,14 @@ namespace SkillChange
 
         public void Refresh()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             CreateCharaList();
         }
 
         private void OnDestroy()
         {
-            RemoveListners();
+            RemoveListeners();
         }
 
         void CreateCharaList()
@@ -137,7 +137,7 @@ namespace SkillChange
 
 
 
-        private void RemoveListners()
+        private void RemoveListeners()
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {
@@ -168,7 +168,7 @@ namespace SkillChange
         {
             gameObject.SetActive(false);
 
-            RemoveListners();
+            RemoveListeners();
         }
 
 

@@ -90,7 +90,7 @@ namespace SkillChange
 			}
 
 			//リセットして再生成
-			RemoveListners();
+			RemoveListeners();
 			characterCellButtons.Clear();
 			CreateCharaList();
 		}
@@ -101,7 +101,7 @@ namespace SkillChange
 		private void RefreshLock()
 		{
 			//リセットして再生成
-			RemoveListners();
+			RemoveListeners();
 			characterCellButtons.Clear();
 			CreateCharaList();
 		}
@@ -121,7 +121,7 @@ namespace SkillChange
 
 		private void OnDestroy()
 		{
-			RemoveListners();
+			RemoveListeners();
 		}
 
 		/// <summary>
@@ -216,7 +216,7 @@ namespace SkillChange
 		/// <summary>
 		/// リスナー除去.
 		/// </summary>
-		private void RemoveListners()
+		private void RemoveListeners()
 		{
 			for (int i = 0; i < characterCellButtons.Count; i++)
 			{

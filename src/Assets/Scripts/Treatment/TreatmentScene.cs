@@ -66,7 +66,7 @@ public class TreatmentScene : MonoBehaviour
     {
         treatmentButton.interactable = false;
         selectCharacters.Clear();
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         CreateCharaList();
 
@@ -87,7 +87,7 @@ public class TreatmentScene : MonoBehaviour
     /// </summary>
     void RefreshLock()
     {
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         CreateCharaList();
         RefreshSelected();
@@ -134,7 +134,7 @@ public class TreatmentScene : MonoBehaviour
 
     void OnDestroy()
     {
-        RemoveListners();
+        RemoveListeners();
     }
 
     /// <summary>
@@ -300,7 +300,7 @@ public class TreatmentScene : MonoBehaviour
         util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.ConnectError);
     }
         
-    void RemoveListners()
+    void RemoveListeners()
     {
 		foreach (CharacterCellButton cell in characterCellButtons)
         {
