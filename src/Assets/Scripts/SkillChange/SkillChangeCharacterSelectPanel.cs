@@ -119,7 +119,7 @@ namespace SkillChange
             MonoSingleton<AudioManager>.instance.PlayYes();
 
             //選択したID格納
-            skillChangeScene.SelectBaseCharacterid(characterId);
+            skillChangeScene.SelectBaseCharacterId(characterId);
 
             Close();
 

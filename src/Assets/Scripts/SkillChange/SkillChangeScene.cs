@@ -49,7 +49,7 @@ public class SkillChangeScene : MonoBehaviour
 	}
 
 	// 親キャラのidを選択させる
-	public void SelectBaseCharacterid(long id)
+	public void SelectBaseCharacterId(long id)
 	{
 		baseCharacterId = id;
 	}
@@ -73,7 +73,7 @@ public class SkillChangeScene : MonoBehaviour
 	}
 
 	// 編纂結果スキルのidを選択させる
-	public void SelecResultSkillId(int id)
+	public void SelectResultSkillId(int id)
 	{
 		resultSkillId = id;
 	}

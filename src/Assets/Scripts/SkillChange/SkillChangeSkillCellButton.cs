@@ -145,7 +145,7 @@ namespace SkillChange
 
             //素材を覚えさせるスキル以外押下する事はできない
             script2.SelectMaterialSkillId(skillId);
-            script2.SelecResultSkillId(resultSkillId);
+            script2.SelectResultSkillId(resultSkillId);
 
             SkillChangeSkillSelectPanel script1 = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel>();
             script1.Close();
