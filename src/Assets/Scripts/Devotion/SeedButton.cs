@@ -18,7 +18,7 @@ public class SeedButton : MonoBehaviour
 
     }
 
-    public void setInfomation(int i, Seed seed)
+    public void setInformation(int i, Seed seed)
     {
         this.index = i;
         this.seed = seed;

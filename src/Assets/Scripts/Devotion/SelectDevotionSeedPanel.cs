@@ -52,7 +52,7 @@ namespace Devotion
             {
                 SeedButton seedBtn = context.InstantiateChild(seedButton.gameObject)
                             .GetComponent<SeedButton>();
-                seedBtn.setInfomation(i++, s);
+                seedBtn.setInformation(i++, s);
             }
         }
 

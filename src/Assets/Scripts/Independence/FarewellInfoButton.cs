@@ -37,7 +37,7 @@ public class FarewellInfoButton : MonoBehaviour
             this.countPanel.SetActive(false);
 
             setCount--;
-            SetCountInfomation(string.Empty);
+            SetCountInformation(string.Empty);
             SetCountCheck();
         }
         else
@@ -46,7 +46,7 @@ public class FarewellInfoButton : MonoBehaviour
             setCount++;
             count = setCount;
 
-            SetCountInfomation(string.Empty + count);
+            SetCountInformation(string.Empty + count);
         }
 
         isSelected = !isSelected;
@@ -64,7 +64,7 @@ public class FarewellInfoButton : MonoBehaviour
     }
 
     //個数を返す
-    public void SetCountInfomation(string name)
+    public void SetCountInformation(string name)
     {
         CountText.text = name;
     }
@@ -86,7 +86,7 @@ public class FarewellInfoButton : MonoBehaviour
                 if (count < fb.count)
                 {
                     int c = fb.count - 1;
-                    fb.SetCountInfomation(string.Empty + c);
+                    fb.SetCountInformation(string.Empty + c);
                     fb.count = c;
                 }
             }
