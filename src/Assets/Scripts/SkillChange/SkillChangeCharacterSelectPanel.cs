@@ -81,26 +81,26 @@ namespace SkillChange
                     partyNumber = allPartyCharacters[character.id];
                 }
 
-                bool undefined = false;
+                bool isDisabled = false;
                 //異常状態なら強調
                 if (character.IsAbnormal)
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
                 //生存していない志士は表示だけ
                 if (character.dead_flg != 0)
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
                 //派遣の志士は表示だけ
                 if (sortieIds.Contains(character.id))
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
-                cell.SetInformation(character, sortieIds.Contains(character.id), partyNumber, undefined);
+                cell.SetInformation(character, sortieIds.Contains(character.id), partyNumber, isDisabled);
                 
 
                 cell.OnClickCharacterCell += OnClick_CharacterSelectButton;

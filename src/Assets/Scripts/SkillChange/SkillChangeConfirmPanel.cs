@@ -110,12 +110,12 @@ namespace SkillChange
 
 			//継承するスキル情報を反映
 			mst.mst_ClassSkill skill;
-			int resultSkill = 0;
+			int resultSkillId = 0;
 			switch (scene.status)
 			{
 				//吸収
 				case SkillChangeScene.Status.SelectAdd:
-					resultSkill = scene.materialSkillId;
+					resultSkillId = scene.materialSkillId;
 
 					subTitle.SetInformation(subTitleStrings[0]);
 
@@ -128,7 +128,7 @@ namespace SkillChange
 
 				//編纂
 				case SkillChangeScene.Status.SelectMix:
-					resultSkill = scene.resultSkillId;
+					resultSkillId = scene.resultSkillId;
 
 					subTitle.SetInformation(subTitleStrings[1]);
 
@@ -140,7 +140,7 @@ namespace SkillChange
 					break;
 			}
 
-			skill = CharacterDatabase.getMstClassSkillData(resultSkill);
+			skill = CharacterDatabase.getMstClassSkillData(resultSkillId);
 
 			//子スキルの名前、説明を表示する
 			textSkillName.text = skill.name;
@@ -152,13 +152,13 @@ namespace SkillChange
 
 			//成功率と金額を算出
 			float probability = 0;
-			int cost_kind = 3;
+			int costType = 3;
 			//編纂
 			if (scene.baseSkillId != 0)
 			{
-				cost_kind = 4;
+				costType = 4;
 			}
-			mst.mst_CostRate costData = TempleDatabase.GetCostData (cost_kind, materialCharacter.rare);
+			mst.mst_CostRate costData = TempleDatabase.GetCostData (costType, materialCharacter.rare);
 
 			//吸収スキル
 			switch (scene.status)
@@ -194,10 +194,10 @@ namespace SkillChange
 					mst.mst_ClassSkill materialSkill = CharacterDatabase.getMstClassSkillData(scene.materialSkillId);
 
 					//編纂の成功率を取得
-					float softSuccessPercent = TempleDatabase.GetCompositeSkillSuccessPercent(baseSkill.rank, materialSkill.rank, skill.rank);
+					float compositeSuccessPercent = TempleDatabase.GetCompositeSkillSuccessPercent(baseSkill.rank, materialSkill.rank, skill.rank);
 
 					//確率をパーセンテージにして四捨五入
-					probability = (int)(softSuccessPercent * costData.rate * 10f + 0.9f);
+					probability = (int)(compositeSuccessPercent * costData.rate * 10f + 0.9f);
 					break;
 			}
 
@@ -332,8 +332,8 @@ namespace SkillChange
 			AudioManager.instance.PlayNo();
 
 			Close();
-			SkillChangeSkillSelectPanel imageCharacterSkillSelectPanel = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel>();
-			imageCharacterSkillSelectPanel.Open();
+			SkillChangeSkillSelectPanel skillSelectScript = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel>();
+			skillSelectScript.Open();
 		}
 
 	}

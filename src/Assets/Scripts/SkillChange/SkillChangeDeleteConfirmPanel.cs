@@ -115,16 +115,16 @@ namespace SkillChange
 
 
 			//成功率と金額を算出
-			mst.mst_SoulForget specialData = TempleDatabase.GetSoulForgetDataFromRare(materialCharacter.rare);
+			mst.mst_SoulForget soulForgetData = TempleDatabase.GetSoulForgetDataFromRare(materialCharacter.rare);
 
 			//成功率を表示
-			float probability = specialData.success_percent;
+			float probability = soulForgetData.success_percent;
 
 			textProbability.text = probability + "%";
 
 			//忘魂に掛かるお金を算出
-			textCost.text = specialData.game_coin.ToCommaFormat();
-			needCost = specialData.game_coin;
+			textCost.text = soulForgetData.game_coin.ToCommaFormat();
+			needCost = soulForgetData.game_coin;
 
 			//パネルを表示する
 			gameObject.SetActive(true);

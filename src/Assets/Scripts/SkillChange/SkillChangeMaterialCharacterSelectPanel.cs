@@ -154,34 +154,34 @@ namespace SkillChange
 			//生成したキャラをループ
 			for (int i = 0; i < characters.Count; i++)
 			{
-				common.Character c = characters[i];
+				common.Character character = characters[i];
 
 				//親キャラは無視
-				if (c.id == skillChangeScene.baseCharacterId)
+				if (character.id == skillChangeScene.baseCharacterId)
 				{
 					continue;
 				}
 
 				//呪い状態以上は除外
-				if (c.abnormal_condition != "0000000000000000")
+				if (character.abnormal_condition != "0000000000000000")
 				{
 					continue;
 				}
 
 				//死亡していたら除外
-				if (c.dead_flg != 0)
+				if (character.dead_flg != 0)
 				{
 					continue;
 				}
 
 				//編成中のキャラは除外
-				if (parties.ContainsKey(c.id))
+				if (parties.ContainsKey(character.id))
 				{
 					continue;
 				}
 
 				//素材にしないキャラを弾く
-				if (enableCharacterList != null && !enableCharacterList.Contains(c.id))
+				if (enableCharacterList != null && !enableCharacterList.Contains(character.id))
 				{
 					continue;
 				}
@@ -189,16 +189,16 @@ namespace SkillChange
 				necessaryCount++;
 
 				//キャラカードのクローンを子オブジェクトにする
-				CharacterCellButton obj = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
+				CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
 
 				//キャラカードのリストへ格納
-				characterCellButtons.Add(obj);
+				characterCellButtons.Add(cell);
 
 				//キャラ情報をリストのボタンに格納
-				obj.SetInformation(c, false, -1, c.IsLock);
+				cell.SetInformation(character, false, -1, character.IsLock);
 
 				//キャラのリストボタンクリックでイベント発生
-				obj.OnClickCharacterCell += OnClick_MaterialCharacterSelectButton;
+				cell.OnClickCharacterCell += OnClick_MaterialCharacterSelectButton;
 			}
 
 

@@ -134,8 +134,8 @@ namespace SkillChange
 
         public void OnClick_Button()
         {
-            SkillChangeScene script2 = sceneScript.GetComponent<SkillChangeScene>();
-            if (script2.status == SkillChangeScene.Status.None)
+            SkillChangeScene skillChangeScene = sceneScript.GetComponent<SkillChangeScene>();
+            if (skillChangeScene.status == SkillChangeScene.Status.None)
             {
                 return;
             }
@@ -144,11 +144,11 @@ namespace SkillChange
             util.MonoSingleton<AudioManager>.instance.PlayYes();
 
             //素材を覚えさせるスキル以外押下する事はできない
-            script2.SelectMaterialSkillId(skillId);
-            script2.SelectResultSkillId(resultSkillId);
+            skillChangeScene.SelectMaterialSkillId(skillId);
+            skillChangeScene.SelectResultSkillId(resultSkillId);
 
-            SkillChangeSkillSelectPanel script1 = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel>();
-            script1.Close();
+            SkillChangeSkillSelectPanel script = skillSelectPanel.GetComponent<SkillChangeSkillSelectPanel>();
+            script.Close();
 
             skillChangeConfirmPanel.Open();
         }

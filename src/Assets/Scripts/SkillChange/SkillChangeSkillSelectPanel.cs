@@ -46,17 +46,17 @@ namespace SkillChange
                     subTitle.SetInformation(subTitleStrings[1]);
                     characterId = script.materialCharacterId;
                     {
-                        trn.trn_PlayerUnit character = CharacterDatabase.GetPlayerUnitData(script.baseCharacterId);
-                        hasSkillIds.Add(character.skill_1);
-                        hasSkillIds.Add(character.skill_2);
-                        hasSkillIds.Add(character.skill_3);
-                        hasSkillIds.Add(character.skill_4);
-                        hasSkillIds.Add(character.skill_5);
-                        hasSkillIds.Add(character.skill_6);
-                        hasSkillIds.Add(character.skill_7);
-                        hasSkillIds.Add(character.skill_8);
-                        hasSkillIds.Add(character.skill_9);
-                        hasSkillIds.Add(character.skill_10);
+                        trn.trn_PlayerUnit baseCharacter = CharacterDatabase.GetPlayerUnitData(script.baseCharacterId);
+                        hasSkillIds.Add(baseCharacter.skill_1);
+                        hasSkillIds.Add(baseCharacter.skill_2);
+                        hasSkillIds.Add(baseCharacter.skill_3);
+                        hasSkillIds.Add(baseCharacter.skill_4);
+                        hasSkillIds.Add(baseCharacter.skill_5);
+                        hasSkillIds.Add(baseCharacter.skill_6);
+                        hasSkillIds.Add(baseCharacter.skill_7);
+                        hasSkillIds.Add(baseCharacter.skill_8);
+                        hasSkillIds.Add(baseCharacter.skill_9);
+                        hasSkillIds.Add(baseCharacter.skill_10);
                     }
                     break;
                 case SkillChangeScene.Status.SelectMix:
@@ -76,9 +76,9 @@ namespace SkillChange
                     break;
             }
 
-            common.Character character1 = CharacterDatabase.GetCharacterData(characterId);
-            charaFace.sprite = AssetBundleKeeper.GetCharaIcon(character1);
-            charaName.text = character1.name + " Lv." + character1.level;
+            common.Character character = CharacterDatabase.GetCharacterData(characterId);
+            charaFace.sprite = AssetBundleKeeper.GetCharaIcon(character);
+            charaName.text = character.name + " Lv." + character.level;
 
             //ParentScrollViewに登録されている子要素を全て削除する
             scrollView.content.DestroyChildren();
@@ -115,13 +115,13 @@ namespace SkillChange
                 GameObject button = Instantiate(skillCellButton) as GameObject;
                 button.transform.SetParent(scrollView.content.transform);
                 button.transform.localScale = Vector3.one;
-                SkillChangeSkillCellButton skillButtonScript2 = button.GetComponent<SkillChangeSkillCellButton>();
-                string title2 = "なし";
-                string desc2 = string.Empty;
-                int rank2 = 0;
-                int kind2 = 0;
+                SkillChangeSkillCellButton skillButtonScript = button.GetComponent<SkillChangeSkillCellButton>();
+                string title = "なし";
+                string desc = string.Empty;
+                int rank = 0;
+                int kind = 0;
                 int skillId = allSkillIds[i];
-                int resultSkillId2 = 0;
+                int resultSkillId = 0;
 
                 if (hasSkillIds.Contains(skillId))
                 {
@@ -141,7 +141,7 @@ namespace SkillChange
                         {
                             if (skill.material_skill_id == skillId)
                             {
-                                resultSkillId2 = skill.result_skill_id;
+                                resultSkillId = skill.result_skill_id;
                             }
                         }
                     }
@@ -155,15 +155,15 @@ namespace SkillChange
                     mst.mst_ClassSkill skillData = CharacterDatabase.getMstClassSkillData(skillId);
                     if (skillData != null)
                     {
-                        title2 = skillData.name;
-                        desc2 = skillData.effect;
-                        rank2 = skillData.rank;
-                        kind2 = skillData.kind;
+                        title = skillData.name;
+                        desc = skillData.effect;
+                        rank = skillData.rank;
+                        kind = skillData.kind;
 
-                        if (resultSkillId2 == 0)
+                        if (resultSkillId == 0)
                         {
                             common.ClassSkill skill = classSkills[i];
-                            resultSkillId2 = skill.result_skill_id;
+                            resultSkillId = skill.result_skill_id;
                         }
                     }
                     else
@@ -172,7 +172,7 @@ namespace SkillChange
                     }
                 }
 
-                skillButtonScript2.SetInformation(skillId, rank2, kind2, title2, desc2, resultSkillId2);
+                skillButtonScript.SetInformation(skillId, rank, kind, title, desc, resultSkillId);
             }
         }
 
