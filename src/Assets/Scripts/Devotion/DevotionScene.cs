@@ -47,10 +47,10 @@ public class DevotionScene : MonoBehaviour
     {
         scrollRect.content.DestroyChildren();
         //-------- パーティーのキャラデータ --------.
-        Dictionary<long, int> d = PartyDatabase.GetAllPartyMembers();
+        Dictionary<long, int> partyMembers = PartyDatabase.GetAllPartyMembers();
 
         //-------- マイキャラ情報取得 --------.
-        List<long> ids = CharacterDatabase.GetSortieIDs();
+        List<long> sortieIds = CharacterDatabase.GetSortieIDs();
 
         //-------- マイキャラデータ取得 --------.
         List<common.Character> characters = CharacterDatabase.GetCharacters();
@@ -67,9 +67,9 @@ public class DevotionScene : MonoBehaviour
 
             //-------- パーティー番号 --------.
             int partyNo = -1;
-            if (d.ContainsKey(character.id))
+            if (partyMembers.ContainsKey(character.id))
             {
-                partyNo = d[character.id];
+                partyNo = partyMembers[character.id];
             }
             bool isLock = false;
 
@@ -85,11 +85,11 @@ public class DevotionScene : MonoBehaviour
                 isLock = true;
             }
             //-------- 出陣中ロック --------.
-            if (ids.Contains(character.id))
+            if (sortieIds.Contains(character.id))
             {
                 isLock = true;
             }
-            button.SetInformation(character, ids.Contains(character.id), partyNo, isLock);
+            button.SetInformation(character, sortieIds.Contains(character.id), partyNo, isLock);
 
             button.OnClickCharacterCell += OnClick_DevotionInfoButton;
         }
@@ -115,11 +115,11 @@ public class DevotionScene : MonoBehaviour
         //-------- 郷屋敷キャラリストの取得 --------.
         for (int i = 0; i < characterCellButtons.Count; i++)
         {
-            CharacterCellButton nameButton = characterCellButtons[i];
-            if (!nameButton)
+            CharacterCellButton button = characterCellButtons[i];
+            if (!button)
                 continue;
             //-------- リスナーを削除 --------
-            nameButton.OnClickCharacterCell -= OnClick_DevotionInfoButton;
+            button.OnClickCharacterCell -= OnClick_DevotionInfoButton;
         }
     }
 
@@ -142,19 +142,19 @@ public class DevotionScene : MonoBehaviour
         PlayerPrefsHelper.SortCharaDevotion = buttonName;
 
         // ソートボタンに応じたキャラクターIDのリストを取得.
-        var sortId = CharacterDatabase.GetCharacters(buttonName);
+        var sortedIds = CharacterDatabase.GetCharacters(buttonName);
 
         // ソートしたキャラクーIDが該当するキャラクターボタンを順に格納.
         List<CharacterCellButton> list = new List<CharacterCellButton>();
 
-        foreach (long id in sortId)
+        foreach (long id in sortedIds)
         {
-            var cellButon = SearchCharacterCellButton(id);
-            if (!cellButon)
+            var cellButton = SearchCharacterCellButton(id);
+            if (!cellButton)
             {
                 continue;
             }
-            list.Add(cellButon);
+            list.Add(cellButton);
         }
 
         // キャラクターボタンリストを入れ替え

@@ -109,24 +109,24 @@ namespace Devotion
                         text.color = Color.white;
                     }
 
-                    common.Character character_before
+                    common.Character characterBefore
                         = new common.Character(CharacterDatabase.GetStatus(util.MonoSingleton<GameManager>.instance.selectBaseCharacter));
                     //精進前ステータス.
-                    last_str = character_before.str.ToString();
-                    last_dex = character_before.dex.ToString();
-                    last_vit = character_before.vit.ToString();
-                    last_pie = character_before.pie.ToString();
-                    last_int = character_before.@int.ToString();
-                    last_agi = character_before.agi.ToString();
-                    last_luk = character_before.luk.ToString();
+                    last_str = characterBefore.str.ToString();
+                    last_dex = characterBefore.dex.ToString();
+                    last_vit = characterBefore.vit.ToString();
+                    last_pie = characterBefore.pie.ToString();
+                    last_int = characterBefore.@int.ToString();
+                    last_agi = characterBefore.agi.ToString();
+                    last_luk = characterBefore.luk.ToString();
 
                     //パラメータ上昇.
                     if (rsp.devotion_result.status == "1")
                     {
-                        common.Character param = new common.Character();
-                        param.Parse(rsp.trn_character_stack.update
+                        common.Character characterAfter = new common.Character();
+                        characterAfter.Parse(rsp.trn_character_stack.update
                             , CharacterDatabase.GetMstCharacterData(rsp.trn_character_stack.update.mst_character_id));
-                        this.DevotionDirectStage.character = param;
+                        this.DevotionDirectStage.character = characterAfter;
                         rsp.trn_seed_stack.update.UpsertDatabase();
 
                         //スタッツを更新
@@ -184,7 +184,7 @@ namespace Devotion
                     else if (rsp.devotion_result.status == "2")  // パラメータ変化なし
                     {
 
-                        this.DevotionDirectStage.character = character_before;
+                        this.DevotionDirectStage.character = characterBefore;
                         rsp.trn_seed_stack.update.UpsertDatabase();
 
                         // ステータスパネルを開いて

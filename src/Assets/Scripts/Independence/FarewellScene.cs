@@ -118,7 +118,7 @@ public class FarewellScene : MonoBehaviour
         var partySet = PartyDatabase.GetAllPartyMembers();
 
         //-------- マイキャラ情報取得 --------.
-        List<long> ids = CharacterDatabase.GetSortieIDs();
+        List<long> sortieIds = CharacterDatabase.GetSortieIDs();
 
         //-------- マイキャラデータ取得 --------.
         List<common.Character> characters = CharacterDatabase.GetCharacters();
@@ -156,7 +156,7 @@ public class FarewellScene : MonoBehaviour
                 selectCharacters.Remove(character.id);
             }
 
-            button.SetInformation(character, ids.Contains(character.id), partyNo, isLock);
+            button.SetInformation(character, sortieIds.Contains(character.id), partyNo, isLock);
 
             button.OnClickCharacterCell += OnClickCharaListCell;
         }
@@ -172,9 +172,9 @@ public class FarewellScene : MonoBehaviour
     {
         util.MonoSingleton<AudioManager>.instance.PlayYes();
         // 志士IDの選択状態を判定.選択済なら配列から抜く
-        int selectindex = selectCharacters.IndexOf(trn_character_stack_id);
+        int selectIndex = selectCharacters.IndexOf(trn_character_stack_id);
 
-        if (selectindex < 0)
+        if (selectIndex < 0)
         {
             if (selectCharacters.Count >= SELECT_MAX)
             {
@@ -262,11 +262,11 @@ public class FarewellScene : MonoBehaviour
         //-------- 郷屋敷キャラリストの取得 --------.
         for (int i = 0; i < characterCellButtons.Count; i++)
         {
-            CharacterCellButton nameButton = characterCellButtons[i];
-            if (!nameButton)
+            CharacterCellButton button = characterCellButtons[i];
+            if (!button)
                 continue;
             //-------- リスナーを削除 --------.
-            nameButton.OnClickCharacterCell -= OnClickCharaListCell;
+            button.OnClickCharacterCell -= OnClickCharaListCell;
         }
     }
 
@@ -289,19 +289,19 @@ public class FarewellScene : MonoBehaviour
         PlayerPrefsHelper.SortCharaFarewell = buttonName;
 
         // ソートボタンに応じたキャラクターIDのリストを取得.
-        var sortId = CharacterDatabase.GetCharacters(buttonName);
+        var sortedIds = CharacterDatabase.GetCharacters(buttonName);
 
         // ソートしたキャラクーIDが該当するキャラクターボタンを順に格納.
         List<CharacterCellButton> list = new List<CharacterCellButton>();
 
-        foreach (long id in sortId)
+        foreach (long id in sortedIds)
         {
-            var cellButon = SearchCharacterCellButton(id);
-            if (!cellButon)
+            var cellButton = SearchCharacterCellButton(id);
+            if (!cellButton)
             {
                 continue;
             }
-            list.Add(cellButon);
+            list.Add(cellButton);
         }
 
         // キャラクターボタンリストを入れ替え

@@ -112,7 +112,7 @@ namespace Revive
 
             List<common.Character> characters = CharacterDatabase.GetCharacters();
 
-            int num = 0;
+            int reviveCount = 0;
             for (int i = 0; i < characters.Count; i++)
             {
                 common.Character character = characters[i];
@@ -122,7 +122,7 @@ namespace Revive
                     continue;
                 }
 
-                num++;
+                reviveCount++;
 
                 CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
                 characterCellButtons.Add(cell);
@@ -142,7 +142,7 @@ namespace Revive
             //SortNumを反映させるためSortの実行
             ExecSort(PlayerPrefsHelper.SortCharaReviveBase);
 
-            notRequiredText.SetActive(num == 0);
+            notRequiredText.SetActive(reviveCount == 0);
         }
 
         /// <summary>

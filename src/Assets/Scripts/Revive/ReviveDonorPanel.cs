@@ -119,8 +119,8 @@ namespace Revive
             reviveButton.interactable = selectCharacters.Count > 0;
             for (int i = 0; i < characterCellButtons.Count; i++)
             {
-                CharacterCellButton ccb = characterCellButtons[i];
-                ccb.SetSelectNum(selectCharacters.IndexOf(ccb.GetID));
+                CharacterCellButton cell = characterCellButtons[i];
+                cell.SetSelectNum(selectCharacters.IndexOf(cell.GetID));
             }
         }
 
@@ -135,7 +135,7 @@ namespace Revive
 
             List<common.Character> characters = CharacterDatabase.GetCharacters();
 
-            int num = 0;
+            int donorCount = 0;
             for (int i = 0; i < characters.Count; i++)
             {
                 common.Character character = characters[i];
@@ -174,7 +174,7 @@ namespace Revive
 
                 #endregion
 
-                num++;
+                donorCount++;
 
                 CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
                 characterCellButtons.Add(cell);
@@ -193,7 +193,7 @@ namespace Revive
             //SortNumを反映させるためSortの実行
             ExecSort(PlayerPrefsHelper.SortCharaReviveDonor);
 
-            notRequiredText.SetActive(num == 0);
+            notRequiredText.SetActive(donorCount == 0);
         }
 
         private void OnClickCharaListCell(long trn_character_stack_id)
@@ -244,7 +244,7 @@ namespace Revive
 
             message += "ドナー志士 :\n<size=26>";
 
-            List<common.Character> charCheck = new List<common.Character>();
+            List<common.Character> donors = new List<common.Character>();
 
             for (int i = 0; i < selectCharacters.Count; i++)
             {
@@ -252,14 +252,14 @@ namespace Revive
                 message += ((def.Rarity)character.rare).ToString() + "　　";
                 message += character.NameAndLevel + "\n";
 
-                charCheck.Add(character);
+                donors.Add(character);
             }
 
             message += "</size>" + "<color=yellow>※ドナー志士はいなくなります</color>" + "\n\n";
 
 
             int per = 0;
-            per = getPerRevive(charCheck);
+            per = getPerRevive(donors);
             if (per > 100)
             {
                 per = 100;
@@ -366,11 +366,11 @@ namespace Revive
                 }
 
                 
-                int value = int.Parse(result.character_revive_result.dead_flg); //施術成功なら0⇒生存志士に、それ以外は失敗
+                int deadFlag = int.Parse(result.character_revive_result.dead_flg); //施術成功なら0⇒生存志士に、それ以外は失敗
 
                 // 演出を開始するように、
                 directStageFaceIcon.sprite = AssetBundleKeeper.GetCharaIcon(selectCharacter);
-                directStage.Open(value);
+                directStage.Open(deadFlag);
             }
             else
             {

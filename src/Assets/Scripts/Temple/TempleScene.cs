@@ -45,17 +45,17 @@ public class TempleScene : MonoBehaviour {
 
 	void OnEnable()
 	{
-		int complete = 0;
-		int dead = 0;
-		CharacterDatabase.IsNeedTemple(out complete , out dead);
+		int needTreatment = 0;
+		int needRevive = 0;
+		CharacterDatabase.IsNeedTemple(out needTreatment , out needRevive);
 
-		treatmentFukidashi.SetActive(complete > 0);
-		treatmentCount.text = complete > 99 ? "99" : complete.ToString();
+		treatmentFukidashi.SetActive(needTreatment > 0);
+		treatmentCount.text = needTreatment > 99 ? "99" : needTreatment.ToString();
 
-		reviveFukidashi.SetActive(dead > 0);
-		reviveCount.text = dead > 99 ? "99" : dead.ToString();
+		reviveFukidashi.SetActive(needRevive > 0);
+		reviveCount.text = needRevive > 99 ? "99" : needRevive.ToString();
 
-		util.MonoSingleton<MenuManager>.instance.SetTempleCount( complete + dead );
+		util.MonoSingleton<MenuManager>.instance.SetTempleCount( needTreatment + needRevive );
 	}
 
 	public void ChangeSubScene(string sceneName) {

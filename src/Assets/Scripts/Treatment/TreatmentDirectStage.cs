@@ -54,13 +54,13 @@ namespace Treatment
                 DirectStageSprites[i].enabled = false;
             }
 
-            int cnt = 0;
+            int iconIndex = 0;
             resultMessage = "以下の志士に治療を行いました\n\n<size=26>";
             foreach (var result in abnormalResult)
             {
                 common.Character data = CharacterDatabase.GetCharacterData(long.Parse(result.id));
-                DirectStageSprites[cnt].enabled = true;
-                DirectStageSprites[cnt++].sprite = AssetBundleKeeper.GetCharaIcon(data);
+                DirectStageSprites[iconIndex].enabled = true;
+                DirectStageSprites[iconIndex++].sprite = AssetBundleKeeper.GetCharaIcon(data);
 
                 if (result.status == "1")
                 {

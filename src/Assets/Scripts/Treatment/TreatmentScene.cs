@@ -173,10 +173,10 @@ public class TreatmentScene : MonoBehaviour
             CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
 			characterCellButtons.Add (cell);
 
-            int selectNum = -1;
+            int partyNumber = -1;
             if (allPartyMembers.ContainsKey(data.id))
             {
-                selectNum = allPartyMembers[data.id];
+                partyNumber = allPartyMembers[data.id];
             }
 
             //選択中の志士がいつの間にかロックされたら選択から外す
@@ -184,7 +184,7 @@ public class TreatmentScene : MonoBehaviour
             {
                 selectCharacters.Remove(data.id);
             }
-            cell.SetInformation(data, sortieIds.Contains(data.id), selectNum, false);
+            cell.SetInformation(data, sortieIds.Contains(data.id), partyNumber, false);
             cell.OnClickCharacterCell += OnClickCharaListCell;
         }
 
