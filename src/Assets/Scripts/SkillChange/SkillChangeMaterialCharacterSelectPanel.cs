@@ -409,7 +409,7 @@ namespace SkillChange
 			foreach (long id in CharacterDatabase.GetCharacters(buttonName))
 			{
 				CharacterCellButton button = SearchCharacterCellButton(id);
-				if ((bool)button)
+				if (button)
 				{
 					list.Add(button);
 				}

@@ -112,7 +112,7 @@ namespace SkillChange
             //スキルの最大取得数に応じたボタンリストを生成
             for (int i = 0; i < skillMaxNumber; ++i)
             {
-                GameObject button = Instantiate(skillCellButton) as GameObject;
+                GameObject button = Instantiate(skillCellButton);
                 button.transform.SetParent(scrollView.content.transform);
                 button.transform.localScale = Vector3.one;
                 SkillChangeSkillCellButton skillButtonScript = button.GetComponent<SkillChangeSkillCellButton>();
