@@ -70,9 +70,7 @@ public class FarewellInfoButton : MonoBehaviour
     }
     public int GetCount()
     {
-        int count = int.Parse(CountText.text);
-
-        return count;
+        return int.Parse(CountText.text);
     }
 
     public void SetCountCheck()

@@ -258,8 +258,7 @@ namespace Revive
             message += "</size>" + "<color=yellow>※ドナー志士はいなくなります</color>" + "\n\n";
 
 
-            int per = 0;
-            per = getPerRevive(donors);
+            int per = getPerRevive(donors);
             if (per > 100)
             {
                 per = 100;

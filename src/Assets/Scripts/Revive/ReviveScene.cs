@@ -14,7 +14,6 @@ public class ReviveScene : MonoBehaviour
     public void ChangeSubScene(string sceneName)
     {
         MonoSingleton<GameManager>.instance.ChangeSubScene(sceneName);
-        return;
     }
 
     public void OnClick_ReturnButton()
