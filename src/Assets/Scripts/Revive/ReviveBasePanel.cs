@@ -57,7 +57,7 @@ namespace Revive
         /// </summary>
         public void Refresh()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             MakeReviveCharacterList();
             MonoSingleton<MenuManager>.instance.UpdateTempleCount();
@@ -76,7 +76,7 @@ namespace Revive
 
         private void OnDestroy()
         {
-            RemoveListners();
+            RemoveListeners();
         }
 
         private void OnSceneResume(string prevScene)
@@ -93,7 +93,7 @@ namespace Revive
         /// </summary>
         private void RefreshLock()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             MakeReviveCharacterList();
             MonoSingleton<MenuManager>.instance.UpdateTempleCount();
@@ -101,7 +101,7 @@ namespace Revive
 
         public void MakeReviveCharacterList()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             scrollRect.content.DestroyChildren();
 
@@ -112,7 +112,7 @@ namespace Revive
 
             List<common.Character> characters = CharacterDatabase.GetCharacters();
 
-            int num = 0;
+            int reviveCount = 0;
             for (int i = 0; i < characters.Count; i++)
             {
                 common.Character character = characters[i];
@@ -122,7 +122,7 @@ namespace Revive
                     continue;
                 }
 
-                num++;
+                reviveCount++;
 
                 CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject, string.Empty);
                 characterCellButtons.Add(cell);
@@ -142,7 +142,7 @@ namespace Revive
             //SortNumを反映させるためSortの実行
             ExecSort(PlayerPrefsHelper.SortCharaReviveBase);
 
-            notRequiredText.SetActive(num == 0);
+            notRequiredText.SetActive(reviveCount == 0);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace Revive
             donorPanel.Close();
         }
 
-        private void RemoveListners()
+        private void RemoveListeners()
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {

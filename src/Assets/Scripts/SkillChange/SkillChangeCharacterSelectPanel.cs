@@ -45,14 +45,14 @@ namespace SkillChange
 
         public void Refresh()
         {
-            RemoveListners();
+            RemoveListeners();
             characterCellButtons.Clear();
             CreateCharaList();
         }
 
         private void OnDestroy()
         {
-            RemoveListners();
+            RemoveListeners();
         }
 
         void CreateCharaList()
@@ -81,26 +81,26 @@ namespace SkillChange
                     partyNumber = allPartyCharacters[character.id];
                 }
 
-                bool undefined = false;
+                bool isDisabled = false;
                 //異常状態なら強調
                 if (character.IsAbnormal)
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
                 //生存していない志士は表示だけ
                 if (character.dead_flg != 0)
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
                 //派遣の志士は表示だけ
                 if (sortieIds.Contains(character.id))
                 {
-                    undefined = true;
+                    isDisabled = true;
                 }
 
-                cell.SetInformation(character, sortieIds.Contains(character.id), partyNumber, undefined);
+                cell.SetInformation(character, sortieIds.Contains(character.id), partyNumber, isDisabled);
                 
 
                 cell.OnClickCharacterCell += OnClick_CharacterSelectButton;
@@ -119,7 +119,7 @@ namespace SkillChange
             MonoSingleton<AudioManager>.instance.PlayYes();
 
             //選択したID格納
-            skillChangeScene.SelectBaseCharacterid(characterId);
+            skillChangeScene.SelectBaseCharacterId(characterId);
 
             Close();
 
@@ -137,7 +137,7 @@ namespace SkillChange
 
 
 
-        private void RemoveListners()
+        private void RemoveListeners()
         {
             for (int i = 0; i < characterCellButtons.Count; i++)
             {
@@ -168,7 +168,7 @@ namespace SkillChange
         {
             gameObject.SetActive(false);
 
-            RemoveListners();
+            RemoveListeners();
         }
 
 

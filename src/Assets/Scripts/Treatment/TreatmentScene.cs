@@ -66,7 +66,7 @@ public class TreatmentScene : MonoBehaviour
     {
         treatmentButton.interactable = false;
         selectCharacters.Clear();
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         CreateCharaList();
 
@@ -87,7 +87,7 @@ public class TreatmentScene : MonoBehaviour
     /// </summary>
     void RefreshLock()
     {
-        RemoveListners();
+        RemoveListeners();
         characterCellButtons.Clear();
         CreateCharaList();
         RefreshSelected();
@@ -134,7 +134,7 @@ public class TreatmentScene : MonoBehaviour
 
     void OnDestroy()
     {
-        RemoveListners();
+        RemoveListeners();
     }
 
     /// <summary>
@@ -173,10 +173,10 @@ public class TreatmentScene : MonoBehaviour
             CharacterCellButton cell = scrollRect.content.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
 			characterCellButtons.Add (cell);
 
-            int selectNum = -1;
+            int partyNumber = -1;
             if (allPartyMembers.ContainsKey(data.id))
             {
-                selectNum = allPartyMembers[data.id];
+                partyNumber = allPartyMembers[data.id];
             }
 
             //選択中の志士がいつの間にかロックされたら選択から外す
@@ -184,7 +184,7 @@ public class TreatmentScene : MonoBehaviour
             {
                 selectCharacters.Remove(data.id);
             }
-            cell.SetInformation(data, sortieIds.Contains(data.id), selectNum, false);
+            cell.SetInformation(data, sortieIds.Contains(data.id), partyNumber, false);
             cell.OnClickCharacterCell += OnClickCharaListCell;
         }
 
@@ -300,7 +300,7 @@ public class TreatmentScene : MonoBehaviour
         util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.ConnectError);
     }
         
-    void RemoveListners()
+    void RemoveListeners()
     {
 		foreach (CharacterCellButton cell in characterCellButtons)
         {
