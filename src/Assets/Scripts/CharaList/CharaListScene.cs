@@ -73,7 +73,7 @@ public class CharaListScene : MonoBehaviour
 
             // ベースキャラアイコン生成
             CharacterCellButton btn = iconContainer.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
-            btn.DestoryButton();
+            btn.DestroyButton();
             btn.SetInformation(baseCharacter, sorties.Contains(baseCharacter.id), base_chara_party_index, false);
 
             // ベースキャラテキスト
@@ -168,7 +168,7 @@ public class CharaListScene : MonoBehaviour
     private void RefreshLock()
     {
         RemoveListeners();
-        DestoryButtons();
+        DestroyButtons();
         characterList = CharacterDatabase.GetCharacters();
         CreateCharaList();
     }
@@ -276,7 +276,7 @@ public class CharaListScene : MonoBehaviour
 
 
 
-    void DestoryButtons()
+    void DestroyButtons()
     {
         for (int i = 0; i < characterCellButtons.Count; i++)
         {

@@ -33,7 +33,7 @@ public class ResultCharacter : MonoBehaviour {
 		}
 		
 		var cb = faceContainer.InstantiateChild<CharacterCellButton>(characterCellButton.gameObject, string.Empty);
-		cb.DestoryButton();
+		cb.DestroyButton();
 		cb.SetInformation(c);
 	}
 

@@ -142,13 +142,13 @@ public class SettingScene : MonoBehaviour {
 
 	public void OnClick_ForceReturnButton() {
 		MonoSingleton<AudioManager>.instance.PlayYes();
-		MonoSingleton<DialogManager>.instance.modalDialog.Question("<color=#FF0000>※部隊強制帰還を実施すると全部隊の出撃状態がリセットされます。帰還した状態で結果を確認していない場合は、アイテムや経験値等も全て破棄され獲得できなくなります。また全部隊の出撃ログも全てクリアされます。</color>\n\n本当に部隊の強制帰還を行いますか？", "強制帰還確認", Excutre_ForceReturnButton);
+		MonoSingleton<DialogManager>.instance.modalDialog.Question("<color=#FF0000>※部隊強制帰還を実施すると全部隊の出撃状態がリセットされます。帰還した状態で結果を確認していない場合は、アイテムや経験値等も全て破棄され獲得できなくなります。また全部隊の出撃ログも全てクリアされます。</color>\n\n本当に部隊の強制帰還を行いますか？", "強制帰還確認", Execute_ForceReturnButton);
 	}
 
 	/// <summary>
 	/// 部隊強制帰還ボタン処理
 	/// </summary>
-	private void Excutre_ForceReturnButton() {
+	private void Execute_ForceReturnButton() {
 		// データ送信
 		// -------------------------
 		MonoSingleton<DialogManager>.instance.waitDialog.Connecting();

@@ -26,7 +26,7 @@ public class StatusEquipButton : MonoBehaviour
     }
 
     // 装備表示の際の初期値のセット
-    public void setInfomation(string name, long trnId, ItemStatus.ItemStatusType statusType)
+    public void setInformation(string name, long trnId, ItemStatus.ItemStatusType statusType)
     {
         equipText.text = name;
         this.trnId = trnId;

@@ -22,7 +22,7 @@ public class StatusGrowTab : MonoBehaviour
     }
 
     // 表示の初期値を格納
-    public void setInfomation(string name, string kana, int[] stars)
+    public void setInformation(string name, string kana, int[] stars)
     {
         this.textName.text = name;
         this.textKana.text = kana;
@@ -32,7 +32,7 @@ public class StatusGrowTab : MonoBehaviour
             StatusGrowthBar sgb = Instantiate(statusGrowthBar) as StatusGrowthBar;
             sgb.transform.SetParent(growthField.transform);
             sgb.transform.localScale = Vector3.one;
-            sgb.setInfomation(this.growthNames[i], stars[i] + 1);
+            sgb.setInformation(this.growthNames[i], stars[i] + 1);
         }
     }
 

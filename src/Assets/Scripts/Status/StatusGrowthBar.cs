@@ -15,7 +15,7 @@ public class StatusGrowthBar : MonoBehaviour
     {
     }
 
-    public void setInfomation(string name, int openStars)
+    public void setInformation(string name, int openStars)
     {
         this.textName.text = name;
 

@@ -197,7 +197,7 @@ public class StatusScene : MonoBehaviour
 			chara.dex_growth,
 			chara.agi_growth,
 		} ;
-		growthFrame.setInfomation( chara.name, chara.kana, growthArray ) ;
+		growthFrame.setInformation( chara.name, chara.kana, growthArray ) ;
 
 		List<long> sortie_ids ;
 		sortie_ids = CharacterDatabase.GetSortieIDs() ;
@@ -388,7 +388,7 @@ public class StatusScene : MonoBehaviour
 			equipImageItem[(int)ec].gameObject.SetActive( false ) ;
 		}
 		
-		statusEquipButton[(int)ec].setInfomation ( name, id, tmpType ) ;
+		statusEquipButton[(int)ec].setInformation ( name, id, tmpType ) ;
 		itemStatus.setCallbackClose ( itemStatusCloseCallback ) ;
 	}
 
@@ -1135,7 +1135,7 @@ public class StatusScene : MonoBehaviour
 		{
 			equipList[(int)( ec )] = null ;
 			equipImageItem[(int)( ec )].gameObject.SetActive( false ) ;
-			statusEquipButton[(int)( ec )].setInfomation ( "装備なし", 0, ItemStatus.ItemStatusType.None ) ;
+			statusEquipButton[(int)( ec )].setInformation ( "装備なし", 0, ItemStatus.ItemStatusType.None ) ;
 		}
 
 		//装備一覧を戻す

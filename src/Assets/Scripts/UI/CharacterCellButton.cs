@@ -42,7 +42,7 @@ public class CharacterCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
     this.displayType = displayType;
   }
 
-  public void DestoryButton()
+  public void DestroyButton()
   {
     iconFace.raycastTarget = false;
     Destroy(button);
@@ -66,7 +66,7 @@ public class CharacterCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
     SetParty(party_index);
 
     // 死亡フラグ
-    SetDearFlg(character.dead_flg);
+    SetDeadFlg(character.dead_flg);
 
     // 状態異常
     SetAbnormal(character.IsAbnormal);
@@ -162,7 +162,7 @@ public class CharacterCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
     iconPartyIndex.SetInformation(party_index);
   }
 
-  void SetDearFlg(int dead_flg)
+  void SetDeadFlg(int dead_flg)
   {
     if (displayType == DisplayType.MyPage)
     {

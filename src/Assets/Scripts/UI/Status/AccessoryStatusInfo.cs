@@ -54,7 +54,7 @@ public class AccessoryStatusInfo : MonoBehaviour
       break;
 		}
 
-		setInfomationMstData (a);
+		setInformationMstData (a);
     gameObject.SetActive (true);
 	}
 
@@ -62,7 +62,7 @@ public class AccessoryStatusInfo : MonoBehaviour
     gameObject.SetActive (false);
   }
 
-	private void setInfomationMstData(Accessory a){
+	private void setInformationMstData(Accessory a){
 		string itemName = a.name;
 		if (a.training_value > 0) {
 			itemName += "+" + a.training_value;

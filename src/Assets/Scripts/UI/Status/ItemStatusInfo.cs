@@ -97,7 +97,7 @@ public class ItemStatusInfo : MonoBehaviour
     }
 
 
-    private void setInfomationMstData(string name, string description, int count)
+    private void setInformationMstData(string name, string description, int count)
     {
         nameText.text = name;
         descriptionText.text = description;

@@ -72,7 +72,7 @@ public class WeaponStatusInfo : MonoBehaviour
                 break;
         }
 
-        setInfomationMstData(w);
+        setInformationMstData(w);
 
         transform.localScale = new Vector3(0f, 0f, 0f);
         iTween.Stop(gameObject);
@@ -99,7 +99,7 @@ public class WeaponStatusInfo : MonoBehaviour
         itemStatus.OnCompleteClose();
     }
 
-    private void setInfomationMstData(Weapon w)
+    private void setInformationMstData(Weapon w)
     {
         string name = w.name;
         if(w.training_value > 0)
