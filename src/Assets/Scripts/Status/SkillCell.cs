@@ -17,16 +17,16 @@ public class SkillCell : MonoBehaviour
     private Sprite[] raritySprites;
 
     //値が無ければ非表示にする
-    public void SetInformation(common.ClassSkill mcs = null)
+    public void SetInformation(common.ClassSkill skill = null)
     {
-        if (mcs == null)
+        if (skill == null)
         {
             gameObject.SetActive(false);
             return;
         }
-        skillName.text = mcs.name;
-        description.text = mcs.effect;
-        rarity.sprite = raritySprites[mcs.rank - 1];
+        skillName.text = skill.name;
+        description.text = skill.effect;
+        rarity.sprite = raritySprites[skill.rank - 1];
 
         gameObject.SetActive(true);
     }

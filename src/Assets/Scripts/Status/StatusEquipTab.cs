@@ -41,19 +41,19 @@ public class StatusEquipTab : MonoBehaviour
     public void Refresh()
     {
         CharacterDatabase.GetEquipmentParams(MonoSingleton<GameManager>.instance.selectStatusCharacter,
-            out string ichg_str,
-            out int ihit,
-            out int iatc_cnt,
-            out int ipdef,
-            out int imdef,
-            out int ieva);
+            out string power,
+            out int hit,
+            out int attackCount,
+            out int physicalDefense,
+            out int magicDefense,
+            out int evasion);
 
-        powerText.text = "威力　　　<color=#F7E60D>" + ichg_str + "</color>";
+        powerText.text = "威力　　　<color=#F7E60D>" + power + "</color>";
 
-        hitText.text = "命中　　　<color=#F7E60D>" + ihit + "</color>";
-        attackCountText.text = "攻撃回数　<color=#F7E60D>" + iatc_cnt + "</color>";
-        physicalDefenceText.text = "撃剣耐性　<color=#F7E60D>" + ipdef + "</color>";
-        magicDefenseText.text = "砲撃耐性　<color=#F7E60D>" + imdef + "</color>";
-        evasionRateText.text = "回避　　　<color=#F7E60D>" + ieva + "</color>";
+        hitText.text = "命中　　　<color=#F7E60D>" + hit + "</color>";
+        attackCountText.text = "攻撃回数　<color=#F7E60D>" + attackCount + "</color>";
+        physicalDefenceText.text = "撃剣耐性　<color=#F7E60D>" + physicalDefense + "</color>";
+        magicDefenseText.text = "砲撃耐性　<color=#F7E60D>" + magicDefense + "</color>";
+        evasionRateText.text = "回避　　　<color=#F7E60D>" + evasion + "</color>";
     }
 }

@@ -29,10 +29,10 @@ public class StatusGrowTab : MonoBehaviour
 
         for (int i = 0; i < 7; i++)
         {
-            StatusGrowthBar sgb = Instantiate(statusGrowthBar) as StatusGrowthBar;
-            sgb.transform.SetParent(growthField.transform);
-            sgb.transform.localScale = Vector3.one;
-            sgb.setInformation(this.growthNames[i], stars[i] + 1);
+            StatusGrowthBar growthBar = Instantiate(statusGrowthBar) as StatusGrowthBar;
+            growthBar.transform.SetParent(growthField.transform);
+            growthBar.transform.localScale = Vector3.one;
+            growthBar.setInformation(this.growthNames[i], stars[i] + 1);
         }
     }
 

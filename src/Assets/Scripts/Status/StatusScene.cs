@@ -96,7 +96,7 @@ public class StatusScene : MonoBehaviour
 	//どの装備一覧か
 	private enumChange openEc ;
 	//プレイヤーの装備テーブル
-	private trn.trn_PlayerUnit mtpu ;
+	private trn.trn_PlayerUnit playerUnit ;
 	private trn.trn_CharacterStack mtcs ;
 	//出撃しているか
 	private bool isSortie = false ;
@@ -164,7 +164,7 @@ public class StatusScene : MonoBehaviour
 			gameManager.selectStatusCharacter = selectStatusCharacter;
 		}
 
-		mtpu = CharacterDatabase.GetPlayerUnitData( selectStatusCharacter );
+		playerUnit = CharacterDatabase.GetPlayerUnitData( selectStatusCharacter );
 
 		common.Character chara = new common.Character(CharacterDatabase.GetStatus(selectStatusCharacter));
 
@@ -210,12 +210,12 @@ public class StatusScene : MonoBehaviour
 
 		for ( int i = 0 ; i < tabName.Length ; i++ )
 		{
-			var tmp = Instantiate( tabToggle ) ;
-			tmp.name = tabToggle.name + i ;
-			tmp.SetInformation( i, tabName[i] , i == 1 ) ;
-			tmp.transform.SetParent( tabLayout.transform, false ) ;
+			var tab = Instantiate( tabToggle ) ;
+			tab.name = tabToggle.name + i ;
+			tab.SetInformation( i, tabName[i] , i == 1 ) ;
+			tab.transform.SetParent( tabLayout.transform, false ) ;
 
-			var trigger = tmp.GetComponent<EventTrigger>();
+			var trigger = tab.GetComponent<EventTrigger>();
 			var entry = new EventTrigger.Entry () ;
 			entry.eventID = EventTriggerType.PointerClick;
 			entry.callback.AddListener( ( eventData ) => { this.SelectTab( eventData ); } );
@@ -261,16 +261,16 @@ public class StatusScene : MonoBehaviour
 		int[] skillId ;
 		skillId = new int[]
 		{
-			mtpu.skill_1,
-			mtpu.skill_2,
-			mtpu.skill_3,
-			mtpu.skill_4,
-			mtpu.skill_5,
-			mtpu.skill_6,
-			mtpu.skill_7,
-			mtpu.skill_8,
-			mtpu.skill_9,
-			mtpu.skill_10
+			playerUnit.skill_1,
+			playerUnit.skill_2,
+			playerUnit.skill_3,
+			playerUnit.skill_4,
+			playerUnit.skill_5,
+			playerUnit.skill_6,
+			playerUnit.skill_7,
+			playerUnit.skill_8,
+			playerUnit.skill_9,
+			playerUnit.skill_10
 		} ;
 		//取れるレア度のスキル数が超えていたら縮小
 		if( skillCountMax > skillId.Length )
@@ -280,34 +280,34 @@ public class StatusScene : MonoBehaviour
 
 
 		//とりあえず全部デスアクティブにする
-		foreach ( GameObject sb in skillBoxs )
+		foreach ( GameObject skillBox in skillBoxs )
 		{
-			sb.SetActive( false ) ;
+			skillBox.SetActive( false ) ;
 		}
 
 		//表示する数をいれてforeachの動きで動かす
 		for ( int index = 0 ; index < skillCountMax ; index++ )
 		{
-			string sn = "なし" ;
-			string se = string.Empty ;
+			string skillName = "なし" ;
+			string skillEffect = string.Empty ;
 			skillIcons[index].enabled = false ;
 
 			//情報が入ってたらmaster_skillから検索
 			if ( skillId[index] != 0 )
 			{
-				var ms = CharacterDatabase.getMstClassSkillData( skillId[index] ) ;
-				if ( ms != null )
+				var skill = CharacterDatabase.getMstClassSkillData( skillId[index] ) ;
+				if ( skill != null )
 				{
-					sn = ms.name ;
-					se = ms.effect ;
-					skillIcons[index].sprite = skillRankIcons[ms.rank - 1] ;
+					skillName = skill.name ;
+					skillEffect = skill.effect ;
+					skillIcons[index].sprite = skillRankIcons[skill.rank - 1] ;
 					skillIcons[index].enabled = true ;
 				}
 			}
 
 			//アクティブにして情報を入れる
-			skillTitleText[index].text = sn ;
-			skillDescriptionText[index].text = se ;
+			skillTitleText[index].text = skillName ;
+			skillDescriptionText[index].text = skillEffect ;
 			skillBoxs[index].SetActive( true ) ;
 		}
 	}
@@ -319,57 +319,57 @@ public class StatusScene : MonoBehaviour
 		Equipment data = null ; 
 		long id = 0 ;
 		itemStatus.setStatusType(ItemStatus.ItemStatusType.None);
-		ItemStatus.ItemStatusType tmpType = ItemStatus.ItemStatusType.None ;
+		ItemStatus.ItemStatusType statusType = ItemStatus.ItemStatusType.None ;
 
 		Sprite[] iconSprites = null ;
 		switch ( ec )
 		{
 			case enumChange.ChangeWeapon_1:
-				id = long.Parse(mtpu.equipment_weapon_1);
+				id = long.Parse(playerUnit.equipment_weapon_1);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Weapon ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnWeapon ;
+				statusType = ItemStatus.ItemStatusType.TrnWeapon ;
 				iconSprites = IconWeaponSprite ;
 			break ;
 			case enumChange.ChangeHelmet:
-				id = long.Parse(mtpu.equipment_helmet);
+				id = long.Parse(playerUnit.equipment_helmet);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Guard ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnGuard ;
+				statusType = ItemStatus.ItemStatusType.TrnGuard ;
 				iconSprites = IconHelmetSprite ;
 			break ;
 			case enumChange.ChangeArmor:
-				id = long.Parse(mtpu.equipment_armor);
+				id = long.Parse(playerUnit.equipment_armor);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Guard ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnGuard ;
+				statusType = ItemStatus.ItemStatusType.TrnGuard ;
 				iconSprites = IconArmorSprite ;
 			break ;
 			case enumChange.ChangeGloves:
-				id = long.Parse(mtpu.equipment_gloves);
+				id = long.Parse(playerUnit.equipment_gloves);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Guard ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnGuard ;
+				statusType = ItemStatus.ItemStatusType.TrnGuard ;
 				iconSprites = IconGloveSprite ;
 			break ;
 			case enumChange.ChangeMantle:
-				id = long.Parse(mtpu.equipment_mantle);
+				id = long.Parse(playerUnit.equipment_mantle);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Guard ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnGuard ;
+				statusType = ItemStatus.ItemStatusType.TrnGuard ;
 				iconSprites = IconLegSprite ;
 			break ;
 			case enumChange.ChangeFoot:
-				id = long.Parse(mtpu.equipment_foot);
+				id = long.Parse(playerUnit.equipment_foot);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Guard ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnGuard ;
+				statusType = ItemStatus.ItemStatusType.TrnGuard ;
 				iconSprites = IconFootSprite ;
 			break ;
 			case enumChange.ChangeAccessories_1:
-				id = long.Parse(mtpu.equipment_accessories_1);
+				id = long.Parse(playerUnit.equipment_accessories_1);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Accessory ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnAccessory ;
+				statusType = ItemStatus.ItemStatusType.TrnAccessory ;
 				iconSprites = IconAccessorySprite ;
 			break ;
 			case enumChange.ChangeAccessories_2:
-				id = long.Parse(mtpu.equipment_accessories_2);
+				id = long.Parse(playerUnit.equipment_accessories_2);
 				data = GoodsDatabase.GetEquipment ( id, def.GoodsType.Accessory ) ;
-				tmpType = ItemStatus.ItemStatusType.TrnAccessory ;
+				statusType = ItemStatus.ItemStatusType.TrnAccessory ;
 				iconSprites = IconAccessorySprite ;
 			break ;
 		}
@@ -388,7 +388,7 @@ public class StatusScene : MonoBehaviour
 			equipImageItem[(int)ec].gameObject.SetActive( false ) ;
 		}
 		
-		statusEquipButton[(int)ec].setInformation ( name, id, tmpType ) ;
+		statusEquipButton[(int)ec].setInformation ( name, id, statusType ) ;
 		itemStatus.setCallbackClose ( itemStatusCloseCallback ) ;
 	}
 
@@ -473,10 +473,10 @@ public class StatusScene : MonoBehaviour
 
 
 		//装備なしを挿入
-		Weapon tmpW = new Weapon () ;
-		tmpW.rare = 0 ;
-		tmpW.name = "装備なし" ;
-		equipList.Insert ( 0, tmpW ) ;
+		Weapon noWeapon = new Weapon () ;
+		noWeapon.rare = 0 ;
+		noWeapon.name = "装備なし" ;
+		equipList.Insert ( 0, noWeapon ) ;
 
 		//変更するための値を算出
 		Weapon wep = (Weapon)this.equipList[(int)enumChange.ChangeWeapon_1];
@@ -540,9 +540,9 @@ public class StatusScene : MonoBehaviour
 				break ;
 			}
 
-			var tmp = Instantiate( changeButton ) ;
-			tmp.transform.SetParent( changeList.content.transform, false ) ;
-			tmp.SetInformation ( item, enumChange.ChangeWeapon_1, paramString ) ;
+			var button = Instantiate( changeButton ) ;
+			button.transform.SetParent( changeList.content.transform, false ) ;
+			button.SetInformation ( item, enumChange.ChangeWeapon_1, paramString ) ;
 		}
 	}
 
@@ -577,10 +577,10 @@ public class StatusScene : MonoBehaviour
 				equipList.Sort ( ( Goods a, Goods b ) => { return ( ((Guard)b).rare - ((Guard)a).rare ) ; } ) ;
 			break  ;
 		}
-		Guard tmpG = new Guard () ;
-		tmpG.rare = 0 ;
-		tmpG.name = "装備なし" ;
-		equipList.Insert ( 0, tmpG ) ;
+		Guard noGuard = new Guard () ;
+		noGuard.rare = 0 ;
+		noGuard.name = "装備なし" ;
+		equipList.Insert ( 0, noGuard ) ;
 
 		//変更するための値を算出
 		Guard guard = (Guard)this.equipList[(int)( ec )];
@@ -644,9 +644,9 @@ public class StatusScene : MonoBehaviour
 				break ;
 			}
 
-			var tmp = Instantiate( changeButton ) ;
-			tmp.transform.SetParent( changeList.content.transform, false ) ;
-			tmp.SetInformation ( item, ec, paramString ) ;
+			var button = Instantiate( changeButton ) ;
+			button.transform.SetParent( changeList.content.transform, false ) ;
+			button.SetInformation ( item, ec, paramString ) ;
 		}
 	}
 
@@ -680,10 +680,10 @@ public class StatusScene : MonoBehaviour
 				equipList.Sort ( ( Goods a, Goods b ) => { return ( ((Accessory)b).rare - ((Accessory)a).rare ) ; } ) ;
 			break  ;
 		}
-		Accessory tmpA = new Accessory () ;
-		tmpA.rare = 0 ;
-		tmpA.name = "装備なし" ;
-		equipList.Insert ( 0, tmpA ) ;
+		Accessory noAccessory = new Accessory () ;
+		noAccessory.rare = 0 ;
+		noAccessory.name = "装備なし" ;
+		equipList.Insert ( 0, noAccessory ) ;
 
 		//変更するための値を算出
 		Accessory accessory = (Accessory)this.equipList[(int)( ec )];
@@ -747,9 +747,9 @@ public class StatusScene : MonoBehaviour
 				break ;
 			}
 
-			var tmp = Instantiate( changeButton ) ;
-			tmp.transform.SetParent( changeList.content.transform, false ) ;
-			tmp.SetInformation ( item, ec, paramString ) ;
+			var button = Instantiate( changeButton ) ;
+			button.transform.SetParent( changeList.content.transform, false ) ;
+			button.SetInformation ( item, ec, paramString ) ;
 		}
 	}
 
@@ -921,37 +921,37 @@ public class StatusScene : MonoBehaviour
 		updateEc = cb.mEc ;
 
 		//装備変更を行っていいか確認
-		int oldIndex = 0 ;
+		int oldEquipmentId = 0 ;
 		switch ( updateEc )
 		{
 			case enumChange.ChangeWeapon_1:
-				oldIndex = int.Parse( mtpu.equipment_weapon_1 ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_weapon_1 ) ;
 			break ;
 			case enumChange.ChangeHelmet:
-				oldIndex = int.Parse( mtpu.equipment_helmet ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_helmet ) ;
 			break ;
 			case enumChange.ChangeArmor:
-				oldIndex = int.Parse( mtpu.equipment_armor ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_armor ) ;
 			break ;
 			case enumChange.ChangeGloves:
-				oldIndex = int.Parse( mtpu.equipment_gloves ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_gloves ) ;
 			break ;
 			case enumChange.ChangeMantle:
-				oldIndex = int.Parse( mtpu.equipment_mantle ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_mantle ) ;
 			break ;
 			case enumChange.ChangeFoot:
-				oldIndex = int.Parse( mtpu.equipment_foot) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_foot) ;
 			break ;
 			case enumChange.ChangeAccessories_1:
-				oldIndex = int.Parse( mtpu.equipment_accessories_1 ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_accessories_1 ) ;
 			break ;
 			case enumChange.ChangeAccessories_2:
-				oldIndex = int.Parse( mtpu.equipment_accessories_2 ) ;
+				oldEquipmentId = int.Parse( playerUnit.equipment_accessories_2 ) ;
 			break ;
 		}
 
 		//変更しないなら一覧を閉じて終了させる
-		if ( oldIndex == 0 && cb.itemId == 0 )
+		if ( oldEquipmentId == 0 && cb.itemId == 0 )
 		{
 			changeList.gameObject.SetActive( false ) ;
 			tabLayout.gameObject.SetActive( true ) ;
@@ -965,9 +965,9 @@ public class StatusScene : MonoBehaviour
 	
 		int partId = partIds[(int)(cb.mEc)];
 		
-		send.send_ChangeEquipment getEquimentData = new send.send_ChangeEquipment( selectStatusCharacter, partId, int.Parse ( cb.itemId.ToString() ) );
+		send.send_ChangeEquipment sendData = new send.send_ChangeEquipment( selectStatusCharacter, partId, int.Parse ( cb.itemId.ToString() ) );
 		HttpManager httpManager = HttpManager.instance;
-		httpManager.Post<send.send_ChangeEquipment>(URL.EQUIPMENT_CHANGE, getEquimentData, this.ChangeEquipmentCallback );
+		httpManager.Post<send.send_ChangeEquipment>(URL.EQUIPMENT_CHANGE, sendData, this.ChangeEquipmentCallback );
 	}
 
 	//装備変更時の処理で入る
@@ -988,8 +988,8 @@ public class StatusScene : MonoBehaviour
 			if ( json.IndexOf ( "\"trn_player_unit\"" ) >= 0 )
 			{
 				//データベースのアップデート
-				mtpu = res.trn_player_unit.update;
-				mtpu.UpdateDatabase() ;
+				playerUnit = res.trn_player_unit.update;
+				playerUnit.UpdateDatabase() ;
 			}
 			if ( json.IndexOf ( "\"trn_weapon_stack\"" ) >= 0 )
 			{
@@ -1097,9 +1097,9 @@ public class StatusScene : MonoBehaviour
 		//装備一括解除をPOST
 		GameManager gameManager = GameManager.instance;
 
-		send.send_EquipmentRemoveAll getEquimentData = new send.send_EquipmentRemoveAll ( gameManager.selectStatusCharacter ) ;
+		send.send_EquipmentRemoveAll sendData = new send.send_EquipmentRemoveAll ( gameManager.selectStatusCharacter ) ;
 		HttpManager httpManager = HttpManager.instance;
-		httpManager.Post<send.send_EquipmentRemoveAll>( URL.EQUIPMENT_REMOVE_ALL, getEquimentData, this.EquipmentRemoveAllCallback );
+		httpManager.Post<send.send_EquipmentRemoveAll>( URL.EQUIPMENT_REMOVE_ALL, sendData, this.EquipmentRemoveAllCallback );
 	}
 
 	//装備はずし時のコールバック
@@ -1122,7 +1122,7 @@ public class StatusScene : MonoBehaviour
 		}
 
 		//データベースのアップデート
-		mtpu = res.trn_player_unit.update ;
+		playerUnit = res.trn_player_unit.update ;
 
 		_dialogManager.modalDialog.Message("全ての装備を外しました", string.Empty,  this.OnCloseEquipmentRemoveAll );
 	}
