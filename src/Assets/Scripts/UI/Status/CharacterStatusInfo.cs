@@ -45,7 +45,7 @@ public class CharacterStatusInfo : MonoBehaviour
 			skillCells [i].SetInformation (skills [i]);
 		}
 
-        int[] growSouce = new int[] {
+        int[] growths = new int[] {
             ch.vit_growth,
             ch.str_growth,
             ch.pie_growth,
@@ -60,7 +60,7 @@ public class CharacterStatusInfo : MonoBehaviour
             statusStarArea[i].transform.DestroyChildren();
             for (int j = 0; j < 5; j++)
             {
-                if (j <= growSouce[i])
+                if (j <= growths[i])
                 {
                     Image starNew = GameObject.Instantiate(star) as Image;
                     starNew.gameObject.SetActive(true);

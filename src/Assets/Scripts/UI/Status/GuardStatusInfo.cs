@@ -45,7 +45,7 @@ public class GuardStatusInfo : MonoBehaviour
     private Text enchantText;
 
 
-    private long trn_guard_id;
+    private long trn_equipment_id;
     private bool isLock = false;
     private def.GoodsType goodsType;
 
@@ -68,7 +68,7 @@ public class GuardStatusInfo : MonoBehaviour
             case ItemStatus.ItemStatusType.TrnGuard:
                 g = (Guard)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Guard);
                 isLock = g.IsLock;
-                trn_guard_id = g.id;
+                trn_equipment_id = g.id;
                 goodsType = def.GoodsType.Guard;
                 updateLockIcon();
                 SetInformation(g);
@@ -80,7 +80,7 @@ public class GuardStatusInfo : MonoBehaviour
             case ItemStatus.ItemStatusType.TrnAccessory:
                 a = (Accessory)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Accessory);
                 isLock = a.IsLock;
-                trn_guard_id = a.id;
+                trn_equipment_id = a.id;
                 goodsType = def.GoodsType.Accessory;
                 updateLockIcon();
                 SetInformation(a);
@@ -166,16 +166,16 @@ public class GuardStatusInfo : MonoBehaviour
     private void CreateEnchantList(Equipment e)
     {
         contents.DestroyChildren();
-        int[] enchat_ids = e.GetEnchants;
-        Dictionary<int, mst_Enchant> mstEnchantList = GoodsDatabase.GetEnchants(enchat_ids);
-        for (int i = 0; i < enchat_ids.Length; i++)
+        int[] enchantIds = e.GetEnchants;
+        Dictionary<int, mst_Enchant> mstEnchantList = GoodsDatabase.GetEnchants(enchantIds);
+        for (int i = 0; i < enchantIds.Length; i++)
         {
-            int id = enchat_ids[i];
+            int id = enchantIds[i];
             if (id == 0) continue;
             if (mstEnchantList.ContainsKey(id))
             {
-                Text loop = contents.InstantiateChild<Text>(enchantText.gameObject);
-                loop.text = mstEnchantList[id].name;
+                Text enchantLabel = contents.InstantiateChild<Text>(enchantText.gameObject);
+                enchantLabel.text = mstEnchantList[id].name;
             }
         }
 
@@ -186,7 +186,7 @@ public class GuardStatusInfo : MonoBehaviour
         AudioManager.instance.PlaySelect();
         isLock = !isLock;
         updateLockIcon();
-        GoodsDatabase.UpdateLockFlag(trn_guard_id, isLock, goodsType);
+        GoodsDatabase.UpdateLockFlag(trn_equipment_id, isLock, goodsType);
     }
 
     private void updateLockIcon()

@@ -28,9 +28,9 @@ public class ItemStatusGrowthStar : MonoBehaviour {
 
         for (int i = 0; i < stars.Length; i++)
         {
-            bool flag = i < growth;
+            bool isLit = i < growth;
             //星の初期化
-            stars[i].sprite = sources[flag.ToInt()];
+            stars[i].sprite = sources[isLit.ToInt()];
         }
     }
 

@@ -125,16 +125,16 @@ public class WeaponStatusInfo : MonoBehaviour
     private void CreateEnchantList(Equipment e)
     {
         contents.DestroyChildren();
-        int[] enchat_ids = e.GetEnchants;
-        Dictionary<int, mst_Enchant> mstEnchantList = GoodsDatabase.GetEnchants(enchat_ids);
-        for (int i = 0; i < enchat_ids.Length; i++)
+        int[] enchantIds = e.GetEnchants;
+        Dictionary<int, mst_Enchant> mstEnchantList = GoodsDatabase.GetEnchants(enchantIds);
+        for (int i = 0; i < enchantIds.Length; i++)
         {
-            int id = enchat_ids[i];
+            int id = enchantIds[i];
             if (id == 0) continue;
             if (mstEnchantList.ContainsKey(id))
             {
-                Text loop = contents.InstantiateChild<Text>(enchantText.gameObject);
-                loop.text = mstEnchantList[id].name;
+                Text enchantLabel = contents.InstantiateChild<Text>(enchantText.gameObject);
+                enchantLabel.text = mstEnchantList[id].name;
             }
         }
 
