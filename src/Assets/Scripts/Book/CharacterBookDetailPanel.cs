@@ -43,8 +43,8 @@ namespace PictureBook {
 			kanaText.text = ("読み名：" + character.kana);
 			descriptionText.text = character.description;
 			
-			AssetBundleGetter assetBundleGetter_ = Instantiate(assetBundleGetter);
-			assetBundleGetter_.Setup(
+			AssetBundleGetter getter = Instantiate(assetBundleGetter);
+			getter.Setup(
 			  AssetBundleType.chara_port,
 			  character.asset_bundle_id.ToString(),
 			  OnCompleteGetAB
@@ -60,11 +60,11 @@ namespace PictureBook {
 				return;
 			}
 
-			Sprite st        = o as Sprite;
+			Sprite sprite    = o as Sprite;
 			var characterImg = this.characterImage;
 			var shadowImg    = this.characterImageShadow;
-			shadowImg.sprite = st;
-			characterImg.sprite = st;
+			shadowImg.sprite = sprite;
+			characterImg.sprite = sprite;
 			characterImg.enabled = shadowImg.enabled = true;
 
 			this.gameObject.SetActive(true);

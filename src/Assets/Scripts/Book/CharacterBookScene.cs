@@ -29,9 +29,9 @@ public class CharacterBookScene : MonoBehaviour {
 
 		List<CharacterBook> books = CharacterDatabase.GetCharacterBookList();
 		for(int i = 0; i < books.Count; ++i) {
-			var book = Instantiate(cellButton);
-			book.transform.SetParent(this.scrollView.content, false);
-			book.SetInformation(books[i]);
+			var cell = Instantiate(cellButton);
+			cell.transform.SetParent(this.scrollView.content, false);
+			cell.SetInformation(books[i]);
 		}
 	}
 

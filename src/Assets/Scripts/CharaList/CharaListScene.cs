@@ -232,16 +232,16 @@ public class CharaListScene : MonoBehaviour
     {
         PlayerPrefsHelper.SortCharaParty = buttonName;
 
-        List<CharacterCellButton> table = new List<CharacterCellButton>();
+        List<CharacterCellButton> sortedButtons = new List<CharacterCellButton>();
         List<long> sortList = CharacterDatabase.GetCharacters(buttonName);
         foreach (long id in sortList)
         {
             CharacterCellButton hit = SearchCharacterCellButton(id);
             if (hit)
-                table.Add(hit);
+                sortedButtons.Add(hit);
         }
         characterCellButtons.Clear();
-        characterCellButtons = table;
+        characterCellButtons = sortedButtons;
 
         for (int i = 0; i < characterCellButtons.Count; i++)
         {

@@ -72,9 +72,9 @@ namespace common
                     this.mst_navigator_id = 10001;
                     break;
             }
-            mst.mst_Navigator mn = NavigatorDatabase.GetMstNavigator(this.mst_navigator_id);
-            this.character_name = mn.name;
-            this.mst_character_id = this.asset_bundle_id = int.Parse(mn.image);
+            mst.mst_Navigator mstNavigator = NavigatorDatabase.GetMstNavigator(this.mst_navigator_id);
+            this.character_name = mstNavigator.name;
+            this.mst_character_id = this.asset_bundle_id = int.Parse(mstNavigator.image);
             this.SetCharacter(def.AssetBundleType.chara_navi);
             this.RefreshFukidashi();
             this.Reset();
@@ -127,9 +127,9 @@ namespace common
         public void SetInformationByBeginner()
         {
             this.mst_navigator_id = 10001;
-            mst.mst_Navigator mn = NavigatorDatabase.GetMstNavigator(this.mst_navigator_id);
-            this.character_name = mn.name;
-            this.mst_character_id = this.asset_bundle_id = int.Parse(mn.image);
+            mst.mst_Navigator mstNavigator = NavigatorDatabase.GetMstNavigator(this.mst_navigator_id);
+            this.character_name = mstNavigator.name;
+            this.mst_character_id = this.asset_bundle_id = int.Parse(mstNavigator.image);
             this.SetCharacter(def.AssetBundleType.chara_navi);
             this.RefreshFukidashi();
             this.Reset();
@@ -147,8 +147,8 @@ namespace common
 
         void SetCharacter(def.AssetBundleType abType)
         {
-            AssetBundleGetter instance = Instantiate(this.assetBundleGetter);
-            instance.Setup(abType, this.asset_bundle_id.ToString(), OnCompleteGetAB);
+            AssetBundleGetter getter = Instantiate(this.assetBundleGetter);
+            getter.Setup(abType, this.asset_bundle_id.ToString(), OnCompleteGetAB);
         }
 
         void OnCompleteGetAB(UnityEngine.Object o)
@@ -200,7 +200,7 @@ namespace common
         void RefreshFukidashi()
         {
             mst.mst_NavigatorWords[] datas = NavigatorDatabase.GetNavigatorWords(this.mst_navigator_id, this.navigatorPlace);
-            local.local_navigator_talk[] ltu = NavigatorDatabase.GetNavigatorTalk(this.mst_character_id);
+            local.local_navigator_talk[] talks = NavigatorDatabase.GetNavigatorTalk(this.mst_character_id);
             int max_priority = 100;
             def.NavigatorContent[] contents = def.NavigatorData.termsDict[this.navigatorPlace];
 
@@ -220,7 +220,7 @@ namespace common
                 if (mnw.priority < max_priority && useList.Count > 0) break;
 
                 // 回数制限がかかっているかチェック
-                if (mnw.priority > 1 && this.IsRecorderCount(mnw, ltu)) continue;
+                if (mnw.priority > 1 && this.IsRecorderCount(mnw, talks)) continue;
 
                 int partyIndex;
                 string dungeonName;
@@ -246,14 +246,14 @@ namespace common
             }
 
             // ランダムにリストを文言を選択する
-            int roop = UnityEngine.Random.Range(0, useList.Count);
-            mst.mst_NavigatorWords mnw2 = useList[roop];
+            int selectedIndex = UnityEngine.Random.Range(0, useList.Count);
+            mst.mst_NavigatorWords selectedWords = useList[selectedIndex];
 
             // 会話
-            NavigatorDatabase.Talk(mnw2.id, this.mst_character_id);
+            NavigatorDatabase.Talk(selectedWords.id, this.mst_character_id);
 
             this.charaName.text = this.character_name;
-            this.message.text = ToReplace(mnw2.words, useListPartyIndex[roop], useListDungeon[roop]);
+            this.message.text = ToReplace(selectedWords.words, useListPartyIndex[selectedIndex], useListDungeon[selectedIndex]);
 
             this.message.color = new Color(0.2431372549019608f, 0.2235294117647059f, 0.2862745098039216f, 1f);
             this.charaName.color = def.GameSystem.COLOR_NORMAL;
@@ -261,11 +261,11 @@ namespace common
             this.charaNamePlate.color = def.GameSystem.COLOR_NORMAL;
         }
         
-        bool IsRecorderCount(mst.mst_NavigatorWords mnw, local.local_navigator_talk[] lnts)
+        bool IsRecorderCount(mst.mst_NavigatorWords mnw, local.local_navigator_talk[] talks)
         {
-            for (int i = 0; i < lnts.Length; i++)
+            for (int i = 0; i < talks.Length; i++)
             {
-                if (lnts[i].id == mnw.id) return (lnts[i].recorder_count >= mnw.recorder_count);
+                if (talks[i].id == mnw.id) return (talks[i].recorder_count >= mnw.recorder_count);
             }
             return false;
         }

@@ -12,8 +12,8 @@ public class NavigatorFukidashiContainer : MonoBehaviour
     private int status = 0; // 0:初期状態 1:ボヨンボヨン1回目 2:ボヨンボヨン2回目
 
     private float defaultY = 0;
-    private float ny = 0;
-    private float dy = 0;
+    private float currentY = 0;
+    private float velocityY = 0;
 
     void Start()
     {
@@ -25,27 +25,27 @@ public class NavigatorFukidashiContainer : MonoBehaviour
         if (status > 0) return;
         status = 1;
         this.defaultY = target.localPosition.y;
-        ny = this.defaultY;
-        dy = hopY1;
+        currentY = this.defaultY;
+        velocityY = hopY1;
     }
 
     void Update()
     {
         if (status == 0) { return; }
-        dy += GRAVITY * Time.deltaTime;
-        ny += 1f * dy * Time.deltaTime;
+        velocityY += GRAVITY * Time.deltaTime;
+        currentY += 1f * velocityY * Time.deltaTime;
 
-        if (status == 1 && ny <= this.defaultY)
+        if (status == 1 && currentY <= this.defaultY)
         {
             status = 2;
-            ny = this.defaultY;
-            dy = hopY2;
-        } else if (status == 2 && ny <= this.defaultY)
+            currentY = this.defaultY;
+            velocityY = hopY2;
+        } else if (status == 2 && currentY <= this.defaultY)
         {
             status = 0;
-            ny = this.defaultY;
-            dy = 0;
+            currentY = this.defaultY;
+            velocityY = 0;
         }
-        target.SetPositionY(ny, true);
+        target.SetPositionY(currentY, true);
     }
 }

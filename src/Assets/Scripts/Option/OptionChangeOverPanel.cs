@@ -35,10 +35,10 @@ namespace Option {
 
 		public void OnClick_ChangeOverButton() {
 			MonoSingleton<AudioManager>.instance.PlayYes();
-			SendBase send_ = new SendBase();
+			SendBase sendData = new SendBase();
 
 			MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-			MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.PLAYER_CHANGEOVER, send_, PlayerChangeOverCallback);
+			MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.PLAYER_CHANGEOVER, sendData, PlayerChangeOverCallback);
 		}
 
 		public void PlayerChangeOverCallback(string json) {

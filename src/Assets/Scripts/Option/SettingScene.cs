@@ -36,24 +36,24 @@ public class SettingScene : MonoBehaviour {
 
 		//トグルのイベントをセット
 		//イベントトリガー追加
-		EventTrigger eventTrigger = returnNotificationToggle.GetComponent<EventTrigger>();
-		EventTrigger.Entry entryRt = new EventTrigger.Entry();
-		entryRt.eventID = EventTriggerType.PointerClick;
-		entryRt.callback.AddListener((eventData) => {
+		EventTrigger returnNotificationTrigger = returnNotificationToggle.GetComponent<EventTrigger>();
+		EventTrigger.Entry returnNotificationEntry = new EventTrigger.Entry();
+		returnNotificationEntry.eventID = EventTriggerType.PointerClick;
+		returnNotificationEntry.callback.AddListener((eventData) => {
 			this.OnChange_ReturnNotification(eventData);
 			});
 
-		eventTrigger.triggers.Add(entryRt);
+		returnNotificationTrigger.triggers.Add(returnNotificationEntry);
 		
 		
-		EventTrigger eventTrigger1 = deviceShakeToggle.GetComponent<EventTrigger>();
-		EventTrigger.Entry entryRt1 = new EventTrigger.Entry();
-		entryRt1.eventID = EventTriggerType.PointerClick;
-		entryRt1.callback.AddListener((eventData) => {
+		EventTrigger deviceShakeTrigger = deviceShakeToggle.GetComponent<EventTrigger>();
+		EventTrigger.Entry deviceShakeEntry = new EventTrigger.Entry();
+		deviceShakeEntry.eventID = EventTriggerType.PointerClick;
+		deviceShakeEntry.callback.AddListener((eventData) => {
 			this.OnChange_DeviceShake(eventData);
 		});
 
-		eventTrigger1.triggers.Add(entryRt1);
+		deviceShakeTrigger.triggers.Add(deviceShakeEntry);
 
 		// 帰城通知のOnClickイベント
 		// -------------------------

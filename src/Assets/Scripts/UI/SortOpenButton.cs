@@ -45,8 +45,8 @@ public class SortOpenButton : MonoBehaviour {
     }
 
 
-	public  void changeSortPreset(def.SortPreset sortPresent){
-		this.sortPresent = sortPresent;
+	public  void changeSortPreset(def.SortPreset sortPreset){
+		this.sortPresent = sortPreset;
 	}
 
 	public void setEnable(bool enable){

@@ -59,9 +59,9 @@ public class TabToggle : MonoBehaviour
         }
     }
 
-    private void ChangeTextColor(bool b)
+    private void ChangeTextColor(bool isOn)
     {
-        if (b) toggleNameText.color = Color.white;
+        if (isOn) toggleNameText.color = Color.white;
         else toggleNameText.color = disableTextColor;
     }
 }
