@@ -29,7 +29,7 @@ public class StatusGrowTab : MonoBehaviour
 
         for (int i = 0; i < 7; i++)
         {
-            StatusGrowthBar growthBar = Instantiate(statusGrowthBar) as StatusGrowthBar;
+            StatusGrowthBar growthBar = Instantiate(statusGrowthBar);
             growthBar.transform.SetParent(growthField.transform);
             growthBar.transform.localScale = Vector3.one;
             growthBar.setInformation(this.growthNames[i], stars[i] + 1);

@@ -442,7 +442,7 @@ public class StatusScene : MonoBehaviour
 			case "価格":
 				equipList.Sort ( ( Goods a, Goods b ) => 
 				{
-					return ((int)( ((Weapon)b).sale_price - ((Weapon)a).sale_price ));
+					return ((int)( b.sale_price - a.sale_price ));
 				} ) ;
 				break ;
 			case "攻撃力":

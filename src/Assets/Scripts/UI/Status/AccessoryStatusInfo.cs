@@ -46,7 +46,7 @@ public class AccessoryStatusInfo : MonoBehaviour
     case ItemStatus.ItemStatusType.TrnAccessory :
       a = (Accessory)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Accessory);
       isLock = a.IsLock;
-      trn_accessory_id = (a as Accessory).id;
+      trn_accessory_id = a.id;
       updateLockIcon ();
       break;
     case ItemStatus.ItemStatusType.MstAccessory:

@@ -62,14 +62,14 @@ public class CharacterStatusInfo : MonoBehaviour
             {
                 if (j <= growths[i])
                 {
-                    Image starNew = GameObject.Instantiate(star) as Image;
+                    Image starNew = GameObject.Instantiate(star);
                     starNew.gameObject.SetActive(true);
                     starNew.transform.SetParent(statusStarArea[i].transform, false);
 
                 }
                 else
                 {
-                    Image darkStarNew = GameObject.Instantiate(star_dark) as Image;
+                    Image darkStarNew = GameObject.Instantiate(star_dark);
                     darkStarNew.gameObject.SetActive(true);
                     darkStarNew.transform.SetParent(statusStarArea[i].transform, false);
                 }
