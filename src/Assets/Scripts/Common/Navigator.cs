@@ -224,9 +224,7 @@ namespace common
 
                 int partyIndex;
                 string dungeonName;
-                bool success = this.CheckTerms(mnw, out partyIndex, out dungeonName);
-
-                if (success)
+                if (this.CheckTerms(mnw, out partyIndex, out dungeonName))
                 {
                     useList.Add(mnw);
                     useListPartyIndex.Add(partyIndex);
@@ -388,16 +386,13 @@ namespace common
                     return NavigatorDatabase.IsNaviLevelMore(partyID, mnw.target_mst_id);
 
                 case (int)def.NavigatorContent.PartyWait:
-                    bool isWait = NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Wait, out dungeonName);
-                    return isWait;
+                    return NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Wait, out dungeonName);
 
                 case (int)def.NavigatorContent.PartyDungeon:
-                    bool isDungeon = NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Dungeon, out dungeonName);
-                    return isDungeon;
+                    return NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Dungeon, out dungeonName);
 
                 case (int)def.NavigatorContent.PartyReturn:
-                    bool isReturn = NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Return, out dungeonName);
-                    return isReturn;
+                    return NavigatorDatabase.IsPartyStatus(partyID, Party.Status.Return, out dungeonName);
 
                 case (int)def.NavigatorContent.Period:
                     return GameManager.instance.IsInPeriod(mnw.Start_datetime, mnw.End_datetime);

@@ -26,8 +26,7 @@ public class StatusPanel : MonoBehaviour
         var getter = Instantiate(assetBundleGetter);
         getter.Setup(def.AssetBundleType.chara_port, c.asset_bundle_id.ToString(), OnCompleteGetAB);
         textCharacter.text = c.name;
-        int category = c.rare;
-        imgRarityCharacter.sprite = spriteRarityCharacter[category - 1];
+        imgRarityCharacter.sprite = spriteRarityCharacter[c.rare - 1];
         textParameter[0].text = c.level.ToString();
         textParameter[1].text = c.NextExp;
         textParameter[2].text = ExtensionNumber.ToCommaFormat(c.hp);

@@ -1116,8 +1116,7 @@ public class StatusScene : MonoBehaviour
 
 		if ( !CharacterDatabase.ChangeEquipment( res ) )
 		{
-			DialogManager _DialogManager = DialogManager.instance;
-			_DialogManager.modalDialog.ErrorMessage( Dialog.ErrorType.WriteError, false, null);
+			_dialogManager.modalDialog.ErrorMessage( Dialog.ErrorType.WriteError, false, null);
 			return ;
 		}
 
