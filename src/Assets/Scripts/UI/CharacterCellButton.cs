@@ -139,7 +139,7 @@ public class CharacterCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
     {
       Sprite spr = AssetBundleKeeper.GetCharaIcon(c);
       iconFace.sprite = spr;
-      iconFace.enabled = spr ? true : false;
+      iconFace.enabled = spr;
     }
     else
     {

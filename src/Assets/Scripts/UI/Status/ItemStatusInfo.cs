@@ -83,7 +83,7 @@ public class ItemStatusInfo : MonoBehaviour
 
         //アイテムの画像をセット
         Sprite icon = AssetBundleKeeper.GetIcon(item);
-        iconImage.enabled = (icon != null) ? true : false;
+        iconImage.enabled = icon != null;
         iconImage.sprite = icon;
     }
 

@@ -88,7 +88,7 @@ public class TicketStatusInfo : MonoBehaviour
         countText.text = ticket.Count.ToCommaFormat();
 
         Sprite icon = IconTicketSprite[(ticket.mst_ticket_id - 1) / 2];
-        iconImage.enabled = (icon != null) ? true : false;
+        iconImage.enabled = icon != null;
         iconImage.sprite = icon;
 
         gameObject.SetActive(true);
