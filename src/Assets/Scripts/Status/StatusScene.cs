@@ -104,7 +104,7 @@ public class StatusScene : MonoBehaviour
 	private long selectStatusCharacter = 0 ;
 	private int[] partIds = { 1, 4, 5, 6, 8, 7, 9, 10 } ;
 	//装備一覧
-	private Equipment[] equipList = new Equipment[ 8 ] ;
+	private Equipment[] equipList = new Equipment[ (int)enumChange.ChangeMax ] ;
 
 //===========================================================
 //	必要な情報列挙型
@@ -133,15 +133,15 @@ public class StatusScene : MonoBehaviour
 		switch ( ec )
 		{
 			case enumChange.ChangeHelmet:
-				guardType = 1 ; break ;
+				guardType = (int)def.EquipmentType.Head ; break ;
 			case enumChange.ChangeArmor:
-				guardType = 3 ; break ;
+				guardType = (int)def.EquipmentType.Body ; break ;
 			case enumChange.ChangeGloves:
-				guardType = 2 ; break ;
+				guardType = (int)def.EquipmentType.Arm ; break ;
 			case enumChange.ChangeMantle:
-				guardType = 4 ; break ;
+				guardType = (int)def.EquipmentType.Leg ; break ;
 			case enumChange.ChangeFoot:
-				guardType = 5 ; break ;
+				guardType = (int)def.EquipmentType.Foot ; break ;
 		}
 
 		return( guardType ) ;
