@@ -258,8 +258,8 @@ public class StatusScene : MonoBehaviour
 	void setSkillInfo( int skillCountMax )
 	{
 		//TrnPlayerUnitから
-		int[] skillId ;
-		skillId = new int[]
+		int[] skillIds ;
+		skillIds = new int[]
 		{
 			playerUnit.skill_1,
 			playerUnit.skill_2,
@@ -273,9 +273,9 @@ public class StatusScene : MonoBehaviour
 			playerUnit.skill_10
 		} ;
 		//取れるレア度のスキル数が超えていたら縮小
-		if( skillCountMax > skillId.Length )
+		if( skillCountMax > skillIds.Length )
 		{
-			skillCountMax = skillId.Length ;
+			skillCountMax = skillIds.Length ;
 		}
 
 
@@ -293,9 +293,9 @@ public class StatusScene : MonoBehaviour
 			skillIcons[index].enabled = false ;
 
 			//情報が入ってたらmaster_skillから検索
-			if ( skillId[index] != 0 )
+			if ( skillIds[index] != 0 )
 			{
-				var skill = CharacterDatabase.getMstClassSkillData( skillId[index] ) ;
+				var skill = CharacterDatabase.getMstClassSkillData( skillIds[index] ) ;
 				if ( skill != null )
 				{
 					skillName = skill.name ;
