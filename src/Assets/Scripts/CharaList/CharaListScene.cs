@@ -73,7 +73,7 @@ public class CharaListScene : MonoBehaviour
 
             // ベースキャラアイコン生成
             CharacterCellButton btn = iconContainer.InstantiateChild<CharacterCellButton>(characterCellButtonPrefab.gameObject);
-            btn.DestoryButton();
+            btn.DestroyButton();
             btn.SetInformation(baseCharacter, sorties.Contains(baseCharacter.id), base_chara_party_index, false);
 
             // ベースキャラテキスト
@@ -168,7 +168,7 @@ public class CharaListScene : MonoBehaviour
     private void RefreshLock()
     {
         RemoveListeners();
-        DestoryButtons();
+        DestroyButtons();
         characterList = CharacterDatabase.GetCharacters();
         CreateCharaList();
     }
@@ -232,16 +232,16 @@ public class CharaListScene : MonoBehaviour
     {
         PlayerPrefsHelper.SortCharaParty = buttonName;
 
-        List<CharacterCellButton> table = new List<CharacterCellButton>();
+        List<CharacterCellButton> sortedButtons = new List<CharacterCellButton>();
         List<long> sortList = CharacterDatabase.GetCharacters(buttonName);
         foreach (long id in sortList)
         {
             CharacterCellButton hit = SearchCharacterCellButton(id);
             if (hit)
-                table.Add(hit);
+                sortedButtons.Add(hit);
         }
         characterCellButtons.Clear();
-        characterCellButtons = table;
+        characterCellButtons = sortedButtons;
 
         for (int i = 0; i < characterCellButtons.Count; i++)
         {
@@ -276,7 +276,7 @@ public class CharaListScene : MonoBehaviour
 
 
 
-    void DestoryButtons()
+    void DestroyButtons()
     {
         for (int i = 0; i < characterCellButtons.Count; i++)
         {

@@ -22,17 +22,17 @@ public class StatusGrowTab : MonoBehaviour
     }
 
     // 表示の初期値を格納
-    public void setInfomation(string name, string kana, int[] stars)
+    public void setInformation(string name, string kana, int[] stars)
     {
         this.textName.text = name;
         this.textKana.text = kana;
 
         for (int i = 0; i < 7; i++)
         {
-            StatusGrowthBar sgb = Instantiate(statusGrowthBar) as StatusGrowthBar;
-            sgb.transform.SetParent(growthField.transform);
-            sgb.transform.localScale = Vector3.one;
-            sgb.setInfomation(this.growthNames[i], stars[i] + 1);
+            StatusGrowthBar growthBar = Instantiate(statusGrowthBar);
+            growthBar.transform.SetParent(growthField.transform);
+            growthBar.transform.localScale = Vector3.one;
+            growthBar.setInformation(this.growthNames[i], stars[i] + 1);
         }
     }
 

@@ -46,7 +46,7 @@ public class AccessoryStatusInfo : MonoBehaviour
     case ItemStatus.ItemStatusType.TrnAccessory :
       a = (Accessory)GoodsDatabase.GetEquipmentStatus(value, def.GoodsType.Accessory);
       isLock = a.IsLock;
-      trn_accessory_id = (a as Accessory).id;
+      trn_accessory_id = a.id;
       updateLockIcon ();
       break;
     case ItemStatus.ItemStatusType.MstAccessory:
@@ -54,7 +54,7 @@ public class AccessoryStatusInfo : MonoBehaviour
       break;
 		}
 
-		setInfomationMstData (a);
+		setInformationMstData (a);
     gameObject.SetActive (true);
 	}
 
@@ -62,7 +62,7 @@ public class AccessoryStatusInfo : MonoBehaviour
     gameObject.SetActive (false);
   }
 
-	private void setInfomationMstData(Accessory a){
+	private void setInformationMstData(Accessory a){
 		string itemName = a.name;
 		if (a.training_value > 0) {
 			itemName += "+" + a.training_value;

@@ -45,7 +45,7 @@ public class CharacterStatusInfo : MonoBehaviour
 			skillCells [i].SetInformation (skills [i]);
 		}
 
-        int[] growSouce = new int[] {
+        int[] growths = new int[] {
             ch.vit_growth,
             ch.str_growth,
             ch.pie_growth,
@@ -60,16 +60,16 @@ public class CharacterStatusInfo : MonoBehaviour
             statusStarArea[i].transform.DestroyChildren();
             for (int j = 0; j < 5; j++)
             {
-                if (j <= growSouce[i])
+                if (j <= growths[i])
                 {
-                    Image starNew = GameObject.Instantiate(star) as Image;
+                    Image starNew = GameObject.Instantiate(star);
                     starNew.gameObject.SetActive(true);
                     starNew.transform.SetParent(statusStarArea[i].transform, false);
 
                 }
                 else
                 {
-                    Image darkStarNew = GameObject.Instantiate(star_dark) as Image;
+                    Image darkStarNew = GameObject.Instantiate(star_dark);
                     darkStarNew.gameObject.SetActive(true);
                     darkStarNew.transform.SetParent(statusStarArea[i].transform, false);
                 }

@@ -83,7 +83,7 @@ public class ItemStatusInfo : MonoBehaviour
 
         //アイテムの画像をセット
         Sprite icon = AssetBundleKeeper.GetIcon(item);
-        iconImage.enabled = (icon != null) ? true : false;
+        iconImage.enabled = icon != null;
         iconImage.sprite = icon;
     }
 
@@ -97,7 +97,7 @@ public class ItemStatusInfo : MonoBehaviour
     }
 
 
-    private void setInfomationMstData(string name, string description, int count)
+    private void setInformationMstData(string name, string description, int count)
     {
         nameText.text = name;
         descriptionText.text = description;
