@@ -83,7 +83,7 @@ public class TutorialSlideScene : MonoBehaviour
 				break;
 				
 			case Command.wait:
-				StartCoroutine(this.WaitCortoutin());
+				StartCoroutine(this.WaitCoroutine());
 				break;
 				
 			case Command.end:
@@ -97,11 +97,11 @@ public class TutorialSlideScene : MonoBehaviour
 	private void Load(string cut, bool isDoneAction)
 	{
 		string url = string.Format(URL.GetAssetBundlePath + "tutorial/cut{0}.unity3d", cut);
-		StartCoroutine(LoadCoroutin(url, isDoneAction));
+		StartCoroutine(LoadCoroutine(url, isDoneAction));
 		
 	}
 	
-	private IEnumerator LoadCoroutin(string url, bool isDoneAction)
+	private IEnumerator LoadCoroutine(string url, bool isDoneAction)
 	{
 		this.isLoading = true;
 		
@@ -124,7 +124,7 @@ public class TutorialSlideScene : MonoBehaviour
 			retryURL = url;
 			if (isDoneAction)
 			{
-				StartCoroutine(this.WaitCortoutin());
+				StartCoroutine(this.WaitCoroutine());
 			}
 		}
 		
@@ -149,7 +149,7 @@ public class TutorialSlideScene : MonoBehaviour
 		allowAnime.SetActive(true);
 	}
 	
-	private IEnumerator WaitCortoutin()
+	private IEnumerator WaitCoroutine()
 	{
 		if (string.IsNullOrEmpty(retryURL))
 		{
@@ -163,7 +163,7 @@ public class TutorialSlideScene : MonoBehaviour
 			{
 				if (!string.IsNullOrEmpty(retryURL))
 				{
-					StartCoroutine(this.WaitCortoutin());
+					StartCoroutine(this.WaitCoroutine());
 					yield break;
 				}
 				yield return def.Time.WAIT_FOR_SECOND_0_5;
@@ -205,7 +205,7 @@ public class TutorialSlideScene : MonoBehaviour
 	/// </summary>
 	private void CloseCallback(int button)
 	{
-		StartCoroutine(this.WaitCortoutin());
+		StartCoroutine(this.WaitCoroutine());
 	}
 
 	public void OnClick_Next()
