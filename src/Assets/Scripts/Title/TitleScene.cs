@@ -72,10 +72,10 @@ public class TitleScene : MonoBehaviour
 		MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
 		
 		SendBase send = new SendBase();
-		MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.ACCESSURL_GET, send, this.AccessUrlGetcallback);
+		MonoSingleton<HttpManager>.instance.Post<SendBase>(URL.ACCESSURL_GET, send, this.AccessUrlGetCallback);
 	}
 
-	private void AccessUrlGetcallback(string json)
+	private void AccessUrlGetCallback(string json)
 	{
 		MonoSingleton<DialogManager>.instance.waitDialog.Close();
 
