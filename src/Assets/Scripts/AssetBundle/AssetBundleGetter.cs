@@ -12,7 +12,7 @@ public class AssetBundleGetter : MonoBehaviour
 {
 #region data
     // パス情報
-    private readonly Dictionary<AssetBundleType, string> PATHES = new Dictionary<AssetBundleType, string>()
+    private readonly Dictionary<AssetBundleType, string> PATHS = new Dictionary<AssetBundleType, string>()
     {
         {AssetBundleType.audio,         "audio/"      },
         {AssetBundleType.chara_port,    "chara/port/" },
@@ -64,7 +64,7 @@ public class AssetBundleGetter : MonoBehaviour
             if (result.ContainsKey(pair))
                 continue;
 
-            var mab = AssetBundleDatabase.GetMstAssetBundle(PATHES[type] + GetABName(name, type));
+            var mab = AssetBundleDatabase.GetMstAssetBundle(PATHS[type] + GetABName(name, type));
 
             if (mab == null)
             {
