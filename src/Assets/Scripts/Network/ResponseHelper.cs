@@ -9,7 +9,7 @@ namespace util
 	/// </summary>
 	public static class ResponseHelper
 	{
-		public static bool CheckResponse<T>(string json, out T response, Dialog.ModalDialog dialog = null, bool toTitle = false, bool isSerealization = true, Action<int> closeCallback = null, bool updateOfflineCode = true) where T : ResponseBase
+		public static bool CheckResponse<T>(string json, out T response, Dialog.ModalDialog dialog = null, bool toTitle = false, bool isSerialization = true, Action<int> closeCallback = null, bool updateOfflineCode = true) where T : ResponseBase
 		{
 			response = null;
 			if (string.IsNullOrEmpty(json))

@@ -45,7 +45,7 @@ namespace Option {
 			MonoSingleton<DialogManager>.instance.waitDialog.Close();
 
 			response_PlayerChangeOver response;
-			if (!ResponseHelper.CheckResponse(json, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerealization: true)) {
+			if (!ResponseHelper.CheckResponse(json, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerialization: true)) {
 				return;
 			}
 

@@ -101,7 +101,7 @@ public class PlayerInfo : MonoBehaviour {
 		MonoSingleton<DialogManager>.instance.waitDialog.Close();
 		if (!string.IsNullOrEmpty(data)) {
 			response_ChangeName response;
-			if (!ResponseHelper.CheckResponse(data, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerealization: true)) {
+			if (!ResponseHelper.CheckResponse(data, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerialization: true)) {
 				return;
 			}
 			textName.text = NameInputField.text;
@@ -138,7 +138,7 @@ public class PlayerInfo : MonoBehaviour {
 		MonoSingleton<DialogManager>.instance.waitDialog.Close();
 		if (!string.IsNullOrEmpty(data)) {
 			response_ChangeName response;
-			if (!ResponseHelper.CheckResponse(data, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerealization: true)) {
+			if (!ResponseHelper.CheckResponse(data, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerialization: true)) {
 				return;
 			}
 			textClan.text = ClanNameInputField.text;

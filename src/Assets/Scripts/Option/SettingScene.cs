@@ -160,7 +160,7 @@ public class SettingScene : MonoBehaviour {
 	public void PlayerPartyWaitCallback(string json) {
 		MonoSingleton<DialogManager>.instance.waitDialog.Close();
 		response_PlayerPartyWait response;
-		if (!util.ResponseHelper.CheckResponse(json, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerealization:true)) {
+		if (!util.ResponseHelper.CheckResponse(json, out response, MonoSingleton<DialogManager>.instance.modalDialog, isSerialization:true)) {
 			return;
 		}
 		// プレイヤーデータの更新
