@@ -23,12 +23,12 @@ public class AssetBundleKeeper
     }
 
     // キャラアイコンの取得
-    public static Sprite GetCharaIcon(int asset_bundle_id)
+    public static Sprite GetCharaIcon(int mst_character_id)
     {
         // はじめに登録された既存のものがあったらそれを返す
-        if (charaIconDict.ContainsKey(asset_bundle_id))
+        if (charaIconDict.ContainsKey(mst_character_id))
         {
-            return charaIconDict[asset_bundle_id];
+            return charaIconDict[mst_character_id];
         }
 
         // 無かったらNoimageを返す
