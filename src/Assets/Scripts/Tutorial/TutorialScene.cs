@@ -22,7 +22,7 @@ public class TutorialScene : MonoBehaviour
 	[SerializeField] private Text textClan;
 	[SerializeField] private Text textBirth;
 	
-	DateTime dt;
+	DateTime birthday;
 	
 	void Start()
 	{
@@ -56,8 +56,8 @@ public class TutorialScene : MonoBehaviour
 			return;
 		}
 
-		string s = BirthYearInputField.text + "/" + BirthMonthInputField.text + "/" + BirthDayInputField.text;
-		if ( false == DateTime.TryParse(s, out dt )
+		string birthdayText = BirthYearInputField.text + "/" + BirthMonthInputField.text + "/" + BirthDayInputField.text;
+		if ( false == DateTime.TryParse(birthdayText, out birthday )
 				|| ( 12 < int.Parse(BirthMonthInputField.text) )
 				|| ( 31 < int.Parse(BirthDayInputField.text) ) )
 		{
@@ -68,7 +68,7 @@ public class TutorialScene : MonoBehaviour
 		this.PanelInput.SetActive(false);
 		this.textName.text = this.NameIuputField.text;
 		this.textClan.text = this.ClanNameInputField.text;
-		this.textBirth.text = this.dt.Month + "月" + this.dt.Day + "日";
+		this.textBirth.text = this.birthday.Month + "月" + this.birthday.Day + "日";
 		this.PanelConfirm.SetActive(true);
 	}
 
@@ -89,7 +89,7 @@ public class TutorialScene : MonoBehaviour
 		send.name = this.NameIuputField.text;
 		send.clan_name = this.ClanNameInputField.text;
 		send.clan_type = 1;
-		send.birthday = this.dt;
+		send.birthday = this.birthday;
 		MonoSingleton<HttpManager>.instance.Post<send.send_PlayerRegister>(URL.PLAYER_REGISTER, send, this.RegisterCallback);
 	}
 
