@@ -31,14 +31,14 @@ public class ContinuationBonusScene : MonoBehaviour
 
     private void CheckToday()
     {
-        ContinueCommon c = continueLoginBonus.today;
-        if (!string.IsNullOrEmpty(c.image_name))
+        ContinueCommon today = continueLoginBonus.today;
+        if (!string.IsNullOrEmpty(today.image_name))
         {
-          ContinueReward r = c.reward[0];
-          string name = RewardDatabase.GetMasterName((RewardType)r.reward_type, r.sub_id);
-          string message = string.Format("累計ログイン<size=50>{0}日目</size>報酬", c.continue_days);
-          string value = string.Format("{0}×{1} 獲得！", name, r.value);
-          todayPanel.SetInformation(message, value, c.image_name, CheckNext);
+          ContinueReward reward = today.reward[0];
+          string name = RewardDatabase.GetMasterName((RewardType)reward.reward_type, reward.sub_id);
+          string message = string.Format("累計ログイン<size=50>{0}日目</size>報酬", today.continue_days);
+          string value = string.Format("{0}×{1} 獲得！", name, reward.value);
+          todayPanel.SetInformation(message, value, today.image_name, CheckNext);
         }
         else
         {
@@ -50,12 +50,12 @@ public class ContinuationBonusScene : MonoBehaviour
     {
         todayPanel.gameObject.SetActive(false);
 
-        ContinueCommon c = continueLoginBonus.next;
-        ContinueReward r = c.reward[0];
-        string name = RewardDatabase.GetMasterName((RewardType)r.reward_type, r.sub_id);
-        string message = string.Format("{0}×{1}\r\n　　<size=36>がもらえるまで</size>", name, r.value);
-        string message2 = string.Format("あと<size=100>{0}</size>日", c.continue_days - continueLoginBonus.today.continue_days);
-        nextPanel.SetInformation(message, message2, c.image_name, JumpMyPage);
+        ContinueCommon next = continueLoginBonus.next;
+        ContinueReward reward = next.reward[0];
+        string name = RewardDatabase.GetMasterName((RewardType)reward.reward_type, reward.sub_id);
+        string message = string.Format("{0}×{1}\r\n　　<size=36>がもらえるまで</size>", name, reward.value);
+        string message2 = string.Format("あと<size=100>{0}</size>日", next.continue_days - continueLoginBonus.today.continue_days);
+        nextPanel.SetInformation(message, message2, next.image_name, JumpMyPage);
     }
 
     private void JumpMyPage()
