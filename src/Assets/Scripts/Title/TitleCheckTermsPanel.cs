@@ -23,11 +23,11 @@ public class TitleCheckTermsPanel : MonoBehaviour {
     public void Close()
     {
         // ダイアログアニメーション
-        System.Collections.Hashtable osa = GameSystem.CLOSE_ANIME_HASH.Clone() as System.Collections.Hashtable;
-        osa.Add("oncompletetarget", gameObject);
-        osa.Add("oncomplete", "OnCompleteClose");
+        System.Collections.Hashtable hash = GameSystem.CLOSE_ANIME_HASH.Clone() as System.Collections.Hashtable;
+        hash.Add("oncompletetarget", gameObject);
+        hash.Add("oncomplete", "OnCompleteClose");
         iTween.Stop(frame);
-        iTween.ScaleTo(frame, osa);
+        iTween.ScaleTo(frame, hash);
     }
 
     public void OnClick_OpenTerms()
