@@ -414,13 +414,13 @@ public partial class LoadingScene : MonoBehaviour
 	
 	private void PlayerPartyWaitCallback(string json)
 	{
-		response.response_PlayerPartyWait rpwfs;
-		if (!util.ResponseHelper.CheckResponse<response.response_PlayerPartyWait>(json, out rpwfs, util.MonoSingleton<DialogManager>.instance.modalDialog, false, true))
+		response.response_PlayerPartyWait partyWaitResponse;
+		if (!util.ResponseHelper.CheckResponse<response.response_PlayerPartyWait>(json, out partyWaitResponse, util.MonoSingleton<DialogManager>.instance.modalDialog, false, true))
 		{
 			return;
 		}
 
-		if (!PlayerDatabase.PartyWait(rpwfs))
+		if (!PlayerDatabase.PartyWait(partyWaitResponse))
 		{
 			util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, false);
 			return;
