@@ -232,7 +232,7 @@ public partial class LoadingScene : MonoBehaviour
 		yield break;
 	}
 
-	private IEnumerator Insert<Type>(Type[] tables) where Type : MstBase
+	private IEnumerator Insert<T>(T[] tables) where T : MstBase
 	{
 		if (tables != null)
 		{
@@ -241,7 +241,7 @@ public partial class LoadingScene : MonoBehaviour
 			int count = 0;
 
 			// 大量データを一度にトランザクションしようとしたらエラー文が出る可能性があるため、分割して書き込み
-			foreach (Type table in tables)
+			foreach (T table in tables)
 			{
 				bool result = table.InsertDatabase();
 				if (!result)
@@ -266,7 +266,7 @@ public partial class LoadingScene : MonoBehaviour
 		yield break;
 	}
 
-	private IEnumerator Insert_HighSpeed<Type>(Type[] tables) where Type : MstBase
+	private IEnumerator Insert_HighSpeed<T>(T[] tables) where T : MstBase
 	{
 		if (tables != null && tables.Length > 0)
 		{
