@@ -236,7 +236,7 @@ public partial class LoadingScene : MonoBehaviour
 	{
 		if (tables != null)
 		{
-			float t = Time.time;
+			float startTime = Time.time;
 
 			int count = 0;
 
@@ -259,7 +259,7 @@ public partial class LoadingScene : MonoBehaviour
 				}
 			}
 
-			Debug.Log(Time.time - t + " 秒");
+			Debug.Log(Time.time - startTime + " 秒");
 		}
 
 		yield return true;
@@ -270,7 +270,7 @@ public partial class LoadingScene : MonoBehaviour
 	{
 		if (tables != null && tables.Length > 0)
 		{
-			float t = Time.time;
+			float startTime = Time.time;
 
 			// 大量データを一度にトランザクションしようとしたらエラー文が出る可能性があるため、分割して書き込み
 			string sql = tables[0].InsertValuesInit();
@@ -308,7 +308,7 @@ public partial class LoadingScene : MonoBehaviour
 				}
 			}
 
-			Debug.Log(Time.time - t + " 秒");
+			Debug.Log(Time.time - startTime + " 秒");
 		}
 
 		yield return true;
