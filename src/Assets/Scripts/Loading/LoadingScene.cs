@@ -162,7 +162,7 @@ public partial class LoadingScene : MonoBehaviour
 	/// </summary>
 	/// <param name="tableName">テーブル名</param>
 	/// <returns>bool</returns>
-	private bool DeleteDatabase(string tableName)
+	private bool DeleteAllRows(string tableName)
 	{
 		string sql = "delete from \"" + (tableName ?? string.Empty).Replace("\"", "\"\"") + "\"";
 		return SqliteManager.ExecuteNonQuery(sql);
@@ -170,7 +170,7 @@ public partial class LoadingScene : MonoBehaviour
 
 	private IEnumerator InsertMstDatabase(response.response_MasterGet rmg, string tableName)
 	{
-		if (!DeleteDatabase(tableName))
+		if (!DeleteAllRows(tableName))
 		{
 			Debug.LogError("Delete Error!! -> " + tableName);
 			yield return false;
@@ -444,7 +444,7 @@ public partial class LoadingScene : MonoBehaviour
 
 	private IEnumerator InsertTrnDatabase(response.SyncData syncData, string tableName)
 	{
-		if (!DeleteDatabase(tableName))
+		if (!DeleteAllRows(tableName))
 		{
 			Debug.LogError("Delete Error!! -> " + tableName);
 			yield return false;
