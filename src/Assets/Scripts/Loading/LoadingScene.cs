@@ -219,10 +219,8 @@ public partial class LoadingScene : MonoBehaviour
 		default: ie = Dummy(); break;
 		}
 
-		Coroutine Coroutine = StartCoroutine(ie);
-		yield return Coroutine;
-		bool result = (bool)ie.Current;
-		yield return result;
+		yield return StartCoroutine(ie);
+		yield return (bool)ie.Current;
 		yield break;
 	}
 	
@@ -243,8 +241,7 @@ public partial class LoadingScene : MonoBehaviour
 			// 大量データを一度にトランザクションしようとしたらエラー文が出る可能性があるため、分割して書き込み
 			foreach (T table in tables)
 			{
-				bool result = table.InsertDatabase();
-				if (!result)
+				if (!table.InsertDatabase())
 				{
 					Debug.LogError("Insert Error!! -> " + tables.GetType().FullName);
 					yield return false;
@@ -292,8 +289,7 @@ public partial class LoadingScene : MonoBehaviour
 				{
 					sql += tables[i].InsertValues();
 					sql += ";";
-					bool result = SqliteManager.ExecuteNonQuery(sql);
-					if (!result)
+					if (!SqliteManager.ExecuteNonQuery(sql))
 					{
 						Debug.LogError("Insert Error!! -> " + tables.GetType().FullName);
 						yield return false;
@@ -389,10 +385,8 @@ public partial class LoadingScene : MonoBehaviour
 				}
 
 				IEnumerator ie = InsertTrnDatabase(rps.sync_data, tableName);
-				Coroutine coroutine = StartCoroutine(ie);
-				yield return coroutine;
-				bool result = (bool)ie.Current;
-				if (!result)
+				yield return StartCoroutine(ie);
+				if (!(bool)ie.Current)
 				{
 					util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, true);
 					yield break;
@@ -485,8 +479,7 @@ public partial class LoadingScene : MonoBehaviour
 		}
 		else
 		{
-			Coroutine Coroutine = StartCoroutine(ie);
-			yield return Coroutine;
+			yield return StartCoroutine(ie);
 			result = (bool)ie.Current;
 		}
 		yield return result;

@@ -178,8 +178,7 @@ public class TitleScene : MonoBehaviour
 		MonoSingleton<GameManager>.instance.returnDays = diff.TotalDays;
 
 		// ナビのセリフ用 累計連続ログイン日数
-		GameManager game = MonoSingleton<GameManager>.instance;
-		game.NavigatorWordsType	= PlayerPrefsHelper.TotalContinueDays;
+		MonoSingleton<GameManager>.instance.NavigatorWordsType	= PlayerPrefsHelper.TotalContinueDays;
 
 		StartCoroutine(CheckCaches());
 	}

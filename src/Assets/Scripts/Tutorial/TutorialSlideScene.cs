@@ -65,8 +65,7 @@ public class TutorialSlideScene : MonoBehaviour
 	void Next()
 	{
 		currentLine += 1;
-		string s = csv[currentLine];
-		string[] tabSplit = s.Split('\t');
+		string[] tabSplit = csv[currentLine].Split('\t');
 		switch( (Command)System.Enum.Parse(typeof(Command), tabSplit[0]) )
 		{
 			case Command.load:
