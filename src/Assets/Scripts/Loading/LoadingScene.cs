@@ -397,7 +397,7 @@ public partial class LoadingScene : MonoBehaviour
 			}
 		}
 		
-		int id = PartyDatabase.GetInitCharacterIdforSync();
+		PartyDatabase.GetInitCharacterIdforSync();
 
 		PartyDatabase.DeletePartyMembers();
 		PartyDatabase.InitPartyMembers();

@@ -117,7 +117,7 @@ public class TutorialScene : MonoBehaviour
 		PlayerPrefsHelper.CreateAccountDatetime = System.DateTime.Now.ToString("yyyy-MM-dd");
 
 		// CharacterIdFromSync;
-		int id = PartyDatabase.GetInitCharacterIdforSync();
+		PartyDatabase.GetInitCharacterIdforSync();
 
 		// パーティー情報を更新
 		PartyDatabase.InitPartyMembers();
