@@ -116,10 +116,10 @@ namespace loading
 
         public LoadingData(string data){
             string[] datas = data.Split('\t');
-            this.id = int.Parse(datas[0].ToString());
-            this.fileName = datas[1].ToString();
-            this.title = datas[2].ToString();
-            this.message = datas[3].ToString();
+            this.id = int.Parse(datas[0]);
+            this.fileName = datas[1];
+            this.title = datas[2];
+            this.message = datas[3];
         }
     }
 
