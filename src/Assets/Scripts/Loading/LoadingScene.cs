@@ -359,7 +359,7 @@ public partial class LoadingScene : MonoBehaviour
 			{
 				while (!www.isDone)
 				{
-					yield return new WaitForSeconds(0.1f);
+					yield return def.Time.WAIT_FOR_SECOND_0_1;
 				}
 				
 				response.response_PlayerSync rps;
