@@ -162,7 +162,7 @@ public partial class LoadingScene : MonoBehaviour
 	/// </summary>
 	/// <param name="tableName">テーブル名</param>
 	/// <returns>bool</returns>
-	private bool DeleteDatabase(string tableName)
+	private bool DeleteAllRows(string tableName)
 	{
 		string sql = "delete from \"" + (tableName ?? string.Empty).Replace("\"", "\"\"") + "\"";
 		return SqliteManager.ExecuteNonQuery(sql);
@@ -170,7 +170,7 @@ public partial class LoadingScene : MonoBehaviour
 
 	private IEnumerator InsertMstDatabase(response.response_MasterGet rmg, string tableName)
 	{
-		if (!DeleteDatabase(tableName))
+		if (!DeleteAllRows(tableName))
 		{
 			Debug.LogError("Delete Error!! -> " + tableName);
 			yield return false;
@@ -219,10 +219,8 @@ public partial class LoadingScene : MonoBehaviour
 		default: ie = Dummy(); break;
 		}
 
-		Coroutine Coroutine = StartCoroutine(ie);
-		yield return Coroutine;
-		bool result = (bool)ie.Current;
-		yield return result;
+		yield return StartCoroutine(ie);
+		yield return (bool)ie.Current;
 		yield break;
 	}
 	
@@ -232,19 +230,18 @@ public partial class LoadingScene : MonoBehaviour
 		yield break;
 	}
 
-	private IEnumerator Insert<Type>(Type[] tables) where Type : MstBase
+	private IEnumerator Insert<T>(T[] tables) where T : MstBase
 	{
 		if (tables != null)
 		{
-			float t = Time.time;
+			float startTime = Time.time;
 
 			int count = 0;
 
 			// 大量データを一度にトランザクションしようとしたらエラー文が出る可能性があるため、分割して書き込み
-			foreach (Type table in tables)
+			foreach (T table in tables)
 			{
-				bool result = table.InsertDatabase();
-				if (!result)
+				if (!table.InsertDatabase())
 				{
 					Debug.LogError("Insert Error!! -> " + tables.GetType().FullName);
 					yield return false;
@@ -259,18 +256,18 @@ public partial class LoadingScene : MonoBehaviour
 				}
 			}
 
-			Debug.Log(Time.time - t + " 秒");
+			Debug.Log(Time.time - startTime + " 秒");
 		}
 
 		yield return true;
 		yield break;
 	}
 
-	private IEnumerator Insert_HighSpeed<Type>(Type[] tables) where Type : MstBase
+	private IEnumerator Insert_HighSpeed<T>(T[] tables) where T : MstBase
 	{
 		if (tables != null && tables.Length > 0)
 		{
-			float t = Time.time;
+			float startTime = Time.time;
 
 			// 大量データを一度にトランザクションしようとしたらエラー文が出る可能性があるため、分割して書き込み
 			string sql = tables[0].InsertValuesInit();
@@ -292,8 +289,7 @@ public partial class LoadingScene : MonoBehaviour
 				{
 					sql += tables[i].InsertValues();
 					sql += ";";
-					bool result = SqliteManager.ExecuteNonQuery(sql);
-					if (!result)
+					if (!SqliteManager.ExecuteNonQuery(sql))
 					{
 						Debug.LogError("Insert Error!! -> " + tables.GetType().FullName);
 						yield return false;
@@ -308,7 +304,7 @@ public partial class LoadingScene : MonoBehaviour
 				}
 			}
 
-			Debug.Log(Time.time - t + " 秒");
+			Debug.Log(Time.time - startTime + " 秒");
 		}
 
 		yield return true;
@@ -363,7 +359,7 @@ public partial class LoadingScene : MonoBehaviour
 			{
 				while (!www.isDone)
 				{
-					yield return new WaitForSeconds(0.1f);
+					yield return def.Time.WAIT_FOR_SECOND_0_1;
 				}
 				
 				response.response_PlayerSync rps;
@@ -389,10 +385,8 @@ public partial class LoadingScene : MonoBehaviour
 				}
 
 				IEnumerator ie = InsertTrnDatabase(rps.sync_data, tableName);
-				Coroutine coroutine = StartCoroutine(ie);
-				yield return coroutine;
-				bool result = (bool)ie.Current;
-				if (!result)
+				yield return StartCoroutine(ie);
+				if (!(bool)ie.Current)
 				{
 					util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, true);
 					yield break;
@@ -403,7 +397,7 @@ public partial class LoadingScene : MonoBehaviour
 			}
 		}
 		
-		int id = PartyDatabase.GetInitCharacterIdforSync();
+		PartyDatabase.GetInitCharacterIdforSync();
 
 		PartyDatabase.DeletePartyMembers();
 		PartyDatabase.InitPartyMembers();
@@ -414,13 +408,13 @@ public partial class LoadingScene : MonoBehaviour
 	
 	private void PlayerPartyWaitCallback(string json)
 	{
-		response.response_PlayerPartyWait rpwfs;
-		if (!util.ResponseHelper.CheckResponse<response.response_PlayerPartyWait>(json, out rpwfs, util.MonoSingleton<DialogManager>.instance.modalDialog, false, true))
+		response.response_PlayerPartyWait partyWaitResponse;
+		if (!util.ResponseHelper.CheckResponse<response.response_PlayerPartyWait>(json, out partyWaitResponse, util.MonoSingleton<DialogManager>.instance.modalDialog, false, true))
 		{
 			return;
 		}
 
-		if (!PlayerDatabase.PartyWait(rpwfs))
+		if (!PlayerDatabase.PartyWait(partyWaitResponse))
 		{
 			util.MonoSingleton<DialogManager>.instance.modalDialog.ErrorMessage(Dialog.ErrorType.WriteError, false);
 			return;
@@ -444,7 +438,7 @@ public partial class LoadingScene : MonoBehaviour
 
 	private IEnumerator InsertTrnDatabase(response.SyncData syncData, string tableName)
 	{
-		if (!DeleteDatabase(tableName))
+		if (!DeleteAllRows(tableName))
 		{
 			Debug.LogError("Delete Error!! -> " + tableName);
 			yield return false;
@@ -485,8 +479,7 @@ public partial class LoadingScene : MonoBehaviour
 		}
 		else
 		{
-			Coroutine Coroutine = StartCoroutine(ie);
-			yield return Coroutine;
+			yield return StartCoroutine(ie);
 			result = (bool)ie.Current;
 		}
 		yield return result;

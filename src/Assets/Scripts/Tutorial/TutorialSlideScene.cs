@@ -65,8 +65,7 @@ public class TutorialSlideScene : MonoBehaviour
 	void Next()
 	{
 		currentLine += 1;
-		string s = csv[currentLine];
-		string[] tabSplit = s.Split('\t');
+		string[] tabSplit = csv[currentLine].Split('\t');
 		switch( (Command)System.Enum.Parse(typeof(Command), tabSplit[0]) )
 		{
 			case Command.load:
@@ -83,7 +82,7 @@ public class TutorialSlideScene : MonoBehaviour
 				break;
 				
 			case Command.wait:
-				StartCoroutine(this.WaitCortoutin());
+				StartCoroutine(this.WaitCoroutine());
 				break;
 				
 			case Command.end:
@@ -97,11 +96,11 @@ public class TutorialSlideScene : MonoBehaviour
 	private void Load(string cut, bool isDoneAction)
 	{
 		string url = string.Format(URL.GetAssetBundlePath + "tutorial/cut{0}.unity3d", cut);
-		StartCoroutine(LoadCoroutin(url, isDoneAction));
+		StartCoroutine(LoadCoroutine(url, isDoneAction));
 		
 	}
 	
-	private IEnumerator LoadCoroutin(string url, bool isDoneAction)
+	private IEnumerator LoadCoroutine(string url, bool isDoneAction)
 	{
 		this.isLoading = true;
 		
@@ -124,7 +123,7 @@ public class TutorialSlideScene : MonoBehaviour
 			retryURL = url;
 			if (isDoneAction)
 			{
-				StartCoroutine(this.WaitCortoutin());
+				StartCoroutine(this.WaitCoroutine());
 			}
 		}
 		
@@ -149,7 +148,7 @@ public class TutorialSlideScene : MonoBehaviour
 		allowAnime.SetActive(true);
 	}
 	
-	private IEnumerator WaitCortoutin()
+	private IEnumerator WaitCoroutine()
 	{
 		if (string.IsNullOrEmpty(retryURL))
 		{
@@ -163,7 +162,7 @@ public class TutorialSlideScene : MonoBehaviour
 			{
 				if (!string.IsNullOrEmpty(retryURL))
 				{
-					StartCoroutine(this.WaitCortoutin());
+					StartCoroutine(this.WaitCoroutine());
 					yield break;
 				}
 				yield return def.Time.WAIT_FOR_SECOND_0_5;
@@ -205,7 +204,7 @@ public class TutorialSlideScene : MonoBehaviour
 	/// </summary>
 	private void CloseCallback(int button)
 	{
-		StartCoroutine(this.WaitCortoutin());
+		StartCoroutine(this.WaitCoroutine());
 	}
 
 	public void OnClick_Next()
