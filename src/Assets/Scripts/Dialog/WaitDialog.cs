@@ -31,7 +31,7 @@ namespace Dialog
         {
             if (type != DialogType.Blocking)
             {
-                flagAnimation.SetInfomation(Random.Range(0, 3), Random.Range(0.05f, 0.15f));
+                flagAnimation.SetInformation(Random.Range(0, 3), Random.Range(0.05f, 0.15f));
                 flagAnimation.AnimationStart();
             }
         }

@@ -35,16 +35,16 @@ public class FlagAnimation : MonoBehaviour
 		if (!playOnAwake) {
 			return;
 		}
-		SetInfomation(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0.05f, 0.15f));
+		SetInformation(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0.05f, 0.15f));
 		AnimationStart ();
 	}
 
 	/// <summary>
 	///旗の種類IDとアニメーション間隔のセット
 	/// </summary>
-	public void SetInfomation (int FlagType, float duration)
+	public void SetInformation (int flagType, float duration)
 	{
-		this.FlagType = FlagType;
+		this.FlagType = flagType;
 		this.duration = duration;
 		SetFlagType ();
 	}

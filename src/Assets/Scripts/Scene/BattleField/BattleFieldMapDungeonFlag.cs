@@ -55,7 +55,7 @@ namespace BattleField
                 def.DungeonClearStatus status = koukenPointBase.GetDungeonClearStatus(dungeon.id);
 
                 //フラグアニメーションの変更（旗のデザインを変更する
-                flagAnimation.SetInfomation((int)status, Random.Range(0.05f, 0.15f));
+                flagAnimation.SetInformation((int)status, Random.Range(0.05f, 0.15f));
 
                 //フラグアニメーションの再生
                 AnimationStart();
