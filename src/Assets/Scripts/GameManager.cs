@@ -72,7 +72,7 @@ public class GameManager : MonoSingleton<GameManager>
 		menu.UpdateUserData();
 	}
 
-	public void AdditiveSecne(string sceneName)
+	public void AdditiveScene(string sceneName)
 	{
 		SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
 	}

@@ -207,7 +207,7 @@ public class CharaListScene : MonoBehaviour
         //決定
         AudioManager.instance.PlayYes();
         GameManager.instance.selectStatusCharacter = GameManager.instance.selectBaseCharacter;
-        GameManager.instance.AdditiveSecne("Status");
+        GameManager.instance.AdditiveScene("Status");
     }
 
     /// <summary>

@@ -218,14 +218,14 @@ namespace MyPage
 		{
 			MonoSingleton<AudioManager>.instance.PlayYes();
 			MonoSingleton<GameManager>.instance.selectLogOrder = (partyStatus == Party.Status.Dungeon)? 1 : 0;
-			MonoSingleton<GameManager>.instance.AdditiveSecne("Log");
+			MonoSingleton<GameManager>.instance.AdditiveScene("Log");
 		}
 
 		public void OnClick_OldLogButton()
 		{
 			MonoSingleton<AudioManager>.instance.PlayYes();
 			MonoSingleton<GameManager>.instance.selectLogOrder = (partyStatus == Party.Status.Dungeon)? 2 : 1;
-			MonoSingleton<GameManager>.instance.AdditiveSecne("Log");
+			MonoSingleton<GameManager>.instance.AdditiveScene("Log");
 		}
 
 		public void OnClick_SortieButton()

@@ -141,7 +141,7 @@ public class MyPageScene : MonoBehaviour
 	/// </summary>
 	public void DisplayStatusScene()
 	{
-		MonoSingleton<GameManager>.instance.AdditiveSecne("Status");
+		MonoSingleton<GameManager>.instance.AdditiveScene("Status");
 	}
 
 	/// <summary>
@@ -306,7 +306,7 @@ public class MyPageScene : MonoBehaviour
 	public void AdditiveSecne(string sceneName)
 	{
 		SetCanvas(false);
-		MonoSingleton<GameManager>.instance.AdditiveSecne(sceneName);
+		MonoSingleton<GameManager>.instance.AdditiveScene(sceneName);
 	}
 
 	/// <summary>

@@ -106,7 +106,7 @@ public class CharacterCellButton : MonoBehaviour, IPointerDownHandler, IPointerU
 
       this.isPressed = false;
       GameManager.instance.selectStatusCharacter = character.id;
-      GameManager.instance.AdditiveSecne("Status");
+      GameManager.instance.AdditiveScene("Status");
       if (OnLongClickCharacterCell != null)
       {
         OnLongClickCharacterCell(character.id);
