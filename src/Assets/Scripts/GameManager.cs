@@ -96,7 +96,7 @@ public class GameManager : MonoSingleton<GameManager>
 		serverTimeOffset = DateTime.Parse(currentDateTime) - DateTime.Now;
 	}
 
-	public void SetTimelimit_dungeon_minutes(int minutes)
+	public void SetTimelimitDungeonMinutes(int minutes)
 	{
 		timelimitDungeonMinutes = minutes;
 	}

@@ -155,7 +155,7 @@ public class TitleScene : MonoBehaviour
 			return;
 		}
 
-		MonoSingleton<GameManager>.instance.SetTimelimit_dungeon_minutes(int.Parse(response.login_result.timelimit_dungeon_minutes));
+		MonoSingleton<GameManager>.instance.SetTimelimitDungeonMinutes(int.Parse(response.login_result.timelimit_dungeon_minutes));
 
 		// 復帰ボーナス用
 		System.DateTime nowDate = System.DateTime.Parse(response.login_result.current_datetime);
