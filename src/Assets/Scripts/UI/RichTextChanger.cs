@@ -3,10 +3,10 @@ using System.Text.RegularExpressions;
 
 public class RichTextChanger
 {
-    public const string DEF_SPLITER = "-split-";
+    public const string DEF_SPLITTER = "-split-";
     public const string DEF_IMAGETAG = "IMAGE:";
 
-	static readonly Dictionary<string, string> ColorPallet = new Dictionary<string, string>(){
+	static readonly Dictionary<string, string> ColorPalette = new Dictionary<string, string>(){
 		{ "black"      , "#000000" },
 		{ "blue1"      , "#6699ff" },
 		{ "blue2"      , "#c1b6ff" },
@@ -42,11 +42,11 @@ public class RichTextChanger
 			string key = matches.Value;
 			if (!converts.ContainsKey(key)) {
 				//文字列正規変換
-				string exchangeText = GetExchangeDate(key);
+				string exchangeText = GetExchangeData(key);
 				if(!string.IsNullOrEmpty(exchangeText)) {
                     string colorData = GetExchangeColor(key);
-                    if(ColorPallet.ContainsKey(colorData)) {
-                        exchangeText = string.Format("<color={1}>{0}</color>", exchangeText,ColorPallet[colorData]);
+                    if(ColorPalette.ContainsKey(colorData)) {
+                        exchangeText = string.Format("<color={1}>{0}</color>", exchangeText,ColorPalette[colorData]);
                     }
                     if(fontSize > 0) {
                         string sizeData = GetExchangeSize(key);
@@ -87,7 +87,7 @@ public class RichTextChanger
         }
         return string.Empty;
     }
-    static string GetExchangeDate(string srcText) {
+    static string GetExchangeData(string srcText) {
         var matches = Regex.Match(srcText, @"DATA\(.*?(\(.*?\).*)*\)", RegexOptions.IgnoreCase);
         while(matches.Success) {
             string matchText = matches.Value;
@@ -100,7 +100,7 @@ public class RichTextChanger
         while (matches.Success) {
             string matchText = matches.Value;
             string ID = Regex.Replace(matchText, @".*?IMAGE\((?<inner_data>[^\(]*)\).*", "${inner_data}", RegexOptions.IgnoreCase);
-            return string.Format("{0}{1}{2}{0}", DEF_SPLITER, DEF_IMAGETAG, ID);
+            return string.Format("{0}{1}{2}{0}", DEF_SPLITTER, DEF_IMAGETAG, ID);
         }
         return string.Empty;
     }
