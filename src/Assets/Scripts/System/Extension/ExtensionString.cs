@@ -31,18 +31,18 @@ public static class ExtensionString
 	/// <summary>
 	/// ファイルのパスを含んだ文字列からファイル名を取得
 	/// </summary>
-	/// <param name="sepalator">区切り文字</param>
-	public static string GetFileNameByPath(this string me, char sepalator = '/', bool isExtension = false)
+	/// <param name="separator">区切り文字</param>
+	public static string GetFileNameByPath(this string me, char separator = '/', bool isExtension = false)
 	{
 		var length = me.Length;
-		var lastSepalatedIndex = me.LastIndexOf (sepalator);
+		var lastSeparatorIndex = me.LastIndexOf (separator);
 
 		// 最後の文字が区切り文字だったら文字列そのまま返す
-		if (lastSepalatedIndex == length-1)
+		if (lastSeparatorIndex == length-1)
 			return me;
 
 		// 区切り文字よりあとがファイル名 (とりあえず拡張子付き)
-		var extName = me.Substring (lastSepalatedIndex + 1);
+		var extName = me.Substring (lastSeparatorIndex + 1);
 
 		// 拡張子付きの場合はそのまま返す
 		if (isExtension)
@@ -58,16 +58,16 @@ public static class ExtensionString
 	/// <summary>
 	/// ファイルのパスを含んだ文字列からパスを取得
 	/// </summary>
-	/// <param name="sepalator">区切り文字</param>
-	public static string GetDirectoryByPath (this string me, char sepalator = '/')
+	/// <param name="separator">区切り文字</param>
+	public static string GetDirectoryByPath (this string me, char separator = '/')
 	{
-		var lastSepalatedIndex = me.LastIndexOf (sepalator);
+		var lastSeparatorIndex = me.LastIndexOf (separator);
 
 		// 区切り文字がなかったら文字列そのまま返す
-		if (lastSepalatedIndex < 0)
+		if (lastSeparatorIndex < 0)
 			return me;
 
 		// パスを返す
-		return me.Substring (0, lastSepalatedIndex);
+		return me.Substring (0, lastSeparatorIndex);
 	}
 }
