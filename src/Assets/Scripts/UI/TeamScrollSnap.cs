@@ -28,7 +28,7 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	
 	private bool isDrag;
 
-	private int prePages;
+	private int prevPage;
 
 	private const float SCROLL_MIN = 0.0f;
 	private const float SCROLL_MAX = 1.0f;
@@ -94,11 +94,11 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	private void ChangeTogglePosition() {
         if (toggleGroup != null) {
             var page = GetTogglePosition();
-            if(prePages != page) {
+            if(prevPage != page) {
                 var toggle = toggleGroup.transform.GetChild(page).GetComponent<Toggle>();
                 if (toggle != null) {
                     toggle.isOn = true;
-                    prePages = page;
+                    prevPage = page;
                 }
             }
         }
