@@ -76,21 +76,21 @@ public class MenuManager : util.MonoSingleton<MenuManager> {
 
 	public void UpdateUserData(){
 
-		common.Player p = PlayerDatabase.GetPlayerData ();
+		common.Player player = PlayerDatabase.GetPlayerData ();
     if (PlayerNameText) {
-      PlayerNameText.text = p.name;
+      PlayerNameText.text = player.name;
     }
     if (ClanNameText) {
-      ClanNameText.text = p.clan_name;
+      ClanNameText.text = player.clan_name;
     }
     if (GameCoinText) {
-      GameCoinText.text = string.Format ("{0, 10:#,0}", p.game_coin);
+      GameCoinText.text = string.Format ("{0, 10:#,0}", player.game_coin);
     }
     if (RGText) {
-      RGText.text = string.Format ("{0, 7:#,0}", p.charge_rg + p.free_rg);
+      RGText.text = string.Format ("{0, 7:#,0}", player.charge_rg + player.free_rg);
     }
     if (AdventurePointText) {
-      AdventurePointText.text = string.Format ("{0, 6:#,0}", p.adventure_point);
+      AdventurePointText.text = string.Format ("{0, 6:#,0}", player.adventure_point);
     }
 	}
   public void UpdateUserData(trn.trn_Player trn_player){

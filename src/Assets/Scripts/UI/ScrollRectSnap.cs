@@ -118,13 +118,13 @@ public class ScrollRectSnap : ScrollRect
     {
         // 現在のページの目標座標を探す
         float x = 0.0f;
-        int childCount = this.content.transform.childCount - 1;
+        int maxPage = this.content.transform.childCount - 1;
         // ページネーションをする間隔を出している
         if (this.horizontal)
         {
             if (this.content.transform.childCount > 1)
             {
-                x = Mathf.Round(this.horizontalNormalizedPosition * childCount) / childCount;
+                x = Mathf.Round(this.horizontalNormalizedPosition * maxPage) / maxPage;
             }
         }
         else

@@ -28,9 +28,9 @@ public static class ExtensionGameObject
 	/// </summary>
 	public static void DestroyChildren(this GameObject me)
 	{
-		Transform[] Children = me.transform.GetChildren(true);
-		for(int i = 0; i < Children.Length; i++)
-			MyDestroy(Children[i].gameObject);
+		Transform[] children = me.transform.GetChildren(true);
+		for(int i = 0; i < children.Length; i++)
+			MyDestroy(children[i].gameObject);
 	}
 
 	/// <summary>
@@ -47,9 +47,9 @@ public static class ExtensionGameObject
     /// </summary>
     public static void SetActiveChildren(this GameObject me, bool isActive)
     {
-        Transform[] Children = me.transform.GetChildren(true);
-        for (var i = 0; i < Children.Length; i++)
-            Children[i].gameObject.SetActive(isActive);
+        Transform[] children = me.transform.GetChildren(true);
+        for (var i = 0; i < children.Length; i++)
+            children[i].gameObject.SetActive(isActive);
     }
 
     //=============================== プライベートメソッド ===============================
