@@ -97,7 +97,7 @@ namespace Dialog
             {
                 fukidashiText.text = responseString[1];
 
-                if(PlayerPrefsHelper.RegisterFlag!=2)
+                if(PlayerPrefsHelper.RegisterFlag!=(int)RegisterFlag.Registered)
                 {
                     MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
                     DataRow info = PlayerDatabase.GetPlayerInfoData();

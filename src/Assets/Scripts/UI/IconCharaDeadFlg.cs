@@ -14,7 +14,7 @@ public class IconCharaDeadFlg : MonoBehaviour
 	public void SetInformation(int deadFlg)
 	{
 		
-		if (deadFlg == 0) {
+		if (deadFlg == (int)def.DeadFlg.Alive) {
 			image.enabled = false;
 			return;
 		}

@@ -74,10 +74,10 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	}
 
 	private float CheckPositionX(float x) {
-		if (x > 1f) {
-			x = 1f;
-		} else if (x < 0.0f) {
-			x = 0f;
+		if (x > SCROLL_MAX) {
+			x = SCROLL_MAX;
+		} else if (x < SCROLL_MIN) {
+			x = SCROLL_MIN;
 		}
 		return x;
 	}
