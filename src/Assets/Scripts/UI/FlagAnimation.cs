@@ -89,7 +89,7 @@ public class FlagAnimation : MonoBehaviour
 
 		//最初のセット画像をスプライトに入れる
 		Image flagImage = GetComponent<Image> ();
-		flagImage.sprite = (Sprite)SelectSprite [0];
+		flagImage.sprite = SelectSprite [0];
 	}
 
 	/// <summary>
@@ -102,7 +102,7 @@ public class FlagAnimation : MonoBehaviour
 		int count = 0;
 
 		while (true) {
-			flag.sprite = (Sprite)SelectSprite [count];
+			flag.sprite = SelectSprite [count];
 			count++;
 			if (count >= SelectSprite.Length)
 				count = 0;
