@@ -45,8 +45,7 @@ namespace Dialog
             for(int i=0;i<starButton.Length;i++)
             {
                 starButton[i].sprite = star[0];
-                Button button = starButton[i].GetComponent<Button>();
-                button.interactable = true;
+                starButton[i].GetComponent<Button>().interactable = true;
             }
             reviewButton.interactable = false;
             this.gameObject.SetActive(true);
@@ -83,8 +82,7 @@ namespace Dialog
             MonoSingleton<AudioManager>.instance.PlayYes();
             for (int i = 0; i < starButton.Length; i++)
             {
-                Button button = starButton[i].GetComponent<Button>();
-                button.interactable = false;
+                starButton[i].GetComponent<Button>().interactable = false;
             }
             returnButton.gameObject.SetActive(true);
             AnalyticsHelper.Review(rate);

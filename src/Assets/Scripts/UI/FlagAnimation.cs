@@ -88,8 +88,7 @@ public class FlagAnimation : MonoBehaviour
 		}
 
 		//最初のセット画像をスプライトに入れる
-		Image flagImage = GetComponent<Image> ();
-		flagImage.sprite = SelectSprite [0];
+		GetComponent<Image> ().sprite = SelectSprite [0];
 	}
 
 	/// <summary>

@@ -72,9 +72,7 @@ public class RichTextChanger
 		//置き換え文字列適用
 		string resultText = srcText;
 		foreach (KeyValuePair<string,string> convert in converts) {
-			string replace = resultText.Replace(convert.Key, convert.Value);
-            
-            resultText= replace;
+			resultText= resultText.Replace(convert.Key, convert.Value);
 		}
 
 		return resultText;

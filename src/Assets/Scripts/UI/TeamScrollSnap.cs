@@ -83,8 +83,7 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	}
 
 	public void SetPageX(int index) {
-		var pageNormalize_x = (float)index / (float)horizontalPages;
-		this.targetPosition.x = CheckPositionX(pageNormalize_x);
+		this.targetPosition.x = CheckPositionX((float)index / (float)horizontalPages);
 	}
 
 	private int GetTogglePosition() {

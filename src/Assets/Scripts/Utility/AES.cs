@@ -97,15 +97,13 @@ public static class AES
 			return src_string;
 		}
 
-        string src_str = src_string;
-
         string decrypted = string.Empty;
 
         using (RijndaelManaged rijndael = GetNewRijndaelManaged())
         {
             using (ICryptoTransform decryptor = rijndael.CreateDecryptor(key_byte, iv_byte))
             {
-                byte[] src_bytes = Convert.FromBase64String(src_str);
+                byte[] src_bytes = Convert.FromBase64String(src_string);
                 using (MemoryStream ms = new MemoryStream(src_bytes))
                 {
                     using (CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))

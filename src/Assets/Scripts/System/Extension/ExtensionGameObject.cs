@@ -99,8 +99,7 @@ public static class ExtensionGameObject
 			
 		for(int i = 0; i < materials.Length; i++)
 		{
-			Material mate = materials[i];
-			UnityEngine.Object.DestroyObject(mate);
+			UnityEngine.Object.DestroyObject(materials[i]);
 		}
 	}
 }

@@ -13,8 +13,7 @@ public static class ExtensionString
 	/// <returns>置き換え後の文字列</returns>
 	public static string GetBRtoLF(this string me)
 	{
-		string replace = Regex.Replace (me, "(<br>|<BR>)", "\n");
-		return replace;
+		return Regex.Replace (me, "(<br>|<BR>)", "\n");
 	}
 
 	/// <summary>
