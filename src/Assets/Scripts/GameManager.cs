@@ -72,7 +72,7 @@ public class GameManager : MonoSingleton<GameManager>
 		menu.UpdateUserData();
 	}
 
-	public void AdditiveSecne(string sceneName)
+	public void AdditiveScene(string sceneName)
 	{
 		SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
 	}
@@ -96,7 +96,7 @@ public class GameManager : MonoSingleton<GameManager>
 		serverTimeOffset = DateTime.Parse(currentDateTime) - DateTime.Now;
 	}
 
-	public void SetTimelimit_dungeon_minutes(int minutes)
+	public void SetTimelimitDungeonMinutes(int minutes)
 	{
 		timelimitDungeonMinutes = minutes;
 	}

@@ -35,16 +35,16 @@ public class FlagAnimation : MonoBehaviour
 		if (!playOnAwake) {
 			return;
 		}
-		SetInfomation(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0.05f, 0.15f));
+		SetInformation(UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0.05f, 0.15f));
 		AnimationStart ();
 	}
 
 	/// <summary>
 	///旗の種類IDとアニメーション間隔のセット
 	/// </summary>
-	public void SetInfomation (int FlagType, float duration)
+	public void SetInformation (int flagType, float duration)
 	{
-		this.FlagType = FlagType;
+		this.FlagType = flagType;
 		this.duration = duration;
 		SetFlagType ();
 	}
@@ -88,8 +88,7 @@ public class FlagAnimation : MonoBehaviour
 		}
 
 		//最初のセット画像をスプライトに入れる
-		Image flagImage = GetComponent<Image> ();
-		flagImage.sprite = (Sprite)SelectSprite [0];
+		GetComponent<Image> ().sprite = SelectSprite [0];
 	}
 
 	/// <summary>
@@ -102,7 +101,7 @@ public class FlagAnimation : MonoBehaviour
 		int count = 0;
 
 		while (true) {
-			flag.sprite = (Sprite)SelectSprite [count];
+			flag.sprite = SelectSprite [count];
 			count++;
 			if (count >= SelectSprite.Length)
 				count = 0;

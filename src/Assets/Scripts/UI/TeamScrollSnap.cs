@@ -28,7 +28,7 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	
 	private bool isDrag;
 
-	private int prePages;
+	private int prevPage;
 
 	private const float SCROLL_MIN = 0.0f;
 	private const float SCROLL_MAX = 1.0f;
@@ -74,17 +74,16 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	}
 
 	private float CheckPositionX(float x) {
-		if (x > 1f) {
-			x = 1f;
-		} else if (x < 0.0f) {
-			x = 0f;
+		if (x > SCROLL_MAX) {
+			x = SCROLL_MAX;
+		} else if (x < SCROLL_MIN) {
+			x = SCROLL_MIN;
 		}
 		return x;
 	}
 
 	public void SetPageX(int index) {
-		var pageNormalize_x = (float)index / (float)horizontalPages;
-		this.targetPosition.x = CheckPositionX(pageNormalize_x);
+		this.targetPosition.x = CheckPositionX((float)index / (float)horizontalPages);
 	}
 
 	private int GetTogglePosition() {
@@ -94,11 +93,11 @@ public class TeamScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 	private void ChangeTogglePosition() {
         if (toggleGroup != null) {
             var page = GetTogglePosition();
-            if(prePages != page) {
+            if(prevPage != page) {
                 var toggle = toggleGroup.transform.GetChild(page).GetComponent<Toggle>();
                 if (toggle != null) {
                     toggle.isOn = true;
-                    prePages = page;
+                    prevPage = page;
                 }
             }
         }
