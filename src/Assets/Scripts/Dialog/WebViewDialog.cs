@@ -16,6 +16,13 @@ namespace Dialog
         [SerializeField]
         private WebViewObject webViewObject;
 
+        //-----------------------------------------
+        //  Private field
+        //-----------------------------------------
+        private static Dictionary<string, int> mailPreDict;
+
+        private static Dictionary<string, int> mailPosDict;
+
         void Start()
         {
         }

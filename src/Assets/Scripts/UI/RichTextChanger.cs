@@ -29,6 +29,8 @@ public class RichTextChanger
 		{ "white"      , "#ffffff" }
 	};
 
+    private static Dictionary<string, int> cc;
+
 	public static string Change(string srcText, bool use_image_exchange = false, int fontSize = 0)
 	{
 		//<<の間をすべて置き換える
