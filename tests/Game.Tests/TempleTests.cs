@@ -358,7 +358,7 @@ public class TempleTests : GameTest
 		Run("click DialogButton");
 		Coins(10000);
 		Run("call SkillChangeConfirmPanel.OnClick_EnterButton");
-		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Run("call SkillChangeDirectFrame.AnimationEnd");
 		Assert.Contains("入魂は成功しました", Screen());
 		Run("click DialogButton");
 		Assert.Equal("121,111,0", skills());
@@ -369,7 +369,7 @@ public class TempleTests : GameTest
 		Assert.Contains("textProbability: 63%", confirm);
 		Assert.Contains("textSkillName: 蘭方医術", confirm);
 		Run("call SkillChangeConfirmPanel.OnClick_EnterButton");
-		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Run("call SkillChangeDirectFrame.AnimationEnd");
 		Assert.Contains("昇魂は成功しました", Screen());
 		Run("click DialogButton");
 		Assert.Equal("122,111,0", skills());
@@ -380,7 +380,7 @@ public class TempleTests : GameTest
 		Run("call SkillChangeMaterialCharacterSelectPanel.OnClick_MaterialCharacterSelectButton " + Id("鉄斎"));
 		Assert.Contains("textProbability: 100%", Screen());
 		Run("call SkillChangeDeleteConfirmPanel.OnClick_EnterButton");
-		Run("call SkillChangeDirecrframe.AnimationEnd");
+		Run("call SkillChangeDirectFrame.AnimationEnd");
 		Assert.Contains("亡魂は成功しました", Screen());
 		Run("click DialogButton");
 		Assert.Equal("122,0,0", skills());

@@ -5,7 +5,7 @@ namespace SkillChange
 	/// <summary>
 	/// 継承演出の処理.
 	/// </summary>
-	public class SkillChangeDirecrframe : MonoBehaviour
+	public class SkillChangeDirectFrame : MonoBehaviour
 	{
 		//スクリーンをタップしてから一定時間はスキップ無効.
 		private const float SKIP_VALID_TIME = 0.5f;
