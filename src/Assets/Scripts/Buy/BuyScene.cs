@@ -354,11 +354,11 @@ public class BuyScene : MonoBehaviour
         send_BoltacShopBuy data = new send_BoltacShopBuy();
         data.mst_boltac_shop_id = mst_boltac_shop_id;
         data.count = 1;
-        HttpManager.instance.Post(URL.BOLTACSHOP_BUY, data, BlotacShopBuyCallback);
+        HttpManager.instance.Post(URL.BOLTACSHOP_BUY, data, BoltacShopBuyCallback);
     }
 
     //　リクエスト後
-    public void BlotacShopBuyCallback(string json)
+    public void BoltacShopBuyCallback(string json)
     {
         DialogManager.instance.waitDialog.Close();
 
