@@ -42,8 +42,8 @@ namespace Blacksmith
 
 			this.numberText.text = "残り: " + trainingStone.count + "個";
 
-			this.before.Setinfomation(equipment);
-			this.after.Setinfomation(equipment);
+			this.before.SetInformation(equipment);
+			this.after.SetInformation(equipment);
 
 			this.gameObject.SetActive(true);
 		}

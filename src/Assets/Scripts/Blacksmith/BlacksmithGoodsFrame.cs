@@ -8,7 +8,7 @@ public class BlacksmithGoodsFrame :  MonoBehaviour
 	public Text itemNameText;
 	public Image rarityIcon;
 
-	public virtual void Setinfomation (Equipment equipment)
+	public virtual void SetInformation (Equipment equipment)
 	{
 		if (equipment != null) {
 			this.itemNameText.text = equipment.Name;

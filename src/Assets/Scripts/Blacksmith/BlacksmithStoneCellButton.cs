@@ -21,7 +21,7 @@ namespace Blacksmith
 			this.gameObject.transform.localScale = Vector3.one;
 		}
 
-		public void Setinfomation (TrainingStone ts)
+		public void SetInformation (TrainingStone ts)
 		{
 			this.trainingStone = ts;
 			this.StoneName.text = ts.name;

@@ -45,7 +45,7 @@ namespace Blacksmith
 				
 				BlacksmithStoneCellButton StoneCell = Instantiate(this.StoneCellButtonPrefab) as BlacksmithStoneCellButton;
 				StoneCell.transform.SetParent(this.ScrollView.content.transform);
-				StoneCell.Setinfomation(ts);
+				StoneCell.SetInformation(ts);
 			}
 		}
 

@@ -40,8 +40,8 @@ namespace Blacksmith
 
 			Equipment afterEquipment = GoodsDatabase.GetEquipment(beforeEquipment.id,beforeEquipment.goodsType);
 
-			this.before.Setinfomation(beforeEquipment);
-			this.after.Setinfomation(afterEquipment);
+			this.before.SetInformation(beforeEquipment);
+			this.after.SetInformation(afterEquipment);
 		}
 
 		public void Close ()
