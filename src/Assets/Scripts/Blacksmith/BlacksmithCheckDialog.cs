@@ -94,15 +94,15 @@ namespace Blacksmith
 
 		private void OnComplete(string json)
 		{
-			response.response_TrainingTraining responce;
-			if(!ResponseHelper.CheckResponse<response.response_TrainingTraining>(json,out responce,modalDialog))
+			response.response_TrainingTraining res;
+			if(!ResponseHelper.CheckResponse<response.response_TrainingTraining>(json,out res,modalDialog))
 			{
 				return;
 			}
 
-			responce.trn_training_stone_stack.update[0].UpsertDatabase();
+			res.trn_training_stone_stack.update[0].UpsertDatabase();
 
-			if(responce.training_result.status == 2)
+			if(res.training_result.status == 2)
 			{
 				this.Close();
 				this.modalDialog.Message("鍛錬に失敗しました", "鍛錬失敗", OnClose);
@@ -110,19 +110,19 @@ namespace Blacksmith
 				return;
 			}
 
-			if(responce.trn_weapon_stack.update!=null)
+			if(res.trn_weapon_stack.update!=null)
 			{
-				responce.trn_weapon_stack.update[0].UpsertDatabase();
+				res.trn_weapon_stack.update[0].UpsertDatabase();
 			}
-			if(responce.trn_guard_stack.update!=null)
+			if(res.trn_guard_stack.update!=null)
 			{
 
-				responce.trn_guard_stack.update[0].UpsertDatabase();
+				res.trn_guard_stack.update[0].UpsertDatabase();
 			}
-			if(responce.trn_accessory_stack.update!=null)
+			if(res.trn_accessory_stack.update!=null)
 				{
 
-					responce.trn_accessory_stack.update[0].UpsertDatabase();
+					res.trn_accessory_stack.update[0].UpsertDatabase();
 				}
 
 

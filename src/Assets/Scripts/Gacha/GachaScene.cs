@@ -21,7 +21,7 @@ public class GachaScene : MonoBehaviour
 
     #endregion SerializeField
 
-    private List<Gacha> gachalist;
+    private List<Gacha> gachaList;
     static readonly private DateTime DEFAULT_START = new DateTime(2016, 01, 01, 0, 0, 0, DateTimeKind.Utc);
     static readonly private DateTime DEFAULT_END = new DateTime(2099, 12, 31, 0, 0, 0, DateTimeKind.Utc);
 
@@ -30,12 +30,12 @@ public class GachaScene : MonoBehaviour
     {
         MonoSingleton<AudioManager>.instance.PlayBGM("gachashop", 0.95f);
         MonoSingleton<GameManager>.instance.InitMenuScene();
-        gachalist = GachaShopDatabase.GetSummonSeries();
+        gachaList = GachaShopDatabase.GetSummonSeries();
 
         int insertCount = 0;
-        for (int i = 0; i < gachalist.Count; i++)
+        for (int i = 0; i < gachaList.Count; i++)
         {
-            Gacha g = gachalist[i];
+            Gacha g = gachaList[i];
             if (!MonoSingleton<GameManager>.instance.CheckInTime(g.start_date, g.end_date))
             {
                 continue;

@@ -24,7 +24,7 @@ public class QuestCellButton : MonoBehaviour {
 	[SerializeField]
 	private GameObject allowQuestList=null;
 
-	private Image backgrondImage = null;
+	private Image backgroundImage = null;
 
 	private void Start() {
 		this.gameObject.transform.localScale = Vector3.one;

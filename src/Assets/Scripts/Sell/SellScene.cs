@@ -482,57 +482,57 @@ public class SellScene : MonoBehaviour
 
     static private int CompareByEnchant(Goods a, Goods b)
     {
-        int aIncluedEnchant = 0;
-        int bIncluedEnchant = 0;
+        int aEnchantCount = 0;
+        int bEnchantCount = 0;
         if (((Equipment)a).mst_enchant_id_1 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_2 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_3 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_4 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_5 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_6 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_1 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_2 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_3 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_4 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_5 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_6 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
-        return bIncluedEnchant - aIncluedEnchant;
+        return bEnchantCount - aEnchantCount;
     }
 
     public void itemStatusCloseCallback(long i)
