@@ -17,13 +17,13 @@ namespace Blacksmith
 		private StrengtheningSelectPanel strengtheningSelectPanel;
 		private Equipment equipment;
 
-		public void OnClick_SelectButton (int num)
+		public void OnClick_SelectButton (int type)
 		{
 			AudioManager.instance.PlayYes();
 
 			this.Close();
 
-			switch ((BlacksmithType)num)
+			switch ((BlacksmithType)type)
 			{
 				case BlacksmithType.Upgrade:
 					this.StoneSelectPanel.Open(this.equipment);

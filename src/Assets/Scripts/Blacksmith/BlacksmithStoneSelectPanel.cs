@@ -43,9 +43,9 @@ namespace Blacksmith
 			{
 				TrainingStone ts = supplyList[i] as TrainingStone;
 				
-				BlacksmithStoneCellButton StoneCell = Instantiate(this.StoneCellButtonPrefab) as BlacksmithStoneCellButton;
-				StoneCell.transform.SetParent(this.ScrollView.content.transform);
-				StoneCell.SetInformation(ts);
+				BlacksmithStoneCellButton stoneCell = Instantiate(this.StoneCellButtonPrefab) as BlacksmithStoneCellButton;
+				stoneCell.transform.SetParent(this.ScrollView.content.transform);
+				stoneCell.SetInformation(ts);
 			}
 		}
 

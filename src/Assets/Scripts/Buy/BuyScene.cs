@@ -82,9 +82,9 @@ public class BuyScene : MonoBehaviour
     private void UpdateItemCountText()
     {
         Player p = PlayerDatabase.GetPlayerData();
-        int num = GoodsDatabase.GetStorageCount();
-        itemCountText.text = "所持数　" + num + "/" + p.max_storage_value;
-        if (num >= p.max_storage_value)
+        int storageCount = GoodsDatabase.GetStorageCount();
+        itemCountText.text = "所持数　" + storageCount + "/" + p.max_storage_value;
+        if (storageCount >= p.max_storage_value)
         {
             itemCountText.color = Color.red;
         }

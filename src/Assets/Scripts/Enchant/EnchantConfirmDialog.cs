@@ -46,16 +46,16 @@ namespace Enchant
         private void CreateEnchantList(Equipment equipment)
         {
             int[] ids = equipment.GetEnchants;
-            var ens = GoodsDatabase.GetEnchants(ids);
+            var enchantsById = GoodsDatabase.GetEnchants(ids);
             for (int i = 0; i < ids.Length; ++i)
             {
                 int id = ids[i];
                 enchantParts[i].gameObject.SetActive(id > 0);
                 if (id == 0) continue;
 
-                if (ens.ContainsKey(id))
+                if (enchantsById.ContainsKey(id))
                 {
-                    enchantParts[i].SetInformation(ens[id]);
+                    enchantParts[i].SetInformation(enchantsById[id]);
                 }
             }
         }

@@ -37,13 +37,13 @@ namespace Enchant
             }
         }
 
-        public void ChangeTab(int num)
+        public void ChangeTab(int index)
         {
-            if (SelectTab.Count <= num)
+            if (SelectTab.Count <= index)
             {
                 return;
             }
-            SelectTab[num].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
+            SelectTab[index].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
         }
 
         public void Open()

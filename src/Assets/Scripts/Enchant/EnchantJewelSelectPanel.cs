@@ -75,7 +75,7 @@ namespace Enchant
         private void CreateEnchantList()
         {
             int[] enchants = equipment.GetEnchants;
-            Dictionary<int, mst_Enchant> dic = GoodsDatabase.GetEnchants(enchants);
+            Dictionary<int, mst_Enchant> enchantsById = GoodsDatabase.GetEnchants(enchants);
             for (int i = 0; i < enchants.Length; ++i)
             {
                 int id = enchants[i];
@@ -84,9 +84,9 @@ namespace Enchant
                 {
                     continue;
                 }
-                if (dic.ContainsKey(id) == true)
+                if (enchantsById.ContainsKey(id) == true)
                 {
-                    enchantParts[i].SetInformation(dic[id]);
+                    enchantParts[i].SetInformation(enchantsById[id]);
                 }
             }
         }

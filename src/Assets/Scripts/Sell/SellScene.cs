@@ -75,11 +75,11 @@ public class SellScene : MonoBehaviour
         // タブ初期化
         for (int i = 0; i < tabName.Length; ++i)
         {
-            TabToggle tmpToggle = Instantiate(tabToggle) as TabToggle;
-            tmpToggle.name = tabToggle.name + i.ToString();
-            tmpToggle.SetInformation(i, tabName[i]);
-            tmpToggle.transform.SetParent(tabLayout.transform, false);
-            EventTrigger eventTrigger = tmpToggle.GetComponent<EventTrigger>();
+            TabToggle toggle = Instantiate(tabToggle) as TabToggle;
+            toggle.name = tabToggle.name + i.ToString();
+            toggle.SetInformation(i, tabName[i]);
+            toggle.transform.SetParent(tabLayout.transform, false);
+            EventTrigger eventTrigger = toggle.GetComponent<EventTrigger>();
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerClick;
             entry.callback.AddListener((eventData) =>
@@ -95,8 +95,8 @@ public class SellScene : MonoBehaviour
     {
         util.MonoSingleton<AudioManager>.instance.PlaySelect();
         // eventDataからtoggleのindexの取得
-        TabToggle tmpToggle = eventData.selectedObject.GetComponent<TabToggle>();
-        ChangeItemList(true, tmpToggle.index);
+        TabToggle toggle = eventData.selectedObject.GetComponent<TabToggle>();
+        ChangeItemList(true, toggle.index);
     }
 
     // アイテム数テキスト更新

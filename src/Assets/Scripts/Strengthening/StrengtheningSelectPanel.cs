@@ -32,12 +32,12 @@ public class StrengtheningSelectPanel : MonoBehaviour
         }
         this.ChangeTabKind();
     }
-    public void ChangeTab(int num)
+    public void ChangeTab(int index)
     {
-        Debug.Log("ChangeTab: " + num);
+        Debug.Log("ChangeTab: " + index);
         for (int i = 0; i < selectTabs.Length; ++i)
         {
-            selectTabs[i].SetActive(i == num ? true : false);
+            selectTabs[i].SetActive(i == index ? true : false);
         }
     }
     public void ChangeTabKind(int type = -1)
@@ -78,9 +78,9 @@ public class StrengtheningSelectPanel : MonoBehaviour
                 break;
         }
     }
-    private void CreateGoodsList(int t)
+    private void CreateGoodsList(int equipmentType)
     {
-        List<Equipment> list = GoodsDatabase.GetEquipmentStacks((def.EquipmentType)t);
+        List<Equipment> list = GoodsDatabase.GetEquipmentStacks((def.EquipmentType)equipmentType);
         for (int i = 0; i < list.Count; ++i)
         {
             Equipment e = list[i];
