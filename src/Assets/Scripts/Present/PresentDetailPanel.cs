@@ -57,8 +57,8 @@ namespace Present {
 			rewardText.gameObject.SetActive(true);
 			rewardText.text = string.Empty;
 			
-			foreach (MessageDetailItem e in _detail.item) {
-				rewardText.text += "・" + e.name + "　×　" + e.count + System.Environment.NewLine;
+			foreach (MessageDetailItem item in _detail.item) {
+				rewardText.text += "・" + item.name + "　×　" + item.count + System.Environment.NewLine;
 			}
 			
 			if (box.PresentStatus == PresentStatus.New || box.PresentStatus == PresentStatus.AlreadyRead) {

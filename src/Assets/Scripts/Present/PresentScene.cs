@@ -29,7 +29,7 @@ public class PresentScene : MonoBehaviour {
 	List<string> presentList = new List<string>();
 
 	PresentCellButton presentCellButton;
-	PresentFilter isFilter;
+	PresentFilter currentFilter;
 
 	[SerializeField][HeaderAttribute("Prefab")] TabToggle tabToggle;
 	
@@ -40,18 +40,18 @@ public class PresentScene : MonoBehaviour {
 
 		//タブ従う
 		for (int i=0;i<tabName.Length;i++) {
-			TabToggle obj = UnityEngine.Object.Instantiate(tabToggle);
-			obj.name = tabToggle.name + i;
-			obj.SetInformation(i, tabName[i]);
-			obj.transform.SetParent(tabLayout.transform, false);
-			var eet = obj.GetComponent<EventTrigger>();
+			TabToggle toggle = UnityEngine.Object.Instantiate(tabToggle);
+			toggle.name = tabToggle.name + i;
+			toggle.SetInformation(i, tabName[i]);
+			toggle.transform.SetParent(tabLayout.transform, false);
+			var eventTrigger = toggle.GetComponent<EventTrigger>();
 			EventTrigger.Entry entry = new EventTrigger.Entry();
 			entry.eventID = EventTriggerType.PointerClick;
 			
 			entry.callback.AddListener( (eventData) => { 
 				SelectTab(eventData); 
 			});
-			eet.triggers.Add(entry);
+			eventTrigger.triggers.Add(entry);
 		}
 
 		LoadPresentList();
@@ -62,8 +62,8 @@ public class PresentScene : MonoBehaviour {
 		MonoSingleton<AudioManager>.instance.PlaySelect();
 		
 		TabToggle target = eventData.selectedObject.GetComponent<TabToggle>();
-		isFilter = (PresentFilter)target.index;
-		FilteringList(isFilter);
+		currentFilter = (PresentFilter)target.index;
+		FilteringList(currentFilter);
 	}
 
 	void FilteringList(PresentFilter filter) 
@@ -132,29 +132,29 @@ public class PresentScene : MonoBehaviour {
 			isPresentListEnd = true;
 		}
 		
-		int cnt = 0;
+		int receivableCount = 0;
 		List<MessageBox> received = new List<MessageBox>(); 
 		List<MessageBox> list = new List<MessageBox>();
-		foreach (MessageBox i in res.message_list.item) {
-			if (i.PresentStatus == PresentStatus.Received) {
-				received.Add(i);
+		foreach (MessageBox box in res.message_list.item) {
+			if (box.PresentStatus == PresentStatus.Received) {
+				received.Add(box);
 			} else {
-				list.Add(i);
+				list.Add(box);
 			}
 		}
 		list.AddRange(received);
 		
-		foreach (MessageBox i in list) {
+		foreach (MessageBox box in list) {
 			var pcb = UnityEngine.Object.Instantiate(cellButton);
 			
 			pcb.transform.SetParent(scrollView.content, false);
-			pcb.SetInformation(i);
+			pcb.SetInformation(box);
 			
-			if (i.PresentType == PresentType.Present && i.PresentStatus != PresentStatus.Received)  cnt++;
+			if (box.PresentType == PresentType.Present && box.PresentStatus != PresentStatus.Received)  receivableCount++;
 		}
-		FilteringList(isFilter);
+		FilteringList(currentFilter);
 		
-		if (cnt == 0) {
+		if (receivableCount == 0) {
 			bulkButton.interactable = false;
 		} else {
 			bulkButton.interactable = true;
@@ -265,8 +265,8 @@ public class PresentScene : MonoBehaviour {
 		MonoSingleton<AudioManager>.instance.PlayYes();
 
 		presentList.Clear();
-		foreach (Transform obj in scrollView.content) {
-			PresentCellButton pcb = obj.GetComponent<PresentCellButton>();
+		foreach (Transform child in scrollView.content) {
+			PresentCellButton pcb = child.GetComponent<PresentCellButton>();
 			if (pcb.box.PresentType == PresentType.Present && pcb.box.PresentStatus != PresentStatus.Received) {
 				presentList.Add(pcb.box.message_id.ToString());
 			}

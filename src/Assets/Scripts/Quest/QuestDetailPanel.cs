@@ -53,23 +53,23 @@ public class QuestDetailPanel : MonoBehaviour
 		Text rewardLabel = this.contentText;
 		rewardLabel.text += "<color=orange>◇報酬</color>" + System.Environment.NewLine;
 		this.contentText.text +=RichTextChanger.Change(q.reward_text,false,0);
-		Image component = this.enterButton.GetComponent<Image>();
+		Image buttonImage = this.enterButton.GetComponent<Image>();
 		switch((def.QuestStatus)q.clear_flag)
 		{
 		case def.QuestStatus.Progress:
 			this.progressImg.gameObject.SetActive(true);
 			this.completeImg.gameObject.SetActive(false);
-			component.sprite = this.cancelSprite;
+			buttonImage.sprite = this.cancelSprite;
 			break;
 		case def.QuestStatus.Complete:
 			this.progressImg.gameObject.SetActive(false);
 			this.completeImg.gameObject.SetActive(true);
-			component.sprite = this.understandSprite;
+			buttonImage.sprite = this.understandSprite;
 			break;
 		default:
 			this.progressImg.gameObject.SetActive(false);
 			this.completeImg.gameObject.SetActive(false);
-			component.sprite = this.selectSprite;
+			buttonImage.sprite = this.selectSprite;
 			break;
 		}
 		this.gameObject.SetActive(true);

@@ -89,14 +89,14 @@ public class QuestScene : MonoBehaviour
 			MonoSingleton<DialogManager>.instance.waitDialog.Close();
 		}
 
-		response.response_QuestInquire response_QuestInquire;
+		response.response_QuestInquire res;
 
-		if(!ResponseHelper.CheckResponse<response.response_QuestInquire>(json,out response_QuestInquire,MonoSingleton<DialogManager>.instance.modalDialog))
+		if(!ResponseHelper.CheckResponse<response.response_QuestInquire>(json,out res,MonoSingleton<DialogManager>.instance.modalDialog))
 		{
 			MonoSingleton<GameManager>.instance.isChangeSceneBusy=false;
 			return;
 		}
-		this.questList = QuestDatabase.GetQuestList(response_QuestInquire);
+		this.questList = QuestDatabase.GetQuestList(res);
 		Refresh();
 		if(!isInit)
 		{
@@ -114,7 +114,7 @@ public class QuestScene : MonoBehaviour
 	{
 		scrollView.content.transform.DestroyChildren();
 		this.quest_order = 0;
-		int quest_count = 0;
+		int clearCount = 0;
 		for (int i = 0; i < questList.Count; i++)
 		{			
 			Quest quest = questList[i];
@@ -142,12 +142,12 @@ public class QuestScene : MonoBehaviour
 				break;
 			case QuestStatus.Complete:
 				this.quest_order++;
-				quest_count++;
+				clearCount++;
 				break;
 			}
 		}
 		this.UpdateQuestCount();
-		MonoSingleton<MenuManager>.instance.SetQuestClearCount(quest_count);
+		MonoSingleton<MenuManager>.instance.SetQuestClearCount(clearCount);
 	}
 
 	private void SetNavigator()
