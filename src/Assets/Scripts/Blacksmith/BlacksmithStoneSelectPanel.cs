@@ -43,7 +43,7 @@ namespace Blacksmith
 			{
 				TrainingStone ts = supplyList[i] as TrainingStone;
 				
-				BlacksmithStoneCellButton stoneCell = Instantiate(this.StoneCellButtonPrefab) as BlacksmithStoneCellButton;
+				BlacksmithStoneCellButton stoneCell = Instantiate(this.StoneCellButtonPrefab);
 				stoneCell.transform.SetParent(this.ScrollView.content.transform);
 				stoneCell.SetInformation(ts);
 			}

@@ -32,7 +32,7 @@ namespace Enchant
         {
             for (int i=0; i < 10; ++i)
             {
-                EnchantCellButton cell = Instantiate(CellButtonPrefab) as EnchantCellButton;
+                EnchantCellButton cell = Instantiate(CellButtonPrefab);
                 cell.transform.SetParent(ScrollView.content.transform,false);
             }
         }

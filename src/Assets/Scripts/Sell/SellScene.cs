@@ -75,7 +75,7 @@ public class SellScene : MonoBehaviour
         // タブ初期化
         for (int i = 0; i < tabName.Length; ++i)
         {
-            TabToggle toggle = Instantiate(tabToggle) as TabToggle;
+            TabToggle toggle = Instantiate(tabToggle);
             toggle.name = tabToggle.name + i.ToString();
             toggle.SetInformation(i, tabName[i]);
             toggle.transform.SetParent(tabLayout.transform, false);
