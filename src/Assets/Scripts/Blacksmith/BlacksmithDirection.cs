@@ -18,8 +18,7 @@ public class BlacksmithDirection : MonoBehaviour
 	private Animator directAnim;
 	public void StartAnimation (string trigger)
 	{
-		Animator anim = this.GetComponent<Animator>();
-		anim.SetTrigger(trigger);
+		this.GetComponent<Animator>().SetTrigger(trigger);
 
 		directAnim.SetTrigger(trigger);
 	}

@@ -22,8 +22,7 @@ namespace Enchant
         {
             for(int i = 0; i < SelectFrame.transform.childCount; ++i)
             {
-                GameObject obj = SelectFrame.transform.GetChild(i).gameObject;
-                SelectTab.Add(obj);
+                SelectTab.Add(SelectFrame.transform.GetChild(i).gameObject);
             }
             CreateItemList();
         }

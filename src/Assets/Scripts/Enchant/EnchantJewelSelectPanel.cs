@@ -99,8 +99,7 @@ namespace Enchant
             for (int i = 0; i < list.Count; ++i)
             {
                 EnchantJewelCellButton cell = ExtensionTransform.InstantiateChild<EnchantJewelCellButton>(ScrollView.content.transform, JewelCellButton.gameObject);
-                Jewel jewel = list[i] as Jewel;
-                cell.SetInformation(jewel);
+                cell.SetInformation(list[i] as Jewel);
             }
 
         }

@@ -69,8 +69,7 @@ public class GachaCell : MonoBehaviour
     private void OnCompleteGetAssetBundle(UnityEngine.Object o)
     {
         if (o == null) return;
-        Image image = GetComponent<Image>();
-        image.sprite = o as Sprite;
+        GetComponent<Image>().sprite = o as Sprite;
     }
 
     /// <summary>

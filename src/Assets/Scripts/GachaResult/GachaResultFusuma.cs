@@ -126,8 +126,7 @@ namespace GachaResult
                 util.MonoSingleton<AudioManager>.instance.PlaySE("se_0011");
                 this.nextAnimation.SetBool("Start", true);
                 this.currentAnimation.SetBool("Next", true);
-                var n = this.currentAnimation.gameObject.GetComponent<CanvasGroup>();
-                n.blocksRaycasts = false;
+                this.currentAnimation.gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
                 this.isAnimation = true;
                 this.guideSign.SetActive(false);
                 this.guideSignFusuma.SetActive(false);

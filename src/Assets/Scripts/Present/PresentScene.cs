@@ -70,8 +70,7 @@ public class PresentScene : MonoBehaviour {
 	{
 		if (filter == PresentFilter.All) { 
 			for (int i=0;i<scrollView.content.transform.childCount;i++) {
-				Transform t = scrollView.content.GetChild(i);
-				t.gameObject.SetActive(true);
+				scrollView.content.GetChild(i).gameObject.SetActive(true);
 			}
 		} else {
 			for (int i=0;i<scrollView.content.transform.childCount;i++) {
@@ -215,8 +214,7 @@ public class PresentScene : MonoBehaviour {
 
 		detailPanel.Close();
 		MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-		string[] message_id = new string[] { presentCellButton.box.message_id.ToString() };
-		send_PresentReceive data = new send_PresentReceive(message_id);
+		send_PresentReceive data = new send_PresentReceive(new string[] { presentCellButton.box.message_id.ToString() });
 		MonoSingleton<HttpManager>.instance.Post(URL.PRESENT_RECEIVE, data, PresentReceiveCallback);
 	}
 

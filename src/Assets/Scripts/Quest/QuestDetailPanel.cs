@@ -48,10 +48,8 @@ public class QuestDetailPanel : MonoBehaviour
 		this.quest = q;
 		this.titleText.text=RichTextChanger.Change(q.title,false,0);
 		this.contentText.text = "<color=orange>◇内容</color>" + System.Environment.NewLine;
-		Text descriptionLabel = this.contentText;
-		descriptionLabel.text += RichTextChanger.Change(q.description,false,0) + System.Environment.NewLine + System.Environment.NewLine;
-		Text rewardLabel = this.contentText;
-		rewardLabel.text += "<color=orange>◇報酬</color>" + System.Environment.NewLine;
+		this.contentText.text += RichTextChanger.Change(q.description,false,0) + System.Environment.NewLine + System.Environment.NewLine;
+		this.contentText.text += "<color=orange>◇報酬</color>" + System.Environment.NewLine;
 		this.contentText.text +=RichTextChanger.Change(q.reward_text,false,0);
 		Image buttonImage = this.enterButton.GetComponent<Image>();
 		switch((def.QuestStatus)q.clear_flag)

@@ -133,9 +133,7 @@ public class QuestScene : MonoBehaviour
 				qcb.SetAllow(true);
 			}
 
-			def.QuestStatus clear_flag = (def.QuestStatus)quest.clear_flag;
-
-			switch(clear_flag)
+			switch((def.QuestStatus)quest.clear_flag)
 			{
 			case QuestStatus.Progress:
 				this.quest_order++;
@@ -171,9 +169,7 @@ public class QuestScene : MonoBehaviour
 	{
 		AudioManager.instance.PlayYes();
 
-		def.QuestStatus clear_flag = (def.QuestStatus)qcb.quest.clear_flag;
-
-		switch(clear_flag)
+		switch((def.QuestStatus)qcb.quest.clear_flag)
 		{
 		default:
 			if(PlayerPrefsHelper.BeginnerHintProgress==1&&BeginnerHint.subProgress==1){
@@ -212,9 +208,7 @@ public class QuestScene : MonoBehaviour
 
 
 		MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-		def.QuestStatus clear_flag = (def.QuestStatus)this.detailPanel.quest.clear_flag;
-
-		switch(clear_flag)
+		switch((def.QuestStatus)this.detailPanel.quest.clear_flag)
 		{
 		case def.QuestStatus.None:
 			AudioManager.instance.PlayYes();

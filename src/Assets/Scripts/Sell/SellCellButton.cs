@@ -158,8 +158,7 @@ namespace Sell
 
             // 表示パラメータ変更
             this.itemNameText.text = goods.name + " × " + g.count;
-            long money = this.goods.sale_price * g.count;
-            this.itemMoneyText.text = money.ToCommaFormat();
+            this.itemMoneyText.text = (this.goods.sale_price * g.count).ToCommaFormat();
         }
 
         public Goods GetGoods()

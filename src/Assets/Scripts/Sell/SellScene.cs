@@ -171,8 +171,7 @@ public class SellScene : MonoBehaviour
                 if (button.GetGoods().goodsType == def.GoodsType.Item)
                 {
                     Item item = (Item)button.GetGoods();
-                    long tmp = item.sale_price * item.count;
-                    price += tmp;
+                    price += item.sale_price * item.count;
                 }
                 else
                 {
@@ -205,8 +204,7 @@ public class SellScene : MonoBehaviour
                 {
                     Item item = (Item)g;
                     question += item.name + " x " + item.count + System.Environment.NewLine;
-                    long tmp = item.sale_price * item.count;
-                    totalPrice += tmp;
+                    totalPrice += item.sale_price * item.count;
                 }
                 else
                 {

@@ -67,12 +67,10 @@ public class StrengtheningSelectPanel : MonoBehaviour
         switch (strengtheningType)
         {
             case def.StrengtheningType.Blacksmith:
-                Blacksmith.BlacksmithSelectPanel blacksmithSelectPanel = nextPanel.GetComponent<Blacksmith.BlacksmithSelectPanel>();
-                blacksmithSelectPanel.Open(this, equipment);
+                nextPanel.GetComponent<Blacksmith.BlacksmithSelectPanel>().Open(this, equipment);
                 break;
             case def.StrengtheningType.Enchant:
-                Enchant.EnchantJewelSelectPanel jewelSelectPanel = nextPanel.GetComponent<Enchant.EnchantJewelSelectPanel>();
-                jewelSelectPanel.Open(this, equipment);
+                nextPanel.GetComponent<Enchant.EnchantJewelSelectPanel>().Open(this, equipment);
                 break;
             default:
                 break;
