@@ -199,7 +199,7 @@ public class QuestScene : MonoBehaviour
 
 	public void OnClick_ExeQuestButton()
 	{
-		if(this.detailPanel.quest.clear_flag==2&&this.quest_order>=this.max_quest_order){
+		if(this.detailPanel.quest.clear_flag==(int)def.QuestStatus.None&&this.quest_order>=this.max_quest_order){
 			AudioManager.instance.PlayNo();
 			this.detailPanel.Close();
 			MonoSingleton<DialogManager>.instance.modalDialog.Message("一度に受けられる依頼を"+System.Environment.NewLine+"超えているため受注できません",string.Empty,null);
@@ -217,7 +217,7 @@ public class QuestScene : MonoBehaviour
 			MonoSingleton<HttpManager>.instance.Post<send.send_QuestStart>(URL.QUEST_START, questStart, this.QuestStartCallback);
 			break;
 			
-		case (def.QuestStatus)0:
+		case def.QuestStatus.Progress:
 			AudioManager.instance.PlayNo();
 			send.send_QuestDestroy questDestroy = new send.send_QuestDestroy();
 			questDestroy.mst_quest_id = this.detailPanel.quest.mst_quest_id;
