@@ -37,7 +37,7 @@ public class StrengtheningSelectPanel : MonoBehaviour
         Debug.Log("ChangeTab: " + index);
         for (int i = 0; i < selectTabs.Length; ++i)
         {
-            selectTabs[i].SetActive(i == index ? true : false);
+            selectTabs[i].SetActive(i == index);
         }
     }
     public void ChangeTabKind(int type = -1)
