@@ -15,14 +15,14 @@ namespace Enchant
         [SerializeField, Header("Prefab")]
         private EnchantCellButton CellButtonPrefab;
 
-        private List<GameObject> SelectTab = new List<GameObject>();
+        private List<GameObject> selectTabs = new List<GameObject>();
 
         // Use this for initialization
         void Start()
         {
             for(int i = 0; i < SelectFrame.transform.childCount; ++i)
             {
-                SelectTab.Add(SelectFrame.transform.GetChild(i).gameObject);
+                selectTabs.Add(SelectFrame.transform.GetChild(i).gameObject);
             }
             CreateItemList();
         }
@@ -38,11 +38,11 @@ namespace Enchant
 
         public void ChangeTab(int index)
         {
-            if (SelectTab.Count <= index)
+            if (selectTabs.Count <= index)
             {
                 return;
             }
-            SelectTab[index].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
+            selectTabs[index].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
         }
 
         public void Open()

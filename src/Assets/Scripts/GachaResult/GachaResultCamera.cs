@@ -10,17 +10,17 @@ public class GachaResultCamera : MonoBehaviour
     {
         Camera cam = this.gameObject.GetComponent<Camera>();
 
-        float targetaspectRatio = aspectHeight / aspectWidth;
-        float currentaspectRatio = (float)Screen.height / (float)Screen.width;
+        float targetAspectRatio = aspectHeight / aspectWidth;
+        float currentAspectRatio = (float)Screen.height / (float)Screen.width;
         float widthRate;
-        if (targetaspectRatio > currentaspectRatio)
+        if (targetAspectRatio > currentAspectRatio)
         {
-            widthRate = currentaspectRatio / targetaspectRatio;
+            widthRate = currentAspectRatio / targetAspectRatio;
             cam.rect = new Rect((1.0f - widthRate) * 0.5f, 0, widthRate, 1.0f);
         }
         else
         {
-            widthRate = targetaspectRatio / currentaspectRatio;
+            widthRate = targetAspectRatio / currentAspectRatio;
             cam.rect = new Rect(0, (1.0f - widthRate) * 0.5f, 1.0f, widthRate);
         }
     }
