@@ -82,9 +82,9 @@ public class BuyScene : MonoBehaviour
     private void UpdateItemCountText()
     {
         Player p = PlayerDatabase.GetPlayerData();
-        int num = GoodsDatabase.GetStorageCount();
-        itemCountText.text = "所持数　" + num + "/" + p.max_storage_value;
-        if (num >= p.max_storage_value)
+        int storageCount = GoodsDatabase.GetStorageCount();
+        itemCountText.text = "所持数　" + storageCount + "/" + p.max_storage_value;
+        if (storageCount >= p.max_storage_value)
         {
             itemCountText.color = Color.red;
         }
@@ -354,11 +354,11 @@ public class BuyScene : MonoBehaviour
         send_BoltacShopBuy data = new send_BoltacShopBuy();
         data.mst_boltac_shop_id = mst_boltac_shop_id;
         data.count = 1;
-        HttpManager.instance.Post(URL.BOLTACSHOP_BUY, data, BlotacShopBuyCallback);
+        HttpManager.instance.Post(URL.BOLTACSHOP_BUY, data, BoltacShopBuyCallback);
     }
 
     //　リクエスト後
-    public void BlotacShopBuyCallback(string json)
+    public void BoltacShopBuyCallback(string json)
     {
         DialogManager.instance.waitDialog.Close();
 

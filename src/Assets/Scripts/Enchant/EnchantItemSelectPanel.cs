@@ -15,15 +15,14 @@ namespace Enchant
         [SerializeField, Header("Prefab")]
         private EnchantCellButton CellButtonPrefab;
 
-        private List<GameObject> SelectTab = new List<GameObject>();
+        private List<GameObject> selectTabs = new List<GameObject>();
 
         // Use this for initialization
         void Start()
         {
             for(int i = 0; i < SelectFrame.transform.childCount; ++i)
             {
-                GameObject obj = SelectFrame.transform.GetChild(i).gameObject;
-                SelectTab.Add(obj);
+                selectTabs.Add(SelectFrame.transform.GetChild(i).gameObject);
             }
             CreateItemList();
         }
@@ -32,18 +31,18 @@ namespace Enchant
         {
             for (int i=0; i < 10; ++i)
             {
-                EnchantCellButton cell = Instantiate(CellButtonPrefab) as EnchantCellButton;
+                EnchantCellButton cell = Instantiate(CellButtonPrefab);
                 cell.transform.SetParent(ScrollView.content.transform,false);
             }
         }
 
-        public void ChangeTab(int num)
+        public void ChangeTab(int index)
         {
-            if (SelectTab.Count <= num)
+            if (selectTabs.Count <= index)
             {
                 return;
             }
-            SelectTab[num].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
+            selectTabs[index].transform.SetSiblingIndex(SelectFrame.transform.childCount - 1);
         }
 
         public void Open()

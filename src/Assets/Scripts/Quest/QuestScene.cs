@@ -89,14 +89,14 @@ public class QuestScene : MonoBehaviour
 			MonoSingleton<DialogManager>.instance.waitDialog.Close();
 		}
 
-		response.response_QuestInquire response_QuestInquire;
+		response.response_QuestInquire res;
 
-		if(!ResponseHelper.CheckResponse<response.response_QuestInquire>(json,out response_QuestInquire,MonoSingleton<DialogManager>.instance.modalDialog))
+		if(!ResponseHelper.CheckResponse<response.response_QuestInquire>(json,out res,MonoSingleton<DialogManager>.instance.modalDialog))
 		{
 			MonoSingleton<GameManager>.instance.isChangeSceneBusy=false;
 			return;
 		}
-		this.questList = QuestDatabase.GetQuestList(response_QuestInquire);
+		this.questList = QuestDatabase.GetQuestList(res);
 		Refresh();
 		if(!isInit)
 		{
@@ -114,7 +114,7 @@ public class QuestScene : MonoBehaviour
 	{
 		scrollView.content.transform.DestroyChildren();
 		this.quest_order = 0;
-		int quest_count = 0;
+		int clearCount = 0;
 		for (int i = 0; i < questList.Count; i++)
 		{			
 			Quest quest = questList[i];
@@ -133,21 +133,19 @@ public class QuestScene : MonoBehaviour
 				qcb.SetAllow(true);
 			}
 
-			def.QuestStatus clear_flag = (def.QuestStatus)quest.clear_flag;
-
-			switch(clear_flag)
+			switch((def.QuestStatus)quest.clear_flag)
 			{
 			case QuestStatus.Progress:
 				this.quest_order++;
 				break;
 			case QuestStatus.Complete:
 				this.quest_order++;
-				quest_count++;
+				clearCount++;
 				break;
 			}
 		}
 		this.UpdateQuestCount();
-		MonoSingleton<MenuManager>.instance.SetQuestClearCount(quest_count);
+		MonoSingleton<MenuManager>.instance.SetQuestClearCount(clearCount);
 	}
 
 	private void SetNavigator()
@@ -171,9 +169,7 @@ public class QuestScene : MonoBehaviour
 	{
 		AudioManager.instance.PlayYes();
 
-		def.QuestStatus clear_flag = (def.QuestStatus)qcb.quest.clear_flag;
-
-		switch(clear_flag)
+		switch((def.QuestStatus)qcb.quest.clear_flag)
 		{
 		default:
 			if(PlayerPrefsHelper.BeginnerHintProgress==1&&BeginnerHint.subProgress==1){
@@ -203,7 +199,7 @@ public class QuestScene : MonoBehaviour
 
 	public void OnClick_ExeQuestButton()
 	{
-		if(this.detailPanel.quest.clear_flag==2&&this.quest_order>=this.max_quest_order){
+		if(this.detailPanel.quest.clear_flag==(int)def.QuestStatus.None&&this.quest_order>=this.max_quest_order){
 			AudioManager.instance.PlayNo();
 			this.detailPanel.Close();
 			MonoSingleton<DialogManager>.instance.modalDialog.Message("一度に受けられる依頼を"+System.Environment.NewLine+"超えているため受注できません",string.Empty,null);
@@ -212,9 +208,7 @@ public class QuestScene : MonoBehaviour
 
 
 		MonoSingleton<DialogManager>.instance.waitDialog.Connecting();
-		def.QuestStatus clear_flag = (def.QuestStatus)this.detailPanel.quest.clear_flag;
-
-		switch(clear_flag)
+		switch((def.QuestStatus)this.detailPanel.quest.clear_flag)
 		{
 		case def.QuestStatus.None:
 			AudioManager.instance.PlayYes();
@@ -223,7 +217,7 @@ public class QuestScene : MonoBehaviour
 			MonoSingleton<HttpManager>.instance.Post<send.send_QuestStart>(URL.QUEST_START, questStart, this.QuestStartCallback);
 			break;
 			
-		case (def.QuestStatus)0:
+		case def.QuestStatus.Progress:
 			AudioManager.instance.PlayNo();
 			send.send_QuestDestroy questDestroy = new send.send_QuestDestroy();
 			questDestroy.mst_quest_id = this.detailPanel.quest.mst_quest_id;

@@ -75,11 +75,11 @@ public class SellScene : MonoBehaviour
         // タブ初期化
         for (int i = 0; i < tabName.Length; ++i)
         {
-            TabToggle tmpToggle = Instantiate(tabToggle) as TabToggle;
-            tmpToggle.name = tabToggle.name + i.ToString();
-            tmpToggle.SetInformation(i, tabName[i]);
-            tmpToggle.transform.SetParent(tabLayout.transform, false);
-            EventTrigger eventTrigger = tmpToggle.GetComponent<EventTrigger>();
+            TabToggle toggle = Instantiate(tabToggle);
+            toggle.name = tabToggle.name + i.ToString();
+            toggle.SetInformation(i, tabName[i]);
+            toggle.transform.SetParent(tabLayout.transform, false);
+            EventTrigger eventTrigger = toggle.GetComponent<EventTrigger>();
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerClick;
             entry.callback.AddListener((eventData) =>
@@ -95,8 +95,8 @@ public class SellScene : MonoBehaviour
     {
         util.MonoSingleton<AudioManager>.instance.PlaySelect();
         // eventDataからtoggleのindexの取得
-        TabToggle tmpToggle = eventData.selectedObject.GetComponent<TabToggle>();
-        ChangeItemList(true, tmpToggle.index);
+        TabToggle toggle = eventData.selectedObject.GetComponent<TabToggle>();
+        ChangeItemList(true, toggle.index);
     }
 
     // アイテム数テキスト更新
@@ -171,8 +171,7 @@ public class SellScene : MonoBehaviour
                 if (button.GetGoods().goodsType == def.GoodsType.Item)
                 {
                     Item item = (Item)button.GetGoods();
-                    long tmp = item.sale_price * item.count;
-                    price += tmp;
+                    price += item.sale_price * item.count;
                 }
                 else
                 {
@@ -205,8 +204,7 @@ public class SellScene : MonoBehaviour
                 {
                     Item item = (Item)g;
                     question += item.name + " x " + item.count + System.Environment.NewLine;
-                    long tmp = item.sale_price * item.count;
-                    totalPrice += tmp;
+                    totalPrice += item.sale_price * item.count;
                 }
                 else
                 {
@@ -482,57 +480,57 @@ public class SellScene : MonoBehaviour
 
     static private int CompareByEnchant(Goods a, Goods b)
     {
-        int aIncluedEnchant = 0;
-        int bIncluedEnchant = 0;
+        int aEnchantCount = 0;
+        int bEnchantCount = 0;
         if (((Equipment)a).mst_enchant_id_1 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_2 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_3 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_4 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_5 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)a).mst_enchant_id_6 != 0)
         {
-            aIncluedEnchant++;
+            aEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_1 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_2 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_3 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_4 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_5 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
         if (((Equipment)b).mst_enchant_id_6 != 0)
         {
-            bIncluedEnchant++;
+            bEnchantCount++;
         }
-        return bIncluedEnchant - aIncluedEnchant;
+        return bEnchantCount - aEnchantCount;
     }
 
     public void itemStatusCloseCallback(long i)

@@ -32,12 +32,12 @@ public class StrengtheningSelectPanel : MonoBehaviour
         }
         this.ChangeTabKind();
     }
-    public void ChangeTab(int num)
+    public void ChangeTab(int index)
     {
-        Debug.Log("ChangeTab: " + num);
+        Debug.Log("ChangeTab: " + index);
         for (int i = 0; i < selectTabs.Length; ++i)
         {
-            selectTabs[i].SetActive(i == num ? true : false);
+            selectTabs[i].SetActive(i == index);
         }
     }
     public void ChangeTabKind(int type = -1)
@@ -67,20 +67,18 @@ public class StrengtheningSelectPanel : MonoBehaviour
         switch (strengtheningType)
         {
             case def.StrengtheningType.Blacksmith:
-                Blacksmith.BlacksmithSelectPanel blacksmithSelectPanel = nextPanel.GetComponent<Blacksmith.BlacksmithSelectPanel>();
-                blacksmithSelectPanel.Open(this, equipment);
+                nextPanel.GetComponent<Blacksmith.BlacksmithSelectPanel>().Open(this, equipment);
                 break;
             case def.StrengtheningType.Enchant:
-                Enchant.EnchantJewelSelectPanel jewelSelectPanel = nextPanel.GetComponent<Enchant.EnchantJewelSelectPanel>();
-                jewelSelectPanel.Open(this, equipment);
+                nextPanel.GetComponent<Enchant.EnchantJewelSelectPanel>().Open(this, equipment);
                 break;
             default:
                 break;
         }
     }
-    private void CreateGoodsList(int t)
+    private void CreateGoodsList(int equipmentType)
     {
-        List<Equipment> list = GoodsDatabase.GetEquipmentStacks((def.EquipmentType)t);
+        List<Equipment> list = GoodsDatabase.GetEquipmentStacks((def.EquipmentType)equipmentType);
         for (int i = 0; i < list.Count; ++i)
         {
             Equipment e = list[i];
