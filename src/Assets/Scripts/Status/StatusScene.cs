@@ -133,15 +133,15 @@ public class StatusScene : MonoBehaviour
 		switch ( ec )
 		{
 			case enumChange.ChangeHelmet:
-				guardType = (int)def.EquipmentType.Head ; break ;
+				guardType = 1 ; break ;
 			case enumChange.ChangeArmor:
-				guardType = (int)def.EquipmentType.Body ; break ;
+				guardType = 3 ; break ;
 			case enumChange.ChangeGloves:
-				guardType = (int)def.EquipmentType.Arm ; break ;
+				guardType = 2 ; break ;
 			case enumChange.ChangeMantle:
-				guardType = (int)def.EquipmentType.Leg ; break ;
+				guardType = 4 ; break ;
 			case enumChange.ChangeFoot:
-				guardType = (int)def.EquipmentType.Foot ; break ;
+				guardType = 5 ; break ;
 		}
 
 		return( guardType ) ;
